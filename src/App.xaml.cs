@@ -17,6 +17,10 @@ namespace GfxUIMetro
         /// from creation.
         /// </summary>
         Mutex m_SingleAppInstanceMutex = null;
+        /// <summary>
+        /// The main window's title, by which a second launch finds the open window.
+        /// </summary>
+        public const string MainWindowTitle = "Intel(R) Graphics";
         bool bCreatedNew = false;
         const int SC_RESTORE = 0xF120;  // Restore the Control Panel Window
         const int WM_SYSCOMMAND = 0x0112;
@@ -28,7 +32,7 @@ namespace GfxUIMetro
             // A second launch finds the name taken, hands focus to the open window and exits.
             if (!bCreatedNew)
             {
-                IntPtr pMainWindow = NativeMethods.FindWindowW(null, "Intel(R) Graphics");
+                IntPtr pMainWindow = NativeMethods.FindWindowW(null, MainWindowTitle);
                 if (pMainWindow != IntPtr.Zero)
                 {
                     // A minimized window is restored by a posted restore command, since bringing
