@@ -1,4 +1,3 @@
-using GfxSrvc;
 using ServiceLibrary;
 
 namespace GfxUIMetro

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ServiceLibrary;
 using System.Windows;
-using Utils;
 
 using GfxUIMetro.Options;
 
@@ -422,7 +421,7 @@ namespace GfxUIMetro
         public override string ToString()
         {
             // The display name comes from the device ID, not from the capability flags.
-            return Utils.Utils.GetDeviceDisplayStrings(base.U32DeviceID);
+            return Utils.GetDeviceDisplayStrings(base.U32DeviceID);
         }
         #endregion
     }

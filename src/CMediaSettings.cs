@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using GfxSrvc;
 using ServiceLibrary;
 
 using System.Threading;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Collections.Generic;
 using System.Threading;
-using MVP = GfxUIEx._MVP;
 
 namespace GfxUIMetro
 {

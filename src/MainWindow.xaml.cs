@@ -42,8 +42,8 @@ namespace GfxUIMetro
         public MainWindow()
         {
             myP = this;
-            m_gfxFunc = new gfxFunc();
             ApplyAnimationBase.AnimateApply += AnimateApplyOnPage;
+            m_gfxFunc = new gfxFunc();
             InitializeComponent();
             AddHandler(Header.HomeClickEvent, new RoutedEventHandler(HeaderHomeClick));
             AddHandler(IntelStaticTilesContainer.TileClickEvent, new RoutedEventHandler(TileClick));

@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Resources;
 
 namespace GfxUIMetro
@@ -19,6 +21,69 @@ namespace GfxUIMetro
         public static string LoadResource(string key)
         {
             return resmgr.GetString(key) ?? string.Empty;
+        }
+
+        /// <summary>
+        /// How many displays the panel sets up at once.
+        /// </summary>
+        public const int NUMDISPLAYS = 3;
+
+        /// <summary>
+        /// Shows the message of an exception that a page caught, when bShowExceptoin is set.
+        /// </summary>
+        public static bool bShowExceptoin = Debugger.IsAttached;
+
+        public enum OS_INFO
+        {
+            OSMINORVERSION_XP = 1
+        }
+
+        /// <summary>
+        /// The kind of connection a digital display uses.
+        /// </summary>
+        public enum DFP_TYPES
+        {
+            DFP_TYPE_DVI,
+            DFP_TYPE_HDMI,
+            DFP_TYPE_USB
+        }
+
+        /// <summary>
+        /// The version of the driver's service library, or an empty string when it can't be read.
+        /// </summary>
+        public static string GetFileVersion()
+        {
+            try
+            {
+                return FileVersionInfo.GetVersionInfo(typeof(ServiceLibrary.Settings).Assembly.Location).FileVersion ?? string.Empty;
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+        }
+
+        public static void ExceptionOccured(Exception ex)
+        {
+            Trace.WriteLine(ex);
+        }
+
+        /// <summary>
+        /// The name of a display from its device bit: the driver numbers six devices of each kind,
+        /// CRT from bit 0, TV from bit 6, digital from bit 12 and built-in from bit 18.
+        /// </summary>
+        public static string GetDeviceDisplayStrings(uint deviceId)
+        {
+            string[] kinds = { "Monitor", "Television", "Digital Display", "Built-in Display" };
+            for (int bit = 0; bit < 24; bit++)
+            {
+                if ((deviceId & (1u << bit)) != 0)
+                {
+                    int index = bit % 6;
+                    return kinds[bit / 6] + (index > 0 ? " " + (index + 1) : string.Empty);
+                }
+            }
+            return string.Empty;
         }
     }
 }

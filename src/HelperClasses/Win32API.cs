@@ -8,6 +8,7 @@ namespace IntelGFXControlPanel.HelperClasses
     public static class Win32API
     {
         public const int ENUM_CURRENT_SETTINGS = -1;
+        public const int DISPLAY_DEVICE_ATTACHED_TO_DESKTOP = 0x1;
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct DISPLAY_DEVICE

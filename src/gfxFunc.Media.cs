@@ -1,0 +1,9 @@
+namespace GfxUIMetro
+{
+    public partial class gfxFunc
+    {
+        private void ServiceMedia(object aService)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace GfxUIMetro
+{
+    public partial class gfxFunc
+    {
+        private void ServiceProfiles(object aService)
+        {
+        }
+
+        private void ServiceProfilesList(object aService)
+        {
+        }
+    }
+}
