@@ -72,6 +72,10 @@ namespace GfxUIMetro
         {
             string title = (string)((FrameworkElement)e.OriginalSource).Tag;
             MainPage page = null;
+            if (title == Utils.LoadResource("MainWindowThreeD"))
+            {
+                page = new ThreeDPage.ThreeDSettingsTab();
+            }
             if (page != null)
             {
                 ShowPage(page);
@@ -91,6 +95,10 @@ namespace GfxUIMetro
         /// </summary>
         private void AnimateApplyOnPage(Visibility visibility)
         {
+            if (currentPage is ThreeDPage.ThreeDSettingsTab && visibility == Visibility.Visible)
+            {
+                ((ThreeDPage.ThreeDSettingsTab)currentPage).EnableApplyCancelbutton();
+            }
         }
 
         private static bool IsScreenLandscape()

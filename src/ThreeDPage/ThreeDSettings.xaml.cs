@@ -3,11 +3,8 @@ namespace GfxUIMetro.ThreeDPage
     using System.Windows;
     using System.Windows.Controls;
     using Microsoft.Win32;
-    using MetroIntelGenericUIFramework.Common.Attributes;
     using MetroIntelGenericUIFramework.Common.Delegates;
     using MetroIntelGenericUIFramework.Common.Utils;
-    using MetroIntelGenericUIFramework.Common.Widgets;
-    using MetroIntelGenericUIFramework.Common.Widgets.Maps;
     using MetroIntelGenericUIFramework.CustomControls;
     using MetroIntelGenericUIFramework.UserControls;
 

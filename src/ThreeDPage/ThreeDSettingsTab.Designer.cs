@@ -7,11 +7,8 @@ namespace GfxUIMetro.ThreeDPage
     using System.Windows.Controls;
     using Microsoft.Win32;
     using MetroIntelGenericUIFramework.Common;
-    using MetroIntelGenericUIFramework.Common.Attributes;
     using MetroIntelGenericUIFramework.Common.Delegates;
     using MetroIntelGenericUIFramework.Common.Utils;
-    using MetroIntelGenericUIFramework.Common.Widgets;
-    using MetroIntelGenericUIFramework.Common.Widgets.Maps;
     using MetroIntelGenericUIFramework.CustomControls;
     using MetroIntelGenericUIFramework.UserControls;
 
@@ -925,7 +922,7 @@ namespace GfxUIMetro.ThreeDPage
                 GfxMessageBoxButton.YesNo,
                 new List<string> { Utils.LoadResource("Yes"), Utils.LoadResource("No") },true, 15,
                 revertMessage);
-            if (GfxMessageBoxResult.No == result)
+            if (GfxMessageBoxResult.Yes == result)
             {
                 this.BackupCurrentSettings();
             }
