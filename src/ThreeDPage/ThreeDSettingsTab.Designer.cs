@@ -1056,7 +1056,7 @@ namespace GfxUIMetro.ThreeDPage
                     GfxMessageBoxImage.Information,
                     GfxMessageBoxButton.YesNo,
                     new List<string> { Utils.LoadResource("Yes"), Utils.LoadResource("No") });
-                if (GfxMessageBoxResult.No == messageResult)
+                if (GfxMessageBoxResult.Yes == messageResult)
                 {
                     this.OnCancel();
                     isApply = true;
