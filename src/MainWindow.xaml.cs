@@ -76,6 +76,10 @@ namespace GfxUIMetro
             {
                 page = new ThreeDPage.ThreeDSettingsTab();
             }
+            else if (title == Utils.LoadResource("MainWindowPower"))
+            {
+                page = new Power.PowerPage();
+            }
             if (page != null)
             {
                 ShowPage(page);
@@ -99,6 +103,7 @@ namespace GfxUIMetro
             {
                 ((ThreeDPage.ThreeDSettingsTab)currentPage).EnableApplyCancelbutton();
             }
+            (currentPage as Power.PowerPage)?.AnimateApplyButton(visibility);
         }
 
         private static bool IsScreenLandscape()
