@@ -85,5 +85,13 @@ namespace GfxUIMetro
             }
             return string.Empty;
         }
+
+        /// <summary>
+        /// Opens the system's on-screen keyboard for a text entry (the virtual keyboard preference).
+        /// </summary>
+        public static void OpenVirtualKeyBoard()
+        {
+            Process.Start("osk.exe");
+        }
     }
 }

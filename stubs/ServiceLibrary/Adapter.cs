@@ -322,7 +322,7 @@ namespace ServiceLibrary
     }
 
     /// <summary>A saved profile of display and colour settings, or of media settings.</summary>
-    public class SavedProfile
+    public class SavedProfile : ICloneable
     {
         public string Name;
         public uint Category;
@@ -346,6 +346,11 @@ namespace ServiceLibrary
                 Preference = (uint)Utils.CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM,
                 Media = m,
             };
+        }
+
+        public object Clone()
+        {
+            return Copy.Deep(this);
         }
     }
 

@@ -26,6 +26,28 @@ namespace ServiceLibrary
             G4_USR_PROFILE_CFG_VERSION1 = 1
         }
     }
+
+    /// <summary>Profile values as the Display page's delete path names them; they match those in ServiceLibrary.Utils.</summary>
+    public enum eProfilesUICategory : uint
+    {
+        PROFILES_REGISTRY_PROFILE = 1
+    }
+
+    public enum eProfilesUIOps : uint
+    {
+        PROFILES_REGISTRY_OPS_DELETE = 4
+    }
+
+    public enum eProfilesPreference : uint
+    {
+        PROFILES_DISPLAY_PROFILE = 1
+    }
+
+    /// <summary>Request value of a profile operation: a write.</summary>
+    public enum eEscapeEvent : uint
+    {
+        ESF_Profiles = 2
+    }
 }
 
 namespace ServiceLibrary.Utils
