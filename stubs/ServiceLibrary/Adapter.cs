@@ -43,8 +43,10 @@ namespace ServiceLibrary
         public static readonly Dictionary<Settings.CclSettingType, Dictionary<string, uint>> RegistryDefaults = NewRegistry();
         public static readonly List<SavedProfile> Profiles = new List<SavedProfile>
         {
-            SavedProfile.MediaPreset("Cinema", 0, 1.1, 0.9),
-            SavedProfile.MediaPreset("Vivid", 5, 1.2, 1.4),
+            SavedProfile.MediaPreset("Default Profile", 0, 1.0, 1.0),
+            SavedProfile.MediaPreset("Brighten Movie", 10, 1.1, 1.0),
+            SavedProfile.MediaPreset("Darken Movie", -10, 0.9, 1.0),
+            SavedProfile.MediaPreset("Vivid Colors", 0, 1.1, 1.4),
         };
 
         internal static AdapterDisplay Find(uint id)
