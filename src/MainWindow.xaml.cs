@@ -72,6 +72,7 @@ namespace GfxUIMetro
         {
             string title = (string)((FrameworkElement)e.OriginalSource).Tag;
             MainPage page = null;
+            if (title == Utils.LoadResource("MainWindowTools")) page = new Options.OptionsMainPage();
             if (page != null)
             {
                 ShowPage(page);
@@ -91,6 +92,7 @@ namespace GfxUIMetro
         /// </summary>
         private void AnimateApplyOnPage(Visibility visibility)
         {
+            if (currentPage is Options.OptionsMainPage && visibility == Visibility.Visible) ((Options.OptionsMainPage)currentPage).EnableApplyCancelButton();
         }
 
         private static bool IsScreenLandscape()

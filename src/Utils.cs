@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Resources;
 
 namespace GfxUIMetro
@@ -84,6 +85,63 @@ namespace GfxUIMetro
                 }
             }
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Display device bits as the report names them: CRT from bit 0, TV from bit 6, digital
+        /// from bit 12, built-in from bit 18. HDMI, TMDS, DVO and wireless (USB) displays sit on
+        /// digital bits; their DFP type tells them apart.
+        /// </summary>
+        public enum DISPLAY_DEVICES
+        {
+            CRT_1 = 0x1, CRT_2 = 0x2, CRT_3 = 0x4, CRT_4 = 0x8,
+            CV_1 = 0x40, CV_2 = 0x80, CV_3 = 0x100, CV_4 = 0x200,
+            DFP_1 = 0x1000, DFP_2 = 0x2000, DFP_3 = 0x4000, DFP_4 = 0x8000,
+            HDMI_1 = DFP_1, HDMI_2 = DFP_2, HDMI_3 = DFP_3, HDMI_4 = DFP_4,
+            TMDS = 0x10000, DIIGA = 0x20000, DVO = TMDS, USB = DIIGA,
+            LFP_1 = 0x40000, LFP_2 = 0x80000, LFP_3 = 0x100000, LFP_4 = 0x200000
+        }
+
+        /// <summary>
+        /// Which fields of an SDVO encoder are valid; each encoder has its own flag word.
+        /// </summary>
+        public enum DISPLAY_DEVICE_FLAGS : uint
+        {
+            eENCODER1_VENDOR_VALID = 0x1, eENCODER1_DEVICE_VALID = 0x2, eENCODER1_REVISION_VALID = 0x4, eENCODER1_VERSION_MAJOR_VALID = 0x8,
+            eENCODER1_VERSION_MINOR_VALID = 0x10, eENCODER1_FIRMWARE_VALID = 0x20, eENCODER1_SIGNATURE_VALID = 0x40,
+            eENCODER2_VENDOR_VALID = eENCODER1_VENDOR_VALID, eENCODER2_DEVICE_VALID = eENCODER1_DEVICE_VALID, eENCODER2_REVISION_VALID = eENCODER1_REVISION_VALID,
+            eENCODER2_VERSION_MAJOR_VALID = eENCODER1_VERSION_MAJOR_VALID, eENCODER2_VERSION_MINOR_VALID = eENCODER1_VERSION_MINOR_VALID,
+            eENCODER2_FIRMWARE_VALID = eENCODER1_FIRMWARE_VALID, eENCODER2_SIGNATURE_VALID = eENCODER1_SIGNATURE_VALID
+        }
+
+        public enum ENCODER_VENDOR_ID : uint
+        {
+            CHRONTEL_CH7307 = 1,
+            CONEXANT_CX25871 = 2,
+            SILICONIMAGE_SI1164 = 3
+        }
+
+        /// <summary>
+        /// The bytes of an SDVO firmware revision: expansion pack, major, minor, hot fix.
+        /// </summary>
+        public enum SDVO_REVCODE_BITFIELD : uint
+        {
+            SDVO_REVISION_CODE_EXPANSION = 0xFF000000,
+            SDVO_REVISION_CODE_MAJOR_FW_REV = 0x00FF0000,
+            SDVO_REVISION_CODE_MINOR_FW_REV = 0x0000FF00,
+            SDVO_REVISION_CODE_HOTFIX = 0x000000FF
+        }
+
+        /// <summary>
+        /// Starts the system's on-screen keyboard, where the system has one.
+        /// </summary>
+        public static void OpenVirtualKeyBoard()
+        {
+            string osk = Path.Combine(Environment.SystemDirectory, "osk.exe");
+            if (File.Exists(osk))
+            {
+                Process.Start(osk);
+            }
         }
     }
 }

@@ -7,7 +7,6 @@ using MetroIntelGenericUIFramework.UserControls;
 using MetroIntelGenericUIFramework.Common;
 using GfxUIMetro;
 using ServiceLibrary.Utils;
-using ServiceLibrary.Options;
 
 namespace GfxUIMetro.Options
 {

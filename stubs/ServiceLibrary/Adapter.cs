@@ -15,6 +15,14 @@ namespace ServiceLibrary
     public static class Adapter
     {
         public static GRAPHICS_FAMILY Family = GRAPHICS_FAMILY.CHERRYTRAIL;
+        /// <summary>No OEM build of the driver; the firmware is UEFI (GOP).</summary>
+        public static AdapterIdentity Identity = new AdapterIdentity
+        {
+            Name = "Graphics Adapter", VendorID = "8086", DeviceID = "0F00", RevisionID = "01", VBIOSVersion = "1.0.1024", bGOP = true,
+            DirectXVersion = "12", DirectXSupportedVersion = "11.1", ShaderVersion = "5.0", OpenGLVersion = "4.3", OpenCLVersion = "1.2",
+        };
+        /// <summary>Key combinations the hotkey service was given, by action code; the others keep their defaults.</summary>
+        public static readonly Dictionary<string, string> HotKeys = new Dictionary<string, string>();
         /// <summary>Built-in eDP panel, HDMI monitor (with audio), DisplayPort monitor.</summary>
         public static readonly List<AdapterDisplay> Displays = new List<AdapterDisplay>
         {

@@ -152,6 +152,13 @@ namespace ServiceLibrary
         public GRAPHICS_FAMILY eFamilyName;
     }
 
+    /// <summary>The adapter's identity and the versions of the graphics interfaces its driver offers.</summary>
+    public class AdapterIdentity
+    {
+        public string Name, VendorID, DeviceID, RevisionID, VBIOSVersion, OEMVersion, DirectXVersion, DirectXSupportedVersion, ShaderVersion, OpenGLVersion, OpenCLVersion;
+        public bool bGOP;
+    }
+
     /// <summary>SDVO encoder facts; a flag bit marks each valid field.</summary>
     public class SDVO_ENCODER_DATA
     {

@@ -1,4 +1,4 @@
-// Stand-in for the driver's service library: driver information, driver DWORD values, power and audio settings. Written from its callers in src/.
+// Stand-in for the driver's service library: driver and adapter information, hotkeys, driver DWORD values, power and audio settings. Written from its callers in src/.
 using System;
 using System.Collections.Generic;
 
@@ -29,6 +29,29 @@ namespace ServiceLibrary
             Dictionary<string, uint> values;
             value = 0;
             return Adapter.Registry.TryGetValue((CclSettingType)settingType, out values) && values.TryGetValue(name, out value);
+        }
+
+        public bool GetAdapterInformation(ref AdapterIdentity identity)
+        {
+            identity = Copy.Deep(Adapter.Identity);
+            return true;
+        }
+
+        /// <summary>False when the adapter has no SDVO encoder (no flag set).</summary>
+        public bool GetSDVOEncoderData(ref SDVO_ENCODER_DATA encoder)
+        {
+            encoder = Copy.Deep(Adapter.Encoder);
+            return (encoder.u32Flags1 | encoder.u32Flags2) != 0;
+        }
+
+        public static bool GetHotKey(string actionId, out string keys)
+        {
+            return Adapter.HotKeys.TryGetValue(actionId, out keys);
+        }
+
+        public static void SetHotKey(string actionId, string keys)
+        {
+            Adapter.HotKeys[actionId] = keys;
         }
 
         public static bool GetStaticDetection(ref bool supported)
