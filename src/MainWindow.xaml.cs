@@ -80,6 +80,10 @@ namespace GfxUIMetro
             {
                 page = new Power.PowerPage();
             }
+            else if (title == Utils.LoadResource("MainWindowTools"))
+            {
+                page = new Options.OptionsMainPage();
+            }
             if (page != null)
             {
                 ShowPage(page);
@@ -104,6 +108,10 @@ namespace GfxUIMetro
                 ((ThreeDPage.ThreeDSettingsTab)currentPage).EnableApplyCancelbutton();
             }
             (currentPage as Power.PowerPage)?.AnimateApplyButton(visibility);
+            if (currentPage is Options.OptionsMainPage && visibility == Visibility.Visible)
+            {
+                ((Options.OptionsMainPage)currentPage).EnableApplyCancelButton();
+            }
         }
 
         private static bool IsScreenLandscape()
