@@ -85,5 +85,23 @@ namespace GfxUIMetro
             }
             return string.Empty;
         }
+
+        /// <summary>
+        /// Who sets the video input range: the application (0) or the driver (1).
+        /// </summary>
+        public enum INPUT_RANGE_APP_DRIVER_SETTINGS
+        {
+            ApplicationSettings,
+            DriverSettings
+        }
+
+        /// <summary>
+        /// True when two media sliders hold the same value, range, step and default.
+        /// </summary>
+        public static bool AreEqual(ServiceLibrary.SrvMediaData.SliderData first, ServiceLibrary.SrvMediaData.SliderData second)
+        {
+            return first.fValue == second.fValue && first.fMin == second.fMin && first.fMax == second.fMax
+                && first.fStep == second.fStep && first.fDefault == second.fDefault;
+        }
     }
 }
