@@ -56,10 +56,12 @@ namespace GfxUIMetro
         /// </summary>
         public void EnableRestoreDefaultButton(bool bEnable)
         {
+            (currentPage as Media.MediaMainPage)?.EnableRestoreDefaultButton(bEnable);
         }
 
         private void ShowPage(MainPage page)
         {
+            (currentPage as Media.MediaMainPage)?.AbortMediaLivePreviewThread();
             currentPage = page;
             pageHost.Children.Clear();
             pageHost.Children.Add(page);
@@ -72,6 +74,7 @@ namespace GfxUIMetro
         {
             string title = (string)((FrameworkElement)e.OriginalSource).Tag;
             MainPage page = null;
+            if (title == Utils.LoadResource("MainWindowMedia")) page = new Media.MediaMainPage();
             if (page != null)
             {
                 ShowPage(page);
@@ -91,6 +94,26 @@ namespace GfxUIMetro
         /// </summary>
         private void AnimateApplyOnPage(Visibility visibility)
         {
+            Media.MediaMainPage mediaPage = currentPage as Media.MediaMainPage;
+            if (mediaPage != null)
+            {
+                mediaPage.AnimateApplyButton(visibility);
+                // The change shows in the preview once, after the timer's 300 ms.
+                mediaPage.MediaLivePreviewTimer.Start();
+            }
+        }
+
+        /// <summary>
+        /// On leaving, the Media page offers to save a changed profile and stops its preview thread.
+        /// </summary>
+        private void MainWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            Media.MediaMainPage mediaPage = currentPage as Media.MediaMainPage;
+            if (mediaPage != null)
+            {
+                mediaPage.DetectMediaProfileChangesDuringAppClose();
+                mediaPage.AbortMediaLivePreviewThread();
+            }
         }
 
         private static bool IsScreenLandscape()

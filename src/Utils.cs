@@ -87,6 +87,14 @@ namespace GfxUIMetro
         }
 
         /// <summary>
+        /// Opens the on-screen keyboard (for a profile name typed on a touch screen).
+        /// </summary>
+        public static void OpenVirtualKeyBoard()
+        {
+            Process.Start("osk.exe");
+        }
+
+        /// <summary>
         /// Who sets the video input range: the application (0) or the driver (1).
         /// </summary>
         public enum INPUT_RANGE_APP_DRIVER_SETTINGS

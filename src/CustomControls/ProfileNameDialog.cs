@@ -14,7 +14,6 @@ namespace GfxUIMetro.CustomControls
     using System.Windows.Input;
     using System.Windows.Markup;
     using System.Windows.Threading;
-    using PrivoFen;
 
     public class ProfileNameDialog : Window, IComponentConnector
     {
@@ -51,7 +50,7 @@ namespace GfxUIMetro.CustomControls
             get { return _mSzNewProfileName; }
         }
 
-        public ProfileNameDialog(FrameworkElement owner, string szDescription, bool bRenameCtrl)
+        public ProfileNameDialog(FrameworkElement owner, string szDescription, bool bRenameCtrl = false)
         {
             this.Owner = owner.GetParentWindow();
             wndParent = (MainWindow)App.Current.MainWindow;

@@ -61,17 +61,17 @@ namespace GfxUIMetro.Media
                 (!Utils.LoadResource("ColorAdvanced").Equals("")))
             {
                 mediaFeaturesList = new ObservableCollection<string>() { Utils.LoadResource("ColorBasic"), Utils.LoadResource("ColorAdvanced")};
-                MediaColorTabControl.Init(mediaFeaturesList.Count, mediaFeaturesList, mediaFeaturesList[0], new Utils.MouseDownDelegate(MediaColorTabChanged));
+                MediaColorTabControl.Init(mediaFeaturesList.Count, mediaFeaturesList, mediaFeaturesList[0], new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(MediaColorTabChanged));
             }
             else if(!Utils.LoadResource("ColorBasic").Equals(""))
             {
                 mediaFeaturesList = new ObservableCollection<string>() { Utils.LoadResource("ColorBasic") };
-                MediaColorTabControl.Init(mediaFeaturesList.Count, mediaFeaturesList, mediaFeaturesList[0], new Utils.MouseDownDelegate(MediaColorTabChanged));
+                MediaColorTabControl.Init(mediaFeaturesList.Count, mediaFeaturesList, mediaFeaturesList[0], new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(MediaColorTabChanged));
             }
             else if (!Utils.LoadResource("ColorAdvanced").Equals(""))
             {
                 mediaFeaturesList = new ObservableCollection<string>() { Utils.LoadResource("ColorAdvanced") };
-                MediaColorTabControl.Init(mediaFeaturesList.Count, mediaFeaturesList, mediaFeaturesList[0], new Utils.MouseDownDelegate(MediaColorTabChanged));
+                MediaColorTabControl.Init(mediaFeaturesList.Count, mediaFeaturesList, mediaFeaturesList[0], new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(MediaColorTabChanged));
             }
             else
             {
@@ -349,14 +349,14 @@ namespace GfxUIMetro.Media
                 basicPreferences.Init(Utils.LoadResource("MediaStandardColorCorrection"),
                                       basicPreferenceItems,
                                       basicPreferenceItems[0],
-                                      new Utils.MouseDownDelegate(BasicPreferenceChanged));
+                                      new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(BasicPreferenceChanged));
             }
             else if (!Utils.LoadResource("MediaDriverSettings").Equals(""))
             {
                 basicPreferences.Init(Utils.LoadResource("MediaStandardColorCorrection"),
                                        basicPreferenceItems,
                                        basicPreferenceItems[1],
-                                       new Utils.MouseDownDelegate(BasicPreferenceChanged));
+                                       new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(BasicPreferenceChanged));
             }
 
             MetroIntelGenericUIFramework.CustomControls.ToolTipManager.SetToolTip(basicPreferences, Utils.LoadResource("TT_Video_ColorEnhance_OverrideApp_ComboBox"));
@@ -521,11 +521,11 @@ namespace GfxUIMetro.Media
             if (IsTCCEnabled() == false)
             {
                 // The 2 is the item count of the two-entry On/Off list.
-                advancedPreferences.Init(Utils.LoadResource("MediaColorTCC"), advancedPreferenceItems, 2, advancedPreferenceItems[1], new Utils.MouseDownDelegate(AdvancedPreferenceChanged));
+                advancedPreferences.Init(Utils.LoadResource("MediaColorTCC"), advancedPreferenceItems, 2, advancedPreferenceItems[1], new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(AdvancedPreferenceChanged));
             }
             else
             {
-                advancedPreferences.Init(Utils.LoadResource("MediaColorTCC"), advancedPreferenceItems, 2, advancedPreferenceItems[0], new Utils.MouseDownDelegate(AdvancedPreferenceChanged));
+                advancedPreferences.Init(Utils.LoadResource("MediaColorTCC"), advancedPreferenceItems, 2, advancedPreferenceItems[0], new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(AdvancedPreferenceChanged));
             }
 
             MetroIntelGenericUIFramework.CustomControls.ToolTipManager.SetToolTip(advancedPreferences, Utils.LoadResource("TT_Video_ColorEnhance_TotalColor_CheckBox"));
@@ -603,7 +603,7 @@ namespace GfxUIMetro.Media
                 inputRangeWithAppSettings.Init(inputRange,
                         inputRangeWithAppSettingsItems,
                         inputRangeWithAppSettingsItems[1],
-                        new Utils.MouseDownDelegate(InputRangeAppDriverSettingsChanged));
+                        new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(InputRangeAppDriverSettingsChanged));
                 UpdateInputRangeDriverSettingsUIControls();
             }
             else
@@ -611,7 +611,7 @@ namespace GfxUIMetro.Media
                 inputRangeWithAppSettings.Init(inputRange,
                         inputRangeWithAppSettingsItems,
                         inputRangeWithAppSettingsItems[0],
-                        new Utils.MouseDownDelegate(InputRangeAppDriverSettingsChanged));
+                        new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(InputRangeAppDriverSettingsChanged));
             }
 
             MetroIntelGenericUIFramework.CustomControls.ToolTipManager.SetToolTipWithDuration(inputRangeWithAppSettings, Utils.LoadResource("TT_VideoInputRange"), ToolTipManager.ToolTipDuration.TwentySeconds);
@@ -771,17 +771,17 @@ namespace GfxUIMetro.Media
                 (!Utils.LoadResource("MediaSample2").Equals("")))
             {
                 previewImageListItems = new ObservableCollection<string>() { Utils.LoadResource("MediaSample1"), Utils.LoadResource("MediaSample2")};
-                previewColorControl.Init(null, previewImageListItems, 2, previewImageListItems[0], new Utils.MouseDownDelegate(previewImageChanged));
+                previewColorControl.Init(null, previewImageListItems, 2, previewImageListItems[0], new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(previewImageChanged));
             }
             else if (!Utils.LoadResource("MediaSample1").Equals(""))
             {
                 previewImageListItems = new ObservableCollection<string>() { Utils.LoadResource("MediaSample1") };
-                previewColorControl.Init(null, previewImageListItems, 1, previewImageListItems[0], new Utils.MouseDownDelegate(previewImageChanged));
+                previewColorControl.Init(null, previewImageListItems, 1, previewImageListItems[0], new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(previewImageChanged));
             }
             else if (!Utils.LoadResource("MediaSample2").Equals(""))
             {
                 previewImageListItems = new ObservableCollection<string>() { Utils.LoadResource("MediaSample2") };
-                previewColorControl.Init(null, previewImageListItems, 1, previewImageListItems[0], new Utils.MouseDownDelegate(previewImageChanged));
+                previewColorControl.Init(null, previewImageListItems, 1, previewImageListItems[0], new MetroIntelGenericUIFramework.Common.Utils.MouseDownDelegate(previewImageChanged));
             }
             else
             {

@@ -6,7 +6,6 @@ using GfxUIMetro.HelperClasses;
 using IntelGFXControlPanel.HelperClasses;
 using MetroIntelGenericUIFramework.UserControls;
 using MetroIntelGenericUIFramework.Common.Utils;
-using MetroIntelGenericUIFramework.CommonControls;
 using System.Collections.ObjectModel;
 using MetroIntelGenericUIFramework.CustomControls;
 
@@ -747,17 +746,16 @@ namespace GfxUIMetro.Media
         /// <summary>
         /// Function to Update backup with profile values
         /// </summary>   
-        public void UpdateBackupWithCurrentProfileValues(ServiceLibrary.CProfilesData profilesData)
+        public void UpdateBackupWithCurrentProfileValues(CProfilesData profilesData)
         {
-            // This copies the profile's cGamut reference, not a clone, so later edits here change
-            // the profile data too.
-            mediaGamutCurrent.cGamut = profilesData.mediaSettings.mediaData.cGamut;
+            // The profile's cGamut becomes the baseline that Cancel returns to.
+            mediaGamutBackup.cGamut = profilesData.mediaSettings.mediaData.cGamut;
         }
 
         /// <summary>
         /// Helper function to apply Gamut profile values to UI
         /// </summary>
-        public void UpdateMediaProfileValuesToUI(ServiceLibrary.CProfilesData profilesData)
+        public void UpdateMediaProfileValuesToUI(CProfilesData profilesData)
         {
             // The profile data is cloned so writing back through SetMediaGamut cannot change the
             // profile.

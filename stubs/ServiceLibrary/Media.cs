@@ -100,7 +100,7 @@ namespace ServiceLibrary
             q.cbOptimalSharpness = CheckBoxFeature.Of(true, false);
             q.cbNoiseReduction = CheckBoxFeature.Of(true, true);
             q.cbDenoiseAutoDetect = CheckBoxFeature.Of(true, true);
-            q.cbImageStabilization = CheckBoxFeature.Of(false, false);
+            q.cbImageStabilization = CheckBoxFeature.Of(true, false);
             q.cbFilmModeDetection = CheckBoxFeature.Of(true, true);
             q.cbSkinToneEnhancement = CheckBoxFeature.Of(true, false);
             q.cbAutoContrastEnhancement = CheckBoxFeature.Of(true, false);
@@ -112,7 +112,7 @@ namespace ServiceLibrary
             m.cScaling.sdHLinearRegion = SliderData.Of(0, 1, 0.01, 0.33);
             m.cScaling.sdNonLinearCrop = SliderData.Of(0, 1, 0.01, 0);
             m.cScaling.sdVerticalCrop = SliderData.Of(0, 1, 0.01, 0);
-            m.cGamut.cbGamutCompression = CheckBoxFeature.Of(false, false);
+            m.cGamut.cbGamutCompression = CheckBoxFeature.Of(true, false);
             m.cGamut.cbGamutExpansion = CheckBoxFeature.Of(true, false);
             m.cGamut.uiGamutCompressionVal = m.cGamut.uiGamutCompressionDefVal = 1;
             m.cGamut.uiGamutExpansionVal = m.cGamut.uiGamutExpansionDefVal = 1;

@@ -8,8 +8,8 @@ using MetroIntelGenericUIFramework.Common.Utils;
 namespace MetroIntelGenericUIFramework.UserControls
 {
     /// <summary>
-    /// A title over radio buttons laid out in a given number of columns. A click on a new choice
-    /// calls the delegate; Select only shows a choice.
+    /// A title over radio buttons laid out in a given number of columns. Init (with the chosen
+    /// item) and a click on a new choice call the delegate; Select only shows a choice.
     /// </summary>
     public class HorizontalListControl : UserControl
     {
@@ -58,6 +58,10 @@ namespace MetroIntelGenericUIFramework.UserControls
             this.selected = null;
             this.selectionChanged = selectionChanged;
             this.Select(selected);
+            if (this.selected != null)
+            {
+                selectionChanged?.Invoke(this.selected);
+            }
         }
 
         public virtual void Select(string item)

@@ -5,8 +5,8 @@ using MetroIntelGenericUIFramework.Common.Utils;
 namespace MetroIntelGenericUIFramework.UserControls
 {
     /// <summary>
-    /// One tab per item in a row. Unlike the lists, Select (not Init) also calls the delegate, so
-    /// the page shows the section of the tab it selects.
+    /// One tab per item in a row. Like the lists, Init calls the delegate once; unlike them, Select
+    /// calls it too, so the page shows the section of the tab it selects.
     /// </summary>
     public class TabControl : HorizontalListControl
     {
