@@ -56,10 +56,12 @@ namespace GfxUIMetro
         /// </summary>
         public void EnableRestoreDefaultButton(bool bEnable)
         {
+            (currentPage as Media.MediaMainPage)?.EnableRestoreDefaultButton(bEnable);
         }
 
         private void ShowPage(MainPage page)
         {
+            (currentPage as Media.MediaMainPage)?.AbortMediaLivePreviewThread();
             currentPage = page;
             pageHost.Children.Clear();
             pageHost.Children.Add(page);
@@ -83,6 +85,10 @@ namespace GfxUIMetro
             else if (title == Utils.LoadResource("MainWindowTools"))
             {
                 page = new Options.OptionsMainPage();
+            }
+            else if (title == Utils.LoadResource("MainWindowMedia"))
+            {
+                page = new Media.MediaMainPage();
             }
             if (page != null)
             {
@@ -111,6 +117,26 @@ namespace GfxUIMetro
             if (currentPage is Options.OptionsMainPage && visibility == Visibility.Visible)
             {
                 ((Options.OptionsMainPage)currentPage).EnableApplyCancelButton();
+            }
+            Media.MediaMainPage mediaPage = currentPage as Media.MediaMainPage;
+            if (mediaPage != null)
+            {
+                mediaPage.AnimateApplyButton(visibility);
+                // The change shows in the preview once, after the timer's 300 ms.
+                mediaPage.MediaLivePreviewTimer.Start();
+            }
+        }
+
+        /// <summary>
+        /// On leaving, the Media page offers to save a changed profile and stops its preview thread.
+        /// </summary>
+        private void MainWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            Media.MediaMainPage mediaPage = currentPage as Media.MediaMainPage;
+            if (mediaPage != null)
+            {
+                mediaPage.DetectMediaProfileChangesDuringAppClose();
+                mediaPage.AbortMediaLivePreviewThread();
             }
         }
 

@@ -86,8 +86,11 @@ namespace GfxUIMetro.Power
 
         private void PlanChanged(string selection)
         {
-            power.powerInfo.PowerPlan = (uint)Array.IndexOf(plans, selection) + 1;
-            power.IsServiceReq = gfxFunc.SET_REQUEST;
+            if (!bShowing)
+            {
+                power.powerInfo.PowerPlan = (uint)Array.IndexOf(plans, selection) + 1;
+                power.IsServiceReq = gfxFunc.SET_REQUEST;
+            }
         }
 
         private void FeatureClick(object sender, RoutedEventArgs e)
