@@ -72,6 +72,7 @@ namespace GfxUIMetro
         {
             string title = (string)((FrameworkElement)e.OriginalSource).Tag;
             MainPage page = null;
+            if (title == Utils.LoadResource("DisplayDevice")) page = new Display.DisplayMainPage();
             if (page != null)
             {
                 ShowPage(page);
@@ -91,6 +92,7 @@ namespace GfxUIMetro
         /// </summary>
         private void AnimateApplyOnPage(Visibility visibility)
         {
+            (currentPage as Display.DisplayMainPage)?.AnimateApplyButton(visibility);
         }
 
         private static bool IsScreenLandscape()

@@ -14,7 +14,6 @@ namespace GfxUIMetro.CustomControls
     using System.Windows.Input;
     using System.Windows.Markup;
     using System.Windows.Threading;
-    using PrivoFen;
 
     public class ProfileNameDialog : Window, IComponentConnector
     {

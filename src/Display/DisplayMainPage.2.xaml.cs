@@ -5,7 +5,6 @@ namespace GfxUIMetro.Display
     using GfxUIMetro.HelperClasses;
     using GfxUIMetro.HelperClasses.Win32API;
     using MetroIntelGenericUIFramework.UserControls;
-    using MetroIntelGenericUIFramework.UserInterfaceHelpers;
     using ServiceLibrary;
     using System;
     using System.Collections.Generic;

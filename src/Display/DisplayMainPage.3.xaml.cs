@@ -1,4 +1,3 @@
-using MetroIntelGenericUIFramework.GfxMetroHostServices;
 using MetroIntelGenericUIFramework;
 using MetroIntelGenericUIFramework.Common.Utils;
 using MetroIntelGenericUIFramework.ViewModels;
@@ -10,7 +9,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System.Globalization;
 using System.Timers;
-using MetroIntelGenericUIFramework.HwConfigUtils;
 using MetroIntelGenericUIFramework.CustomControls;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using ServiceLibrary;

@@ -1,15 +1,11 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using GfxUIMetro.Common.Utils;
 using ServiceLibrary;
 using GfxUIMetro.HelperClasses.Win32API;
 using MetroIntelGenericUIFramework.Common.Utils;
-using GfxUIMetro.HelperClasses.UIHelpers;
-using GfxUIMetro.Bmg;
 using System.Windows.Interop;
 using MetroIntelGenericUIFramework.ViewModels;
-using GfxUIMetro.Multiple_Display_Configuration;
 using MetroIntelGenericUIFramework.CustomControls;
 
 namespace GfxUIMetro.Display

@@ -7,18 +7,10 @@ using System.Windows.Controls.Primitives;
 using System.Runtime.Remoting.Proxies;
 using System.Runtime.Remoting.Messaging;
 using System.Linq;
-using GfxUIMetro.Monitors;
 using GfxUIMetro.CustomControls;
-using GfxUIMetro.Miracast;
-using GfxUIMetro.Power;
-using GfxUIMetro.Graphics;
-using GfxUIMetro.Dialogs;
 using MetroIntelGenericUIFramework.UserControls;
 using MetroIntelGenericUIFramework.CustomControls;
 using ServiceLibrary;
-using GfxModeChange;
-using GfxUIMetro.MetroSettings;
-using GfxUIEx;
 
 namespace GfxUIMetro.Display
 {

@@ -15,7 +15,6 @@ using System.Globalization;
 
 
 using GfxUIMetro.CustomControls;
-using GfxUIMetro.ViewModel;
 
 
 
@@ -106,7 +105,7 @@ namespace GfxUIMetro.Display
             }
             if (instanceColor.gamutExpansion != null && instanceColor.gamutExpansion.bSupported)
             {
-                DisplaySettingsWindowInstance.DisplayColorControlInstance.sliderWideGamut.Value = instanceColor.gamutExpansion.GamutExpansionLevel;
+                DisplaySettingsWindowInstance.DisplayColorControlInstance.sliderWideGamut.Value = instanceColor.gamutExpansion.GamutExpansionLevel - 1;
             }
             if (instanceColor.narrowGamut != null && instanceColor.narrowGamut.bSupported)
             {
@@ -375,7 +374,7 @@ namespace GfxUIMetro.Display
 
             CDisplayConfig CDisplayData = new CDisplayConfig();
             CDisplayConfig.CSystemConfig sysConfig = new CDisplayConfig.CSystemConfig();
-            CDisplayData.GetConfiguration(out sysConfig);
+            CDisplayData.GetConfiguration(ref sysConfig);
 
             for (dCount = 0; dCount < numberOfDevices; dCount++)
             {

@@ -1,7 +1,6 @@
 namespace GfxUIMetro.Display
 {
     using GfxUIMetro;
-    using MetroIntelGenericUIFramework.DialogBoxes;
     using MetroIntelGenericUIFramework.UserControls;
     using System;
     using System.Collections.Generic;
@@ -105,7 +104,7 @@ namespace GfxUIMetro.Display
                 menuoptions.Add(audioSettingsString);
             }
 
-            headergrid.PageTitle = GFXConstants.gfxFunc.appName;
+            headergrid.PageTitle = gfxFunc.appName;
             headergrid.AddMenu(menuoptions, Utils.LoadResource("MainWindowDisplay"), new MetroIntelGenericUIFramework.Common.Delegates.MenuItemClickDelegate(MenuSelectionChanged));
 
             this.Loaded += new RoutedEventHandler(this.DisplayMainPageLoaded);

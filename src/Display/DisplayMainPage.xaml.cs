@@ -9,14 +9,6 @@ namespace GfxUIMetro.Display
     using System.Windows.Documents;
     using System.Windows.Media;
     using System.Windows.Media.Animation;
-    using GfxUIMetro.Settings;
-    using GfxUIMetro.Common;
-    using GfxUIMetro.Diagnostic;
-    using GfxUIMetro.Common.Telemetry;
-    using GfxUIMetro.Common.Logger;
-    using GfxUIMetro.Common.Telemetry.RemoteApplicationInsights;
-    using GfxUIMetro.Common.Telemetry.ClientComEvents;
-    using GfxUIMetro.Common.Notification;
     using MetroIntelGenericUIFramework.Common;
     using MetroIntelGenericUIFramework.UserControls;
     using ServiceLibrary;

@@ -4,11 +4,9 @@ using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Forms.VisualStyles;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using ServiceLibrary;
-using DPlus.Common;
 
 namespace GfxUIMetro.Display
 {
@@ -510,7 +508,7 @@ namespace GfxUIMetro.Display
                     return;
                 }
                 
-                CDisplayConfig curConfig = DeviceData.CurConfig;
+                CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
                 // Holds the previous device IDs, at most three, for MakeConfigValid, which is told
                 // slot 0 was the one changed.
                 uint[] displayConfigArr = new uint[3];
@@ -584,7 +582,7 @@ namespace GfxUIMetro.Display
                     return;
                 }
 
-                CDisplayConfig curConfig = DeviceData.CurConfig;
+                CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
                 uint[] displayConfigArr = new uint[3];
                 for (ushort displayIndex = 0; displayIndex < ResolutionData.curTopology.U32NumOfPaths; displayIndex++)
                 {
@@ -650,7 +648,7 @@ namespace GfxUIMetro.Display
                     return;
                 }
                 
-                CDisplayConfig curConfig = DeviceData.CurConfig;
+                CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
                 uint[] displayConfigArr = new uint[3];
                 for (ushort displayIndex = 0; displayIndex < ResolutionData.curTopology.U32NumOfPaths; displayIndex++)
                 {

@@ -26,6 +26,27 @@ namespace ServiceLibrary
             G4_USR_PROFILE_CFG_VERSION1 = 1
         }
     }
+
+    /// <summary>Display profile values as the delete path names them; they are those above and in ServiceLibrary.Utils.</summary>
+    public enum eProfilesUICategory : uint
+    {
+        PROFILES_REGISTRY_PROFILE = (uint)ProfilesConstants.enUiProfileCategories.DISPLAY
+    }
+
+    public enum eProfilesUIOps : uint
+    {
+        PROFILES_REGISTRY_OPS_DELETE = (uint)Utils.CUI_PROFILE_OPS.CUI_PROFILE_OP_DELETE
+    }
+
+    public enum eProfilesPreference : uint
+    {
+        PROFILES_DISPLAY_PROFILE = (uint)ProfilesConstants.enBitMaskProfilePrefernece.DEFAULT
+    }
+
+    public enum eEscapeEvent : uint
+    {
+        ESF_Profiles = RSParam.ApplyResult.PROFILE_DISPLAY_SUCCESS_MASK
+    }
 }
 
 namespace ServiceLibrary.Utils
