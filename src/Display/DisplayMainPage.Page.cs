@@ -157,13 +157,15 @@ namespace GfxUIMetro.Display
         }
 
         /// <summary>
-        /// Writes the staged configuration (the flags of DeviceData and ResolutionData name it; the
-        /// colour is already set) and the changed HDMI settings. The user keeps them within the
-        /// countdown, or the configuration the dispatcher backed up before writing comes back.
+        /// Writes the staged configuration (the selected topology with the layout of the tiles and
+        /// the colorimetry; the colour is already set) and the changed HDMI settings. The user keeps
+        /// them within the countdown, or the configuration the dispatcher backed up before writing
+        /// comes back.
         /// </summary>
         private void OnApply()
         {
             colorData.IsServiceReq = GfxService.NO_SERVICE;
+            DeviceData.IsServiceReq = ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
             dspSettings.DisplayInstance = dspSettings;
             if (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsModified)
             {

@@ -1,4 +1,4 @@
-// Stand-in for the driver's service library: display configuration, topology, modes and their queries. Written from its callers in src/.
+// Stand-in for the driver's service library: display configuration, topology, modes, their queries and their settings. Written from its callers in src/.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -404,7 +404,7 @@ namespace ServiceLibrary
             }
         }
 
-        /// <summary>HDMI options of one display; PAR counts from 1, QRange from 0.</summary>
+        /// <summary>HDMI options of one display; PAR counts from 1 (4:3, 16:9), QRange from 0 (limited, full).</summary>
         public class CHDMIInfo
         {
             public uint uiDeviceID, uiFlags, uiPAR, uiQRange;
@@ -498,6 +498,41 @@ namespace ServiceLibrary
         }
 
         /// <summary>
+        /// Makes the topology current when each of its paths names a connected display, once, in a
+        /// mode, rotation and scaling the display offers. Outside extended mode every display shows
+        /// the desktop from the origin; a display's right and bottom edges follow from its mode.
+        /// </summary>
+        public bool SetConfiguration(CTopology topology)
+        {
+            CTopology t = Copy.Deep(topology);
+            t.PathInfo.RemoveRange((int)t.U32NumOfPaths, t.PathInfo.Count - (int)t.U32NumOfPaths);
+            if (!t.IsValid())
+            {
+                return false;
+            }
+            foreach (CPathInfo p in t.PathInfo)
+            {
+                AdapterDisplay display = Adapter.Find(p.TargetDevice.U32DeviceID);
+                CMode m = p.currentMode;
+                if (!display.Modes().IsRefreshRateSupported(m.U16RefreshRate, m.U16HzRes, m.U16VtRes, m.BInterlaceFlag) || (m.U16Rotation & display.RotationCaps) == 0
+                    || (m.compensationArgs.U16Compensation & ~display.ScalingCaps) != 0)
+                {
+                    return false;
+                }
+                bool portrait = (m.U16Rotation & 5) != 0;
+                if (!t.OpMode.IsExtended)
+                {
+                    p.Position.ILeft = p.Position.ITop = 0;
+                }
+                p.Position.IRight = p.Position.ILeft + (portrait ? m.U16VtRes : m.U16HzRes);
+                p.Position.IBottom = p.Position.ITop + (portrait ? m.U16HzRes : m.U16VtRes);
+            }
+            t.OpMode.U16NActiveDevices = (ushort)t.U32NumOfPaths;
+            Adapter.Topology = t;
+            return true;
+        }
+
+        /// <summary>
         /// Fills <paramref name="modes"/> for the path asking for the granular list: its display's
         /// modes, in clone or collage only the resolutions every active display has, and with three
         /// displays active only modes the shared bandwidth carries (then flag 2).
@@ -573,6 +608,26 @@ namespace ServiceLibrary
             return true;
         }
 
+        /// <summary>
+        /// Sets the custom sizes (in percent, in options.currentMode) of the display's scaling; the
+        /// display shows them while its scaling option is custom. False for a display without custom
+        /// scaling or a size over 100.
+        /// </summary>
+        public bool SetAspectRatioSettings(ref CAspectOptions options)
+        {
+            uint id = options.curDevice.U32DeviceID;
+            AdapterDisplay display = Adapter.Find(id);
+            CPathInfo path = Adapter.Topology.PathInfo.Find(p => p.TargetDevice.U32DeviceID == id);
+            CCompensation custom = options.currentMode.compensationArgs;
+            if (display == null || path == null || (display.ScalingCaps & 8) == 0 || custom.U16CustomX > 100 || custom.U16CustomY > 100)
+            {
+                return false;
+            }
+            path.currentMode.compensationArgs.U16CustomX = custom.U16CustomX;
+            path.currentMode.compensationArgs.U16CustomY = custom.U16CustomY;
+            return true;
+        }
+
         public bool GetS3DCaps(ref CS3DCaps caps)
         {
             AdapterDisplay display = Adapter.Find(caps.DisplayDev.U32DeviceID);
@@ -587,6 +642,21 @@ namespace ServiceLibrary
                 return false;
             }
             info = Copy.Deep(display.Hdmi);
+            return true;
+        }
+
+        /// <summary>Writes the HDMI options the display has (its flags say which); false for a display without HDMI or a value out of range.</summary>
+        public bool SetHDMIInfo(ref CHDMIInfo info)
+        {
+            AdapterDisplay display = Adapter.Find(info.uiDeviceID);
+            if (display == null || display.Hdmi == null || info.uiPAR < 1 || info.uiPAR > 2 || info.uiQRange > 1)
+            {
+                return false;
+            }
+            CHDMIInfo hdmi = display.Hdmi;
+            hdmi.uiPAR = (hdmi.uiFlags & (uint)IHDMIInfo.Flags.PAR_SUPPORTED) != 0 ? info.uiPAR : hdmi.uiPAR;
+            hdmi.uiQRange = (hdmi.uiFlags & (uint)IHDMIInfo.Flags.QRANGE_SUPPORTED) != 0 ? info.uiQRange : hdmi.uiQRange;
+            hdmi.bITContent = (hdmi.uiFlags & (uint)IHDMIInfo.Flags.ITCONTENT_SUPPORTED) != 0 ? info.bITContent : hdmi.bITContent;
             return true;
         }
 

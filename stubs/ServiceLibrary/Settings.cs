@@ -1,6 +1,7 @@
-// Stand-in for the driver's service library: driver information, driver DWORD values, power and audio settings. Written from its callers in src/.
+// Stand-in for the driver's service library: driver information, driver DWORD values, colour and colorimetry settings, power and audio settings. Written from its callers in src/.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ServiceLibrary
 {
@@ -47,6 +48,82 @@ namespace ServiceLibrary
             }
             colorimetry = (CheckBoxFeature)display.Colorimetry.Clone();
             flags = display.ColorimetryFlags;
+            return true;
+        }
+
+        /// <summary>Turns the display's extended colorimetry on or off; false for a display without it.</summary>
+        public static bool SetCOLORIMETRYInfo(CDevice device, CheckBoxFeature colorimetry)
+        {
+            AdapterDisplay display = Adapter.Find(device.U32DeviceID);
+            if (display == null || !display.Colorimetry.bSupported)
+            {
+                return false;
+            }
+            display.Colorimetry.bEnabled = colorimetry.bEnabled;
+            return true;
+        }
+
+        /// <summary>Fills <paramref name="info"/> with the colour of the display in its <c>device</c>.</summary>
+        public static bool GetColorInfo(ColorInfo info)
+        {
+            AdapterDisplay display = Adapter.Find(info.device.U32DeviceID);
+            if (display == null)
+            {
+                return false;
+            }
+            ColorInfo c = Copy.Deep(display.Color);
+            info.bGammaSupport = c.bGammaSupport;
+            info.bHLSSupport = c.bHLSSupport;
+            info.Gamma = c.Gamma;
+            info.Brightness = c.Brightness;
+            info.Contrast = c.Contrast;
+            info.Hue = c.Hue;
+            info.Saturation = c.Saturation;
+            info.gammaRamp = c.gammaRamp;
+            info.gamutExpansion = c.gamutExpansion;
+            info.narrowGamut = c.narrowGamut;
+            return true;
+        }
+
+        /// <summary>
+        /// Writes gamma, brightness and contrast of <paramref name="info"/> to its display and, when
+        /// asked, hue and saturation, wide gamut and colour accuracy; a value out of its range is
+        /// refused. The display's new gamma ramp is read back into <paramref name="info"/>.
+        /// </summary>
+        public static bool SetColorInfo(ColorInfo info, bool hueSaturation, bool wideGamut, bool narrowGamut)
+        {
+            AdapterDisplay display = Adapter.Find(info.device.U32DeviceID);
+            if (display == null || !display.Color.bGammaSupport)
+            {
+                return false;
+            }
+            ColorInfo c = display.Color;
+            bool set = Set(c.Gamma, info.Gamma) & Set(c.Brightness, info.Brightness) & Set(c.Contrast, info.Contrast);
+            if (hueSaturation && c.bHLSSupport)
+            {
+                set &= Set(c.Hue, info.Hue) & Set(c.Saturation, info.Saturation);
+            }
+            if (wideGamut && c.gamutExpansion.bSupported && info.gamutExpansion.GamutExpansionLevel >= 1 && info.gamutExpansion.GamutExpansionLevel <= 9)
+            {
+                c.gamutExpansion.GamutExpansionLevel = info.gamutExpansion.GamutExpansionLevel;
+                c.gamutExpansion.bEnabled = info.gamutExpansion.bEnabled;
+            }
+            if (narrowGamut && c.narrowGamut.bSupported)
+            {
+                c.narrowGamut.bEnabled = info.narrowGamut.bEnabled;
+            }
+            c.UpdateGammaRamp();
+            info.gammaRamp = Copy.Deep(c.gammaRamp);
+            return set;
+        }
+
+        static bool Set(ColorFeature target, ColorFeature value)
+        {
+            if (value.I32CurrentValues.Any(v => v < target.I32MinValue || v > target.I32MaxValue))
+            {
+                return false;
+            }
+            target.I32CurrentValues = (int[])value.I32CurrentValues.Clone();
             return true;
         }
     }

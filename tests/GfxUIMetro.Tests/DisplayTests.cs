@@ -1,0 +1,53 @@
+using System.Linq;
+using ServiceLibrary;
+using Xunit;
+
+namespace GfxUIMetro.Tests
+{
+    public class DisplayTests
+    {
+        [Fact]
+        public void ScalingOffersTheSupportedOptionsAndMapsEachBackToItsValue()
+        {
+            // The panel of the stand-in offers centre, full screen and aspect ratio (0x7), not custom.
+            Utils.CIntStringPair[] offered = Utils.ScalingStrings.Where(s => s.ToString() != string.Empty && s.IsSupported(0x7)).ToArray();
+            Assert.Equal(new ushort[] { 1, 2, 4 }, offered.Select(s => Utils.GetScalingValue(s.ToString())).ToArray());
+            Assert.False(Utils.ScalingStrings.Single(s => s.u32Value == 8).IsSupported(0x7));
+        }
+
+        [Fact]
+        public void RotationTextsMapToTheirBitsInOrderOfAngle()
+        {
+            Assert.Equal(new uint[] { 8, 1, 2, 4 }, Utils.RotationStrings.Select(r => r.u32Value).ToArray());
+            foreach (ushort rotation in new ushort[] { 8, 1, 2, 4 })
+            {
+                Assert.Equal(rotation, Utils.GetRotationValue(Utils.GetRotationString(rotation)));
+            }
+        }
+
+        [Fact]
+        public void AnUnknownOrMissingChoiceHasNoValue()
+        {
+            Assert.Equal(0, Utils.GetRotationValue(null));
+            Assert.Equal(0, Utils.GetScalingValue(string.Empty));
+            Assert.Equal(0, Utils.GetOpModeValue("Twin"));
+        }
+
+        [Fact]
+        public void OperatingModesWithATextAreOfferedAndMapBack()
+        {
+            Assert.Equal(string.Empty, Utils.GetOpModeDisplayString((uint)eViewType.TWIN));
+            foreach (eViewType mode in new[] { eViewType.SPSD, eViewType.CLONE, eViewType.EXTENDED, eViewType.COLLAGE })
+            {
+                Assert.Equal(mode, (eViewType)Utils.GetOpModeValue(Utils.GetOpModeDisplayString((uint)mode)));
+            }
+        }
+
+        [Fact]
+        public void ColorDepthsHaveDistinctTexts()
+        {
+            Assert.Equal("32 Bit", Utils.GetColorDepthString(32));
+            Assert.NotEqual(Utils.GetColorDepthString(16), Utils.GetColorDepthString(32));
+        }
+    }
+}
