@@ -25,7 +25,6 @@ namespace GfxUIMetro.Display
     public static class GUIConstants
     {
         public const int WM_CUI_AVAILABLE_MODES_MSG = 0x8001;
-        public const int WM_CUI_CUSTOM_SCALING_MSG = 0x8002;
         public const int WP_MESSAGE = 1;
     }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -17,7 +16,10 @@ namespace GfxUIMetro.Display
     /// </summary>
     public partial class DisplayMainPage
     {
-        private const int WM_CUI_CUSTOM_SCALING_MSG = GUIConstants.WM_CUI_CUSTOM_SCALING_MSG;
+        /// <summary>
+        /// Tells the driver's companion dialog of new custom scaling sizes.
+        /// </summary>
+        private const int WM_CUI_CUSTOM_SCALING_MSG = GUIConstants.WM_CUI_AVAILABLE_MODES_MSG + 1;
 
         public MainWindow wndParent;
         public ObservableCollection<string> menuoptions;
