@@ -74,7 +74,11 @@ namespace GfxUIMetro
         {
             string title = (string)((FrameworkElement)e.OriginalSource).Tag;
             MainPage page = null;
-            if (title == Utils.LoadResource("MainWindowThreeD"))
+            if (title == Utils.LoadResource("DisplayDevice"))
+            {
+                page = new Display.DisplayMainPage();
+            }
+            else if (title == Utils.LoadResource("MainWindowThreeD"))
             {
                 page = new ThreeDPage.ThreeDSettingsTab();
             }
@@ -109,6 +113,7 @@ namespace GfxUIMetro
         /// </summary>
         private void AnimateApplyOnPage(Visibility visibility)
         {
+            (currentPage as Display.DisplayMainPage)?.AnimateApplyButton(visibility);
             if (currentPage is ThreeDPage.ThreeDSettingsTab && visibility == Visibility.Visible)
             {
                 ((ThreeDPage.ThreeDSettingsTab)currentPage).EnableApplyCancelbutton();
