@@ -315,7 +315,7 @@ namespace GfxUIMetro.Media
         }
         /// <summary>
         /// This is called after the user confirms Apply. The current values become the new rollback
-        /// point for each section that exists.
+        /// point for each section that exists, and the selected profile the one Cancel returns to.
         /// </summary>
         public void BackUpMediaValues()
         {
@@ -330,6 +330,8 @@ namespace GfxUIMetro.Media
 
             if (IsMediaGamutInitialized)
                 this.MediaGamut.BackUpGamutValues();
+
+            OnProfilesApply();
         }
 
         /// <summary>
@@ -1396,8 +1398,8 @@ namespace GfxUIMetro.Media
                 }
                 else
                 {
-                    bool isDefaultCaseInsensitive = newprstrdata.Equals(Utils.LoadResource("ProfileComboDefault"));
-                    bool isCsCaseInsensitive = newprstrdata.Equals("Current Settings");
+                    bool isDefaultCaseInsensitive = newprstrdata.Equals(Utils.LoadResource("ProfileComboDefault"), StringComparison.OrdinalIgnoreCase);
+                    bool isCsCaseInsensitive = newprstrdata.Equals("Current Settings", StringComparison.OrdinalIgnoreCase);
                     if (IsSystemProfileCaseInsensitive(newprstrdata))
                     {
                         string msgText = Utils.LoadResource("ProfilesErrorInvalidOperation");
