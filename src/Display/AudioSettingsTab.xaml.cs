@@ -63,8 +63,8 @@ namespace GfxUIMetro.Display
         }
 
         /// <summary>
-        /// Asks whether to apply a pending audio change before the user leaves the tab; true keeps
-        /// the user on the tab.
+        /// Asks whether to discard a pending audio change and leave the tab; true keeps the user on
+        /// the tab.
         /// </summary>
         public bool ShowDisplaySelectWarningMessage()
         {
@@ -79,7 +79,7 @@ namespace GfxUIMetro.Display
                 return true;
             }
 
-            ApplyAudioSettings();
+            GetAudioSettingsFromDriver();
             return false;
         }
 

@@ -570,9 +570,8 @@ namespace GfxUIMetro.Display
             var selectColor = (EnumUIColorIndex)DisplaySettingsWindowInstance.DisplayGeneralSettingsControlVM.SelectedColorOption;
 
             // This reverses the scaling used when loading: slider 2.25 rounds to 2.2 (banker's
-            // rounding on .5), and 2.2 × 100 gives 220. Because of the double truncation, a result
-            // such as 219.99… would become 219.
-            int value = (int)(Math.Round(GammaSliderViewModel.Value, 1) * 100);
+            // rounding on .5), and 2.2 × 100 gives 220.
+            int value = (int)Math.Round(Math.Round(GammaSliderViewModel.Value, 1) * 100);
             switch (selectColor)
             {
                 case EnumUIColorIndex.All:

@@ -83,7 +83,7 @@ namespace GfxUIMetro.Display
         }
 
         /// <summary>
-        /// With a change pending, the user applies it before going home or stays on the page.
+        /// With a change pending, the user discards it and goes home, or stays on the page.
         /// </summary>
         public override bool HomePageClicked()
         {

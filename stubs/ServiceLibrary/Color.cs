@@ -83,13 +83,17 @@ namespace ServiceLibrary
         public GamutExpansion gamutExpansion = new GamutExpansion();
         public NarrowGamut narrowGamut = new NarrowGamut();
 
+        /// <summary>
+        /// A wide panel has wide gamut and colour accuracy, a monitor hue and saturation: the page
+        /// compares them as one or the other.
+        /// </summary>
         internal static ColorInfo Device(CDevice device, bool widePanel)
         {
             ColorInfo c = new ColorInfo
             {
                 device = (CDevice)device.Clone(),
                 bGammaSupport = true,
-                bHLSSupport = true,
+                bHLSSupport = !widePanel,
                 Gamma = ColorFeature.Of(30, 280, 100),
                 Brightness = ColorFeature.Of(-50, 50, 0),
                 Contrast = ColorFeature.Of(0, 100, 50),
