@@ -133,10 +133,11 @@ namespace GfxUIMetro
         }
 
         /// <summary>
-        /// On leaving, the Media page offers to save a changed profile and stops its preview thread.
+        /// On leaving, the Display or Media page offers to save a changed profile; Media stops its preview thread.
         /// </summary>
         private void MainWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            (currentPage as Display.DisplayMainPage)?.DetectDisplayProfileChangesDuringAppClose();
             Media.MediaMainPage mediaPage = currentPage as Media.MediaMainPage;
             if (mediaPage != null)
             {

@@ -41,7 +41,7 @@ namespace GfxUIMetro
                     else
                     {
                         d.displaySettings.sysConfig = p.SysConfig;
-                        d.displaySettings.colorData = (CColor[])p.Colors;
+                        d.displaySettings.colorData = System.Array.ConvertAll(p.Colors, AsCColor);
                         d.displaySettings.uiProfilePreference = p.Preference;
                         d.displaySettings.uiVersion = p.Version;
                     }
@@ -86,6 +86,23 @@ namespace GfxUIMetro
             SavedProfile[] own = Adapter.Profiles.Where(p => p.Category == (uint)l.ProfileCategory).ToArray();
             l.userProfiles = own.Where(p => p.Preference != (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM).Select(p => p.Name).ToArray();
             l.systemProfiles = own.Where(p => p.Preference == (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM).Select(p => p.Name).ToArray();
+        }
+
+        /// <summary>
+        /// A colour the driver keeps in its own type (a system profile's) comes back as the page's.
+        /// </summary>
+        private static CColor AsCColor(ColorInfo c)
+        {
+            CColor color = c as CColor;
+            if (c != null && color == null)
+            {
+                color = new CColor();
+                foreach (System.Reflection.FieldInfo f in typeof(ColorInfo).GetFields())
+                {
+                    f.SetValue(color, f.GetValue(c));
+                }
+            }
+            return color;
         }
 
         private static SavedProfile FindProfile(string name, uint category)

@@ -263,9 +263,12 @@ namespace GfxUIMetro.Display
             return wndParent.m_gfxFunc.m_builder.profilesList.userProfiles?.Contains(profileName) == true;
         }
 
+        /// <summary>
+        /// The name is a system profile's in any case.
+        /// </summary>
         private bool IsSystemProfile(string profileName)
         {
-            return wndParent.m_gfxFunc.m_builder.profilesList.systemProfiles?.Contains(profileName) == true;
+            return wndParent.m_gfxFunc.m_builder.profilesList.systemProfiles?.Any(name => string.Compare(name, profileName, true) == 0) == true;
         }
 
         private bool IsDisplayProfileNameWithCaseInversion(string profileName)
@@ -320,7 +323,8 @@ namespace GfxUIMetro.Display
 
         /// <summary>
         /// Stages the profile's configuration in the page for Apply and sets its colours at once,
-        /// as the colour controls do.
+        /// as the colour controls do. A system profile, which the driver never changes, can't be
+        /// deleted or renamed.
         /// </summary>
         private void UpdateDisplayProfileDataToUI(CProfilesData profilesData)
         {
@@ -357,6 +361,7 @@ namespace GfxUIMetro.Display
             UpdateModeAndDevices();
             IsInternalUpdate = false;
             DeviceData.IsServiceReq = ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
+            deleteButton.IsEnabled = renameButton.IsEnabled = deleteButton.IsEnabled && !IsSystemProfile(profilesData.profileName);
         }
     }
 }

@@ -285,9 +285,9 @@ namespace GfxUIMetro.Display
         private void ValidateAndCreateNewDisplayProfile()
         {
             string fileName = this.ProfilesSelectedItem;
-            // The default entry is never saved under its own name, so a fresh name is asked for.
-            // Any other selection is used as the target name directly.
-            if (this.ProfilesSelectedItem == Utils.LoadResource("ProfileComboDefault"))
+            // The default entry and a system profile are never saved under their own names, so a
+            // fresh name is asked for. Any other selection is used as the target name directly.
+            if (this.ProfilesSelectedItem == Utils.LoadResource("ProfileComboDefault") || IsSystemProfile(this.ProfilesSelectedItem))
             {
                 fileName = LaunchDisplayProfileNameDialog();
             }

@@ -55,6 +55,7 @@ namespace ServiceLibrary
             SavedProfile.MediaPreset("Brighten Movie", 10, 1.1, 1.0),
             SavedProfile.MediaPreset("Darken Movie", -10, 0.9, 1.0),
             SavedProfile.MediaPreset("Vivid Colors", 0, 1.1, 1.4),
+            SavedProfile.DisplayPreset("Default Profile"),
         };
 
         internal static AdapterDisplay Find(uint id)
@@ -355,6 +356,21 @@ namespace ServiceLibrary
                 Category = (uint)Utils.CUI_PROFILE_CATEGORY.CUI_PROFILE_TYPE_BASIC_SETTINGS,
                 Preference = (uint)Utils.CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM,
                 Media = m,
+            };
+        }
+
+        /// <summary>The display configuration the adapter starts in, with its displays' colour as they start.</summary>
+        internal static SavedProfile DisplayPreset(string name)
+        {
+            CDC.CSystemConfig config = null;
+            new CDC().GetConfiguration(ref config);
+            return new SavedProfile
+            {
+                Name = name,
+                Category = (uint)ProfilesConstants.enUiProfileCategories.DISPLAY,
+                Preference = (uint)Utils.CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM,
+                SysConfig = config,
+                Colors = config.DispCfg.Select(c => Copy.Deep(Adapter.Find(c.DisplayDev.U32DeviceID)?.Color)).ToArray(),
             };
         }
 
