@@ -83,7 +83,7 @@ namespace GfxUIMetro.Display
         }
 
         /// <summary>
-        /// With a change pending, the user applies it before going home or stays on the page.
+        /// With a change pending, the user discards it and goes home, or stays on the page.
         /// </summary>
         public override bool HomePageClicked()
         {
@@ -101,6 +101,7 @@ namespace GfxUIMetro.Display
                 }
 
                 OnCloseDisplay();
+                CancelCollageStatus();
                 OnAdvancedDisplayCancel();
             }
 
@@ -137,6 +138,7 @@ namespace GfxUIMetro.Display
             else if (button == cancelButton)
             {
                 OnCloseDisplay();
+                CancelCollageStatus();
                 OnAdvancedDisplayCancel();
                 UpdateCurrentSettingsData();
                 AnimateApplyButton(Visibility.Collapsed);
@@ -178,6 +180,7 @@ namespace GfxUIMetro.Display
             if (GfxMessageBoxResult.Yes == GfxMessageBoxControl.ShowDialogMe(wndParent, WindowStartupLocation.CenterOwner, Utils.LoadResource("ApplyButtonConfirmationMessage"), gfxFunc.appName,
                 GfxMessageBoxImage.Warning, GfxMessageBoxButton.YesNo, new List<string> { Utils.LoadResource("Yes"), Utils.LoadResource("No") }, true, 15, Utils.LoadResource("ApplyButtonRevertMessage")))
             {
+                UpdateCollageStatus();
                 UpdateCurrentSettingsData();
                 BackupCurrentSettings();
                 BackupCustomScaling();
@@ -188,6 +191,7 @@ namespace GfxUIMetro.Display
             {
                 CBackUpDisplayData backup = wndParent.m_gfxFunc.BackUpDisplayData;
                 ResolutionData.selTopology = CDisplayConfig.CTopology.DeepCopy(backup.BackupTopology);
+                CancelCollageStatus();
                 for (int i = 0; i < ResolutionData.Resolutions.Length; i++)
                 {
                     ResolutionData.Resolutions[i].COLORIMETRYSettings = (CheckBoxFeature)backup.COLORIMETRYSettings[i].Clone();
@@ -221,6 +225,17 @@ namespace GfxUIMetro.Display
             if (!bIsInit)
             {
                 DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
+            }
+        }
+
+        /// <summary>
+        /// In extended mode the tiles follow a changed choice of displays (their sizes and names).
+        /// </summary>
+        private void MultipleDisplaysConfigurationChanged()
+        {
+            if (ResolutionData.selTopology.OpMode.IsExtended)
+            {
+                InitMonitors();
             }
         }
 

@@ -158,6 +158,7 @@ namespace GfxUIMetro.Display
             MultipleDisplaysWindowInstance.RemoveRestoreDefaultOption += new GfxUtils.SelectionChangedDelegate(RemoveRestoreDefaultsOption);
 
             MultipleDisplaysWindowInstance.CollageEnableSelectionChangedCallBack += new GfxUtils.MouseDownDelegate(this.CollageEnableSelectionChanged);
+            MultipleDisplaysWindowInstance.ConfigurationChangedCallBack += new GfxUtils.SelectionChangedDelegate(this.MultipleDisplaysConfigurationChanged);
             this.applyButton = new AppBarButton(Utils.LoadResource("AppBarApply"), AppBarButton.AppBarButtonType.Apply);
             this.cancelButton = new AppBarButton(Utils.LoadResource("Cancel"), AppBarButton.AppBarButtonType.Cancel);
             this.restoreDefaultsButton = new AppBarButton(Utils.LoadResource("AppBarRestoreDefault"), AppBarButton.AppBarButtonType.Restore);

@@ -20,7 +20,7 @@ namespace GfxUIMetro.Display
         public int NumActiveDevices;
 
         public GfxUtils.SelectionChangedDelegate OpModeSelectionChangedCallBack, PrimaryDisplaySelectionChangedCallBack, SecondaryDisplaySelectionChangedCallBack,
-            ThirdDisplaySelectionChangedCallBack, RemoveRestoreDefaultOption;
+            ThirdDisplaySelectionChangedCallBack, RemoveRestoreDefaultOption, ConfigurationChangedCallBack;
 
         /// <summary>
         /// Called with "Yes" or "No" when the user turns collage on or off.
@@ -65,8 +65,8 @@ namespace GfxUIMetro.Display
         public void InitCollageControls()
         {
             new CDisplayConfig.CTopology().GetCollageStatus(ref collageBackup);
-            collageList.Init(Utils.GetOpModeDisplayString((uint)eViewType.COLLAGE), new List<string> { Utils.LoadResource("Yes"), Utils.LoadResource("No") }, 2,
-                Utils.LoadResource(collageBackup ? "Yes" : "No"), CollageChanged);
+            collageList.Init(Utils.GetOpModeDisplayString((uint)eViewType.COLLAGE), new List<string> { Utils.LoadResource("Yes"), Utils.LoadResource("No") }, 2, null, CollageChanged);
+            collageList.Select(Utils.LoadResource(collageBackup ? "Yes" : "No"));
         }
 
         public eCollageType GetDefaultCollageType()
@@ -99,6 +99,7 @@ namespace GfxUIMetro.Display
             }
 
             new ApplyAnimationBase().ApplyVisibility = Visibility.Visible;
+            ConfigurationChangedCallBack?.Invoke();
         }
 
         public void ShowOptionsForExtended()
@@ -127,11 +128,33 @@ namespace GfxUIMetro.Display
             }
         }
 
+        /// <summary>
+        /// The collage engine goes on or off at once; the page then reads the driver's mode back,
+        /// and the user's collage mode is chosen again.
+        /// </summary>
         private void CollageChanged(string selection)
         {
             bool enable = selection == Utils.LoadResource("Yes");
+            string opMode = opModeList.CurrentSelected();
             new CDisplayConfig.CTopology().SetCollageStatus(enable, false);
             CollageEnableSelectionChangedCallBack?.Invoke(enable ? "Yes" : "No");
+            if (opModeList.CurrentSelected() != opMode)
+            {
+                SelectOpmode(opMode);
+                OpModeSelectionChangedCallBack?.Invoke();
+            }
+        }
+
+        /// <summary>
+        /// Hides the display choices beyond the number of active displays; the page shows the others.
+        /// </summary>
+        private void ActiveDevicesSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            Grid[] grids = { primaryDisplayGrid, secondaryDisplayGrid, thirdDisplayGrid };
+            for (int i = cmbActiveDevices.SelectedItem == null ? 0 : (ushort)cmbActiveDevices.SelectedItem; i < grids.Length; i++)
+            {
+                grids[i].Visibility = Visibility.Collapsed;
+            }
         }
 
         private void DeviceComboSelectionChanged(object sender, SelectionChangedEventArgs e)

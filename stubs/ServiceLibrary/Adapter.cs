@@ -89,18 +89,22 @@ namespace ServiceLibrary
             return t;
         }
 
-        /// <summary>Every single, clone and extended view the connected displays allow, in device order.</summary>
+        /// <summary>
+        /// Every single, clone and extended view the connected displays allow, in device order, and
+        /// collage views of displays of one native size (the panel and the HDMI monitor).
+        /// </summary>
         static CDC.CAvailableConfigs NewAvailableConfigs()
         {
             CDC.CAvailableConfigs c = new CDC.CAvailableConfigs();
             uint[] ids = Displays.Select(d => d.Device.U32DeviceID).ToArray();
-            foreach (eViewType v in new[] { eViewType.SPSD, eViewType.CLONE, eViewType.EXTENDED })
+            Func<uint, int> size = id => Find(id).Timing[0] << 16 | Find(id).Timing[1];
+            foreach (eViewType v in new[] { eViewType.SPSD, eViewType.CLONE, eViewType.EXTENDED, eViewType.COLLAGE })
             {
                 CDC.CViewType vt = new CDC.CViewType { ViewType = v };
                 for (ushort n = (ushort)(v == eViewType.SPSD ? 1 : 2); n <= (v == eViewType.SPSD ? 1 : ids.Length); n++)
                 {
                     CDC.CViews views = new CDC.CViews { u16NActiveDevices = n };
-                    foreach (uint[] perm in Permutations(ids, n))
+                    foreach (uint[] perm in Permutations(ids, n).Where(p => v != eViewType.COLLAGE || p.All(id => size(id) == size(p[0]))))
                     {
                         CDC.CView view = new CDC.CView();
                         for (int k = 0; k < n; k++)
@@ -109,7 +113,10 @@ namespace ServiceLibrary
                         }
                         views.ViewList.Add(view);
                     }
-                    vt.AvailableViewsList.Add(views);
+                    if (views.ViewList.Count > 0)
+                    {
+                        vt.AvailableViewsList.Add(views);
+                    }
                 }
                 c.AvailableViewTypesList.Add(vt);
             }

@@ -332,8 +332,9 @@ namespace ServiceLibrary
 
             /// <summary>
             /// After the display at <paramref name="changedIndex"/> was changed, swaps it with the slot
-            /// that held it before and, if the result is no allowed view, takes the first allowed
-            /// view with that display in that slot. <paramref name="previousDevices"/> then holds the result.
+            /// that held it before and takes an allowed view that keeps the chosen displays in their slots
+            /// (filling empty ones), else the first with that display in that slot.
+            /// <paramref name="previousDevices"/> then holds the result.
             /// </summary>
             public bool MakeConfigValid(ref CConfig config, ref uint[] previousDevices, int changedIndex)
             {
@@ -353,7 +354,7 @@ namespace ServiceLibrary
                     return false;
                 }
                 uint changed = devices[changedIndex].U32DeviceID;
-                CView match = views.ViewList.Find(v => Enumerable.Range(0, n).All(i => v.Devices[i].U32DeviceID == devices[i].U32DeviceID))
+                CView match = views.ViewList.Find(v => Enumerable.Range(0, n).All(i => devices[i].U32DeviceID == 0 || v.Devices[i].U32DeviceID == devices[i].U32DeviceID))
                     ?? views.ViewList.Find(v => v.Devices[changedIndex].U32DeviceID == changed);
                 if (match == null)
                 {
@@ -499,8 +500,10 @@ namespace ServiceLibrary
 
         /// <summary>
         /// Makes the topology current when each of its paths names a connected display, once, in a
-        /// mode, rotation and scaling the display offers. Outside extended mode every display shows
-        /// the desktop from the origin; a display's right and bottom edges follow from its mode.
+        /// mode, rotation and scaling the display offers. The collage engine keeps its state; with it
+        /// off a collage falls apart into an extended desktop. A collage puts its displays side by
+        /// side, other modes but extended show the desktop from the origin on each display; a
+        /// display's right and bottom edges follow from its mode.
         /// </summary>
         public bool SetConfiguration(CTopology topology)
         {
@@ -510,6 +513,9 @@ namespace ServiceLibrary
             {
                 return false;
             }
+            t.CollageConfig.IsEnableCollageMode = Adapter.Topology.CollageConfig.IsEnableCollageMode;
+            t.OpMode.ViewType = t.OpMode.IsCollage && !t.CollageConfig.IsEnableCollageMode ? eViewType.EXTENDED : t.OpMode.ViewType;
+            int left = 0;
             foreach (CPathInfo p in t.PathInfo)
             {
                 AdapterDisplay display = Adapter.Find(p.TargetDevice.U32DeviceID);
@@ -522,10 +528,12 @@ namespace ServiceLibrary
                 bool portrait = (m.U16Rotation & 5) != 0;
                 if (!t.OpMode.IsExtended)
                 {
-                    p.Position.ILeft = p.Position.ITop = 0;
+                    p.Position.ILeft = t.OpMode.IsCollage ? left : 0;
+                    p.Position.ITop = 0;
                 }
                 p.Position.IRight = p.Position.ILeft + (portrait ? m.U16VtRes : m.U16HzRes);
                 p.Position.IBottom = p.Position.ITop + (portrait ? m.U16HzRes : m.U16VtRes);
+                left = p.Position.IRight;
             }
             t.OpMode.U16NActiveDevices = (ushort)t.U32NumOfPaths;
             Adapter.Topology = t;
@@ -535,7 +543,8 @@ namespace ServiceLibrary
         /// <summary>
         /// Fills <paramref name="modes"/> for the path asking for the granular list: its display's
         /// modes, in clone or collage only the resolutions every active display has, and with three
-        /// displays active only modes the shared bandwidth carries (then flag 2).
+        /// displays active only modes the shared bandwidth carries (then flag 2); the optimal mode is
+        /// one of them.
         /// </summary>
         public bool getGraphicsModes(ref CTopology topology, ref CThreePipe_CSortedModeList modes)
         {
@@ -570,6 +579,12 @@ namespace ServiceLibrary
                     }
                 }
                 modes.SortedModeList.RemoveAll(m => m.ModeInfo.Count == 0);
+            }
+            if (!modes.IsResolutionSupported(modes.optimalMode.U16OptimalHzRes, modes.optimalMode.U16OptimalVtRes) && modes.SortedModeList.Count > 0)
+            {
+                // The native mode is left out: the largest one left is the best.
+                modes.optimalMode.U16OptimalHzRes = modes.SortedModeList.Last().U16HzRes;
+                modes.optimalMode.U16OptimalVtRes = modes.SortedModeList.Last().U16VtRes;
             }
             return true;
         }
