@@ -108,6 +108,8 @@ namespace GfxUIMetro.Media
             InitMediaProfiles();
             contentGrid.Children.Clear();
             contentGrid.Children.Add(MediaColor);
+            // The page is shown now, so the restore button can follow the colour values.
+            this.MediaColor.UpdateRestoreControl();
             //Disable the ApplyButton.
             AnimateApplyButton(Visibility.Collapsed);
         }

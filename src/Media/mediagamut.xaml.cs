@@ -488,10 +488,7 @@ namespace GfxUIMetro.Media
                 this.IsGamutSetToDefaults = false;
             }
 
-            // The first call is overridden at once by the second, so the restore button always
-            // ends up disabled.
             wndParent.EnableRestoreDefaultButton(!IsGamutSetToDefaults);
-            wndParent.EnableRestoreDefaultButton(false);
 
         }
 

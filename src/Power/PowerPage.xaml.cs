@@ -159,8 +159,7 @@ namespace GfxUIMetro.Power
         }
 
         /// <summary>
-        /// With a change pending, asks whether to apply it: Yes applies it, No drops it. The page
-        /// is left either way.
+        /// With a change pending, asks whether to leave: Yes drops the change and leaves, No stays.
         /// </summary>
         public override bool HomePageClicked()
         {

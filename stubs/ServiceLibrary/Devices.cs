@@ -143,7 +143,6 @@ namespace ServiceLibrary
 
     public enum GRAPHICS_FAMILY
     {
-        INVALID = 0,
         CHERRYTRAIL = 2
     }
 

@@ -33,12 +33,6 @@ namespace MetroIntelGenericUIFramework.UserControls
             this.Content = panel;
         }
 
-        public event RoutedEventHandler HomeClick
-        {
-            add { this.AddHandler(HomeClickEvent, value); }
-            remove { this.RemoveHandler(HomeClickEvent, value); }
-        }
-
         public string PageTitle
         {
             get { return this.title.Text; }
@@ -59,6 +53,12 @@ namespace MetroIntelGenericUIFramework.UserControls
             string current = first;
             this.menu.Init(null, menuItems, menuItems.Count, first, item =>
             {
+                // Init reports the first entry, which the page shows itself; only a click goes on.
+                if (item == current)
+                {
+                    return;
+                }
+
                 if (menuClick == null || menuClick(menuItems.IndexOf(item)))
                 {
                     current = item;
