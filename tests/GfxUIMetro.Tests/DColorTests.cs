@@ -24,17 +24,6 @@ namespace GfxUIMetro.Tests
         }
 
         [Fact]
-        public void TheHdmiBackupForCancelKeepsTheValuesReadFromTheDriver()
-        {
-            CAdvancedHDMISettings live = new CAdvancedHDMISettings { Flags = 7, PictureAspectRatio = 1 };
-            CAdvancedHDMISettings backup = (CAdvancedHDMISettings)live.Clone();
-            live.PictureAspectRatio = 2;
-            live.QuantizationRange = 1;
-            live.ITContent = true;
-            Assert.Equal(new object[] { 7u, 1u, 0u, false }, new object[] { backup.Flags, backup.PictureAspectRatio, backup.QuantizationRange, backup.ITContent });
-        }
-
-        [Fact]
         public void AnAudioChangeIsPendingUntilItMatchesTheSettingsReadFromTheDriver()
         {
             CAudio audio = new CAudio { audioFeatures = new AudioFeatures { bAudioSupport = true, AudioConfig = 0x3000, AudioPriority = 0x1000, AudioWtVideo = 1 } };

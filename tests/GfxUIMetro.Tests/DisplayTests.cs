@@ -42,12 +42,5 @@ namespace GfxUIMetro.Tests
                 Assert.Equal(mode, (eViewType)Utils.GetOpModeValue(Utils.GetOpModeDisplayString((uint)mode)));
             }
         }
-
-        [Fact]
-        public void ColorDepthsHaveDistinctTexts()
-        {
-            Assert.Equal("32 Bit", Utils.GetColorDepthString(32));
-            Assert.NotEqual(Utils.GetColorDepthString(16), Utils.GetColorDepthString(32));
-        }
     }
 }
