@@ -50,9 +50,11 @@ namespace GfxUIMetro.Display
                 }
             }
 
-            audioDisplayList.Init(Utils.LoadResource("AudioPriority"), names, Utils.GetDeviceDisplayStrings(Audio.audioFeatures.AudioPriority), item => SettingsChanged());
+            audioDisplayList.Init(Utils.LoadResource("AudioPriority"), names, null, item => SettingsChanged());
+            audioDisplayList.Select(Utils.GetDeviceDisplayStrings(Audio.audioFeatures.AudioPriority));
             List<string> onOff = new List<string> { Utils.LoadResource("AudioOn"), Utils.LoadResource("AudioOff") };
-            audioWithVideoList.Init(Utils.LoadResource("AudioWithVideo"), onOff, 2, onOff[Audio.audioFeatures.AudioWtVideo != 0 ? 0 : 1], item => SettingsChanged());
+            audioWithVideoList.Init(Utils.LoadResource("AudioWithVideo"), onOff, 2, null, item => SettingsChanged());
+            audioWithVideoList.Select(onOff[Audio.audioFeatures.AudioWtVideo != 0 ? 0 : 1]);
             applyButton.IsEnabled = cancelButton.IsEnabled = false;
         }
 

@@ -372,9 +372,13 @@ namespace GfxUIMetro.Display
 
             colorData.IsServiceReq = GfxService.SERVICE_ONLY;
             dspSettings.DisplayInstance = dspSettings;
+            // Filling the display choices keeps each display's mode from curTopology: meanwhile it is the profile's.
+            CDisplayConfig.CTopology current = ResolutionData.curTopology;
+            ResolutionData.curTopology = CDisplayConfig.CTopology.DeepCopy(ResolutionData.selTopology);
             IsInternalUpdate = true;
             UpdateModeAndDevices();
             IsInternalUpdate = false;
+            ResolutionData.curTopology = current;
             DeviceData.IsServiceReq = ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
             deleteButton.IsEnabled = renameButton.IsEnabled = deleteButton.IsEnabled && !IsSystemProfile(profilesData.profileName);
         }
