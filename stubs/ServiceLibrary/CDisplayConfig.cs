@@ -501,9 +501,9 @@ namespace ServiceLibrary
         /// <summary>
         /// Makes the topology current when each of its paths names a connected display, once, in a
         /// mode, rotation and scaling the display offers. The collage engine keeps its state; with it
-        /// off a collage falls apart into an extended desktop. A collage puts its displays side by
-        /// side, other modes but extended show the desktop from the origin on each display; a
-        /// display's right and bottom edges follow from its mode.
+        /// off a collage falls apart into an extended desktop, and only a collage keeps a collage
+        /// type. A collage puts its displays side by side, other modes but extended show the desktop
+        /// from the origin on each display; a display's right and bottom edges follow from its mode.
         /// </summary>
         public bool SetConfiguration(CTopology topology)
         {
@@ -515,6 +515,7 @@ namespace ServiceLibrary
             }
             t.CollageConfig.IsEnableCollageMode = Adapter.Topology.CollageConfig.IsEnableCollageMode;
             t.OpMode.ViewType = t.OpMode.IsCollage && !t.CollageConfig.IsEnableCollageMode ? eViewType.EXTENDED : t.OpMode.ViewType;
+            t.OpMode.CollageType = t.OpMode.IsCollage ? t.OpMode.CollageType : eCollageType.UNKNOWN;
             int left = 0;
             foreach (CPathInfo p in t.PathInfo)
             {
