@@ -160,8 +160,6 @@ namespace ServiceLibrary
         public uint ColorimetryFlags;
         public CheckBoxFeature Mbm = new CheckBoxFeature();
         public CDC.CHDMIInfo Hdmi;
-        /// <summary>Monitor controls reached over DDC/CI, by name; null for the built-in panel.</summary>
-        public Dictionary<string, Values> Mccs;
         public TVParam.CVideoParameter Tv;
         internal readonly int[] Timing;
         readonly List<Tuple<ushort, ushort, ushort, bool>> modeList = new List<Tuple<ushort, ushort, ushort, bool>>();
@@ -188,14 +186,6 @@ namespace ServiceLibrary
                 Hdmi = new CDC.CHDMIInfo { uiDeviceID = id, uiFlags = (uint)(CDC.IHDMIInfo.Flags.PAR_SUPPORTED | CDC.IHDMIInfo.Flags.QRANGE_SUPPORTED | CDC.IHDMIInfo.Flags.ITCONTENT_SUPPORTED), uiPAR = 1 };
                 Colorimetry.bSupported = true;
                 ColorimetryFlags = (uint)StateColorimetrySupport.Colorimetry_YCbCr;
-            }
-            if (!isPanel)
-            {
-                Mccs = new Dictionary<string, Values>
-                {
-                    { "Brightness", Values.Of(0, 100, 75) }, { "Contrast", Values.Of(0, 100, 75) },
-                    { "VideoGainRed", Values.Of(0, 100, 50) }, { "VideoGainGreen", Values.Of(0, 100, 50) }, { "VideoGainBlue", Values.Of(0, 100, 50) },
-                };
             }
             Edid = BuildEdid(maker, product, serial, week, year, input, wMm, hMm, features, name, serialText);
         }

@@ -3,17 +3,9 @@ using System;
 
 namespace ServiceLibrary
 {
-    /// <summary>One TV or monitor control: whether it is offered, its range, default and value.</summary>
+    /// <summary>One TV or monitor control.</summary>
     public class Values : ICloneable
     {
-        public bool bSupported;
-        public int I32Min, I32Max, I32Default, I32Current;
-
-        internal static Values Of(int min, int max, int defaultValue)
-        {
-            return new Values { bSupported = true, I32Min = min, I32Max = max, I32Default = defaultValue, I32Current = defaultValue };
-        }
-
         public object Clone()
         {
             return MemberwiseClone();
@@ -43,7 +35,7 @@ namespace ServiceLibrary
         }
     }
 
-    /// <summary>Monitor controls over DDC/CI (Monitor Control Command Set); the values are kept per display.</summary>
+    /// <summary>Monitor controls over DDC/CI (Monitor Control Command Set).</summary>
     public class MCCS
     {
     }
