@@ -158,7 +158,6 @@ namespace ServiceLibrary
         public ColorInfo Color;
         public CheckBoxFeature Colorimetry = new CheckBoxFeature();
         public uint ColorimetryFlags;
-        public CheckBoxFeature Mbm = new CheckBoxFeature();
         public CDC.CHDMIInfo Hdmi;
         public TVParam.CVideoParameter Tv;
         internal readonly int[] Timing;

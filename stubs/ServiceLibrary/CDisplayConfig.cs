@@ -18,8 +18,7 @@ namespace ServiceLibrary
     public enum eCollageType
     {
         UNKNOWN = 0,
-        HORIZONTAL = 1,
-        VERTICAL = 2
+        HORIZONTAL = 1
     }
 
     /// <summary>The mode-set request src names by this form; it is a <see cref="CDisplayConfig.ModeInfoType"/>.</summary>
@@ -414,15 +413,11 @@ namespace ServiceLibrary
 
         public class CBasicCustomMode
         {
-            public ushort U16HzRes, U16VtRes, U16RefreshRate;
-            public bool BInterlaced;
         }
 
         /// <summary>A custom mode with its own timing.</summary>
         public class CAdvCustomMode : CBasicCustomMode
         {
-            public uint U32PixelClock;
-            public ushort U16HTotal, U16HSyncStart, U16HSyncEnd, U16VTotal, U16VSyncStart, U16VSyncEnd;
         }
 
         public class COrientation
