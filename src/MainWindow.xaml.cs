@@ -1,7 +1,6 @@
 using System;
 using System.Resources;
 using System.Windows;
-using System.Windows.Controls;
 using GfxUIMetro.CustomControls;
 using MetroIntelGenericUIFramework.UserControls;
 using Microsoft.Win32;
