@@ -44,7 +44,6 @@ namespace GfxUIMetro
             if (write)
             {
                 config.GetConfiguration(ref BackUpDisplayData.BackupTopology);
-                config.GetConfiguration(ref BackUpDisplayData.BackUpSysConfig);
                 CDC.CTopology topology = resolution.selTopology;
                 for (int i = 0; device.IsServiceReq == SET_REQUEST && topology.OpMode.IsExtended && i < topology.U32NumOfPaths; i++)
                 {

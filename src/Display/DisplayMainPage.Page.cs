@@ -263,7 +263,6 @@ namespace GfxUIMetro.Display
         {
             CProfilesList profilesList = wndParent.m_gfxFunc.m_builder.profilesList;
             profilesList.ProfileCategory = (CUI_PROFILE_CATEGORY)ProfilesConstants.enUiProfileCategories.DISPLAY;
-            profilesList.IsServiceReq = (uint)CUI_PROFILE_SERVICE_REQ.CUI_REQ_NOT_REQUIRED;
             profilesList.ProfilesListInstance = profilesList;
             ComboSelectProfile.Items.Clear();
             ComboSelectProfile.Items.Add(Utils.LoadResource("ProfileComboDefault"));
@@ -320,8 +319,8 @@ namespace GfxUIMetro.Display
         }
 
         /// <summary>
-        /// Reads the named display profile into the builder's profile data and returns it; it is
-        /// valid unless the profile service says otherwise.
+        /// Reads the named display profile into the builder's profile data and returns it; the
+        /// profile service tells whether it is valid.
         /// </summary>
         private CProfilesData GetDisplayProfileData(string profileName)
         {
@@ -329,9 +328,6 @@ namespace GfxUIMetro.Display
             profilesData.profileName = profileName;
             profilesData.uiProfileCategory = (uint)ProfilesConstants.enUiProfileCategories.DISPLAY;
             profilesData.uiProfileOps = (uint)CUI_PROFILE_OPS.CUI_PROFILE_OP_GET;
-            profilesData.displaySettings.uiProfilePreference = (uint)(IsSystemProfile(profileName) ? CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM : CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_USER);
-            profilesData.bValidProfilesOnly = true;
-            profilesData.IsServiceReq = (uint)CUI_PROFILE_SERVICE_REQ.CUI_REQ_NOT_REQUIRED;
             profilesData.ProfilesInstance = profilesData;
             return profilesData;
         }
