@@ -283,7 +283,7 @@ namespace ServiceLibrary
                 return mode != null && Enumerable.Range(0, 4).Any(i => pixelDepth == 4 << i && (mode.U16PixelDepth & (1 << i)) != 0);
             }
 
-            CModeInfo Find(ushort hzRes, ushort vtRes, ushort refreshRate, bool interlaced)
+            internal CModeInfo Find(ushort hzRes, ushort vtRes, ushort refreshRate, bool interlaced)
             {
                 int index = FindXYResolutionIndex(hzRes, vtRes);
                 return index == -1 ? null : SortedModeList[index].ModeInfo.Find(m => m.SupportedRefreshRate.u16RefreshRate == refreshRate && m.SupportedRefreshRate.IsInterlaced == interlaced);
@@ -610,9 +610,7 @@ namespace ServiceLibrary
                 return false;
             }
             CMode mode = options.currentMode;
-            CSortedModeList list = display.Modes();
-            int index = list.FindXYResolutionIndex(mode.U16HzRes, mode.U16VtRes);
-            CModeInfo info = index == -1 ? null : list.SortedModeList[index].ModeInfo.Find(m => m.SupportedRefreshRate.u16RefreshRate == mode.U16RefreshRate);
+            CModeInfo info = display.Modes().Find(mode.U16HzRes, mode.U16VtRes, mode.U16RefreshRate, mode.BInterlaceFlag);
             options.u32SupportedAspectOption = info == null ? 0u : info.SupportedCompensation.U16Compensation;
             CPathInfo path = Adapter.Topology.PathInfo.Find(p => p.TargetDevice.U32DeviceID == display.Device.U32DeviceID);
             options.u32CurrentAspectOption = path == null ? 0u : path.currentMode.compensationArgs.U16Compensation;
