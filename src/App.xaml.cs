@@ -48,6 +48,7 @@ namespace GfxUIMetro
                 }
 
                 // Exits whether or not the existing window was found by its title.
+                StartupUri = null;
                 this.Shutdown();
             }
         }

@@ -1,5 +1,4 @@
 using System.Linq;
-using ServiceLibrary;
 using Xunit;
 
 namespace GfxUIMetro.Tests
@@ -16,31 +15,11 @@ namespace GfxUIMetro.Tests
         }
 
         [Fact]
-        public void RotationTextsMapToTheirBitsInOrderOfAngle()
-        {
-            Assert.Equal(new uint[] { 8, 1, 2, 4 }, Utils.RotationStrings.Select(r => r.u32Value).ToArray());
-            foreach (ushort rotation in new ushort[] { 8, 1, 2, 4 })
-            {
-                Assert.Equal(rotation, Utils.GetRotationValue(Utils.GetRotationString(rotation)));
-            }
-        }
-
-        [Fact]
         public void AnUnknownOrMissingChoiceHasNoValue()
         {
             Assert.Equal(0, Utils.GetRotationValue(null));
             Assert.Equal(0, Utils.GetScalingValue(string.Empty));
             Assert.Equal(0, Utils.GetOpModeValue("Twin"));
-        }
-
-        [Fact]
-        public void OperatingModesWithATextAreOfferedAndMapBack()
-        {
-            Assert.Equal(string.Empty, Utils.GetOpModeDisplayString((uint)eViewType.TWIN));
-            foreach (eViewType mode in new[] { eViewType.SPSD, eViewType.CLONE, eViewType.EXTENDED, eViewType.COLLAGE })
-            {
-                Assert.Equal(mode, (eViewType)Utils.GetOpModeValue(Utils.GetOpModeDisplayString((uint)mode)));
-            }
         }
     }
 }

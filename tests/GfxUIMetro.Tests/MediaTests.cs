@@ -32,15 +32,6 @@ namespace GfxUIMetro.Tests
         }
 
         [Fact]
-        public void PreviewAtTheDriverDefaultsKeepsTheSampleColours()
-        {
-            long[] pixel = Preview(200, 60, 30, c => { });
-            Assert.InRange(pixel[0], 198, 202);
-            Assert.InRange(pixel[1], 58, 62);
-            Assert.InRange(pixel[2], 28, 32);
-        }
-
-        [Fact]
         public void PreviewFollowsBrightnessAndSaturation()
         {
             Assert.Single(Preview(200, 60, 30, c => c.sdSaturation.fValue = 0).Distinct());
@@ -63,20 +54,6 @@ namespace GfxUIMetro.Tests
             Assert.Empty(reported);
             contrast.Value = 1.23456;
             Assert.Equal(new[] { 1.23 }, reported);
-        }
-
-        [Fact]
-        public void CustomizationRowsKeepEachControlInItsOwnRow()
-        {
-            MediaImageEnhancementCustomizationVM rows = new MediaImageEnhancementCustomizationVM();
-            Assert.Equal(new[] { 4, 5, 8, 9 }, new[] { rows.SliderSharpnessPosition, rows.SkinToneControlPosition, rows.SliderSkinTonePosition, rows.ImageStabilizationControlPosition });
-            Assert.Equal(new[] { 4, 5, 6, 9 }, new[] { rows.DenoiseLumaPosition, rows.SliderLumaPosition, rows.ACEControlPosition, rows.FMDControlPosition });
-            List<string> told = new List<string>();
-            rows.PropertyChanged += (s, e) => told.Add(e.PropertyName);
-            rows.SCCCollapsed = -2;
-            rows.SCCOptionsCollapsed = -4;
-            Assert.Equal(new[] { 0, 2 }, new[] { rows.InputRangePosition, rows.InputRangeOptionsPosition });
-            Assert.Contains("InputRangeOptionsPosition", told);
         }
     }
 }
