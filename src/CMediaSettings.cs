@@ -121,21 +121,6 @@ namespace GfxUIMetro
             uMediaCaps = ms.uMediaCaps;
         }
 
-        /// <summary>
-        /// Fills every media part with the driver's current settings; false when the driver
-        /// offers no media feature.
-        /// </summary>
-        public bool GetAllMediaInfo()
-        {
-            SrvMediaData driverMedia = Adapter.Media;
-            cColor = (videoColor)driverMedia.cColor.Clone();
-            cQuality = (videoQuality)driverMedia.cQuality.Clone();
-            cScaling = (videoScaling)driverMedia.cScaling.Clone();
-            cGamut = (videoGamut)driverMedia.cGamut.Clone();
-            uMediaCaps = driverMedia.uMediaCaps;
-            return 0 != uMediaCaps;
-        }
-
         //This animation is used to indication the apply is clicked on media features
         private ApplyAnimationBase ApplyAnimation = new ApplyAnimationBase();
 

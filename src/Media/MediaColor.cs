@@ -239,6 +239,7 @@ namespace GfxUIMetro.Media
             {
                 this.basicPreferences.Select(basicPreferenceItems[1]);
             }
+            EnableProcampControls(IsProcampEnabled());
         }
 
         /// <summary>
@@ -417,6 +418,7 @@ namespace GfxUIMetro.Media
             {
                 this.advancedPreferences.Select(advancedPreferenceItems[0]);
             }
+            EnableTCCControls(IsTCCEnabled());
         }
 
         /// <summary>
@@ -580,11 +582,13 @@ namespace GfxUIMetro.Media
             if (inputRangeAppDriverSettings == Utils.INPUT_RANGE_APP_DRIVER_SETTINGS.DriverSettings)
             {
                 inputRangeWithAppSettings.Select(inputRangeWithAppSettingsItems[1]);
+                GridInputRangeDrvSettingOptionsVisibility = Visibility.Visible;
                 UpdateInputRangeDriverSettingsUIControls();
             }
             else
             {
                 inputRangeWithAppSettings.Select(inputRangeWithAppSettingsItems[0]);
+                GridInputRangeDrvSettingOptionsVisibility = Visibility.Collapsed;
             }
         }
 

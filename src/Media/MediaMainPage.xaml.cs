@@ -1370,6 +1370,8 @@ namespace GfxUIMetro.Media
                 wndParent.m_gfxFunc.m_builder.profilesData.IsServiceReq = (UInt32)CUI_PROFILE_SERVICE_REQ.CUI_REQ_REQUIRED;
                 wndParent.m_gfxFunc.m_builder.profilesData.ProfilesInstance = wndParent.m_gfxFunc.m_builder.profilesData;
                 UpdateMediaProfilesCombo();
+                if (oldProfileName.Equals(LastAppliedMediaProfileName))
+                    LastAppliedMediaProfileName = newProfileName;
                 SelectedProfileIndex = ComboSelectProfile.Items.IndexOf(newProfileName);
             }
             else
@@ -1879,7 +1881,7 @@ namespace GfxUIMetro.Media
                             wndParent.m_gfxFunc.m_builder.profilesData.ProfilesInstance = wndParent.m_gfxFunc.m_builder.profilesData;
                             this.UpdateMediaProfilesCombo();
                             // If the deleted profile was the last applied one, the remembered name
-                            // is cleared and the default entry is selected. Otherwise the last
+                            // goes back to the default entry, which is selected. Otherwise the last
                             // applied profile is selected again.
                             if (0 < ComboSelectProfile.Items.Count)
                             {
@@ -1888,7 +1890,7 @@ namespace GfxUIMetro.Media
                                     if (LastAppliedMediaProfileName.Equals(wndParent.m_gfxFunc.m_builder.profilesData.profileName))
                                     {
                                         this.SelectedProfileIndex = ComboSelectProfile.Items.IndexOf(Utils.LoadResource("ProfileComboDefault"));
-                                        LastAppliedMediaProfileName = null;
+                                        LastAppliedMediaProfileName = Utils.LoadResource("ProfileComboDefault");
                                     }
                                     else
                                     {

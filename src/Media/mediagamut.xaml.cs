@@ -194,8 +194,8 @@ namespace GfxUIMetro.Media
                 return;
             }
 
-            // The radio options are set up only when the feature is on; when it is off the group
-            // box keeps whatever visibility it already had.
+            // The radio options are set up only when the feature is on; the group box is then
+            // shown or hidden to match.
             if (!IsGamutCompressionEnabled())
             {
                 this.gamutCompressionControl.Select((Utils.LoadResource("GamutCompressionOff")));
@@ -208,6 +208,7 @@ namespace GfxUIMetro.Media
                 // and call SetMediaGamut.
                 this.InitGamutCompressionOptions();
             }
+            this.EnableCompressionControls(this.IsGamutCompressionEnabled());
         }
 
         /// <summary>
@@ -350,6 +351,7 @@ namespace GfxUIMetro.Media
                 this.gamutExpansionControl.Select((Utils.LoadResource("GamutExpansionOn")));
                 this.InitGamutExpansionOptions();
             }
+            this.EnableExpansionControls(this.IsGamutExpansionEnabled());
         }
 
         /// <summary>

@@ -77,6 +77,21 @@ namespace ServiceLibrary
         public videoGamut cGamut = new videoGamut();
         public uint uMediaCaps;
 
+        /// <summary>
+        /// Fills every media part with the driver's current settings; false when the driver
+        /// offers no media feature.
+        /// </summary>
+        public bool GetAllMediaInfo()
+        {
+            SrvMediaData driverMedia = Adapter.Media;
+            cColor = (videoColor)driverMedia.cColor.Clone();
+            cQuality = (videoQuality)driverMedia.cQuality.Clone();
+            cScaling = (videoScaling)driverMedia.cScaling.Clone();
+            cGamut = (videoGamut)driverMedia.cGamut.Clone();
+            uMediaCaps = driverMedia.uMediaCaps;
+            return 0 != uMediaCaps;
+        }
+
         /// <summary>The adapter's media settings with their device ranges and defaults.</summary>
         internal static SrvMediaData Device()
         {
