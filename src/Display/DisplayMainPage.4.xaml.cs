@@ -159,7 +159,7 @@ namespace GfxUIMetro.Display
         {
             CDevice newDevice = new CDevice(ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].TargetDevice.U32DeviceID);
             
-            if ((object)wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.DeviceID != (object)newDevice)
+            if (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.DeviceID?.U32DeviceID != newDevice.U32DeviceID)
             {
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.DeviceID = newDevice;
                 // bAdvDisplayInit is set only while the advanced controls are being filled, so

@@ -171,6 +171,7 @@ namespace GfxUIMetro.Display
         {
             colorData.IsServiceReq = GfxService.NO_SERVICE;
             DeviceData.IsServiceReq = ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
+            MultipleDisplaysConfigurationChanged();
             dspSettings.DisplayInstance = dspSettings;
             if (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsModified)
             {
@@ -200,8 +201,8 @@ namespace GfxUIMetro.Display
                 DeviceData.IsServiceReq = GfxService.NO_SERVICE;
                 ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
                 dspSettings.DisplayInstance = dspSettings;
-                OnCloseDisplay();
                 OnAdvancedDisplayCancel();
+                OnCloseDisplay();
                 UpdateCurrentSettingsData();
             }
 
@@ -225,11 +226,13 @@ namespace GfxUIMetro.Display
             if (!bIsInit)
             {
                 DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
+                UpdateDirtyBitForDisplayProfiles(true);
             }
         }
 
         /// <summary>
-        /// In extended mode the tiles follow a changed choice of displays (their sizes and names).
+        /// In extended mode the tiles follow a changed choice of displays (their sizes and names)
+        /// and, at Apply, the staged modes, so displays that touched still touch.
         /// </summary>
         private void MultipleDisplaysConfigurationChanged()
         {

@@ -42,9 +42,10 @@ namespace GfxUIMetro.Display
                     displayConfig.GetConfiguration(ref this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.sysConfig);
 
                     // Only slots with a device and a non-zero device ID get a fresh clone from the
-                    // backup. Other slots keep whatever colorData already held.
+                    // backup. Other slots, with no display, are saved empty (null).
                     for (int nIndex = 0; nIndex < 3; nIndex++)
                     {
+                        this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.colorData[nIndex] = null;
                         if (((CColorData)this.backupColorData).colors[nIndex].device != null && ((CColorData)this.backupColorData).colors[nIndex].device.U32DeviceID != 0)
                         {
                             this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.colorData[nIndex] = (CColor)((CColorData)this.backupColorData).colors[nIndex].Clone();
@@ -174,6 +175,7 @@ namespace GfxUIMetro.Display
                 {
                     for (int nIndex = 0; nIndex < 3; nIndex++)
                     {
+                        this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.colorData[nIndex] = null;
                         if (((CColorData)this.backupColorData).colors[nIndex].device != null && ((CColorData)this.backupColorData).colors[nIndex].device.U32DeviceID != 0)
                         {
                             this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.colorData[nIndex] = (CColor)((CColorData)this.backupColorData).colors[nIndex].Clone();
@@ -372,6 +374,7 @@ namespace GfxUIMetro.Display
                 this.wndParent.m_gfxFunc.m_builder.profilesData.bValidProfilesOnly = false;
                 this.wndParent.m_gfxFunc.m_builder.profilesData.IsServiceReq = (uint)ApplyResult.PROFILE_DISPLAY_SUCCESS_MASK;
                 this.wndParent.m_gfxFunc.m_builder.profilesData.ProfilesInstance = this.wndParent.m_gfxFunc.m_builder.profilesData;
+                this.LastAppliedDisplayProfileName = this.LastAppliedDisplayProfileName == oldProfileName ? newProfileName : this.LastAppliedDisplayProfileName;
                 // The combo is refreshed before the index lookup, so IndexOf can find the new
                 // name.
                 UpdateDisplayProfilesCombo();

@@ -327,6 +327,7 @@ namespace GfxUIMetro.Display
                                 // cleared.
                                 if (bSkipUpdate == false)
                                 {
+                                    this.OnCancel();
                                     this.UpdateCurrentSettingsData();
                                 }
                                 else
@@ -442,6 +443,7 @@ namespace GfxUIMetro.Display
                             //additional member pointing to itself introduced for avoiding duplicate function which is similar to Display::ApplyProfilesData()
                             //done because Display:ApplyProfilesData() and RunCommandSync() not public member functions..
                             wndParent.m_gfxFunc.m_builder.profilesData.ProfilesInstance = wndParent.m_gfxFunc.m_builder.profilesData;
+                            LastAppliedDisplayProfileName = LastAppliedDisplayProfileName == this.ProfilesSelectedItem ? Utils.LoadResource("ProfileComboDefault") : LastAppliedDisplayProfileName;
                             // The combo is rebuilt after the request is filled in, and the
                             // selection then returns to the default entry.
                             this.UpdateDisplayProfilesCombo();
