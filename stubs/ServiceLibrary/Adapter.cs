@@ -154,12 +154,10 @@ namespace ServiceLibrary
         public ushort RotationCaps;
         /// <summary>Scaling bits: 1 centre, 2 full screen, 4 keep aspect ratio, 8 custom.</summary>
         public ushort ScalingCaps;
-        public bool S3DSupported;
         public ColorInfo Color;
         public CheckBoxFeature Colorimetry = new CheckBoxFeature();
         public uint ColorimetryFlags;
         public CDC.CHDMIInfo Hdmi;
-        public TVParam.CVideoParameter Tv;
         internal readonly int[] Timing;
         readonly List<Tuple<ushort, ushort, ushort, bool>> modeList = new List<Tuple<ushort, ushort, ushort, bool>>();
 

@@ -22,16 +22,10 @@ namespace ServiceLibrary
             public uint u32TVStandard, u32AvailableTVStandard, u32OverScanX, u32OverScanY, u32TvFormat;
         }
 
-        /// <summary>The TV settings of the display in <c>curDevice</c>; false for a display that is no TV.</summary>
+        /// <summary>No display of the simulated adapter is a TV: false.</summary>
         public static bool GetVideoParameter(ref CVideoParameter parameter)
         {
-            AdapterDisplay display = Adapter.Find(parameter.curDevice.U32DeviceID);
-            if (display == null || display.Tv == null)
-            {
-                return false;
-            }
-            parameter = Copy.Deep(display.Tv);
-            return true;
+            return false;
         }
     }
 

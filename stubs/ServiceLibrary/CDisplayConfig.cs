@@ -484,11 +484,6 @@ namespace ServiceLibrary
                 c.Scaling.u32AspectOption = p.currentMode.compensationArgs.U16Compensation;
                 c.Scaling.u32DevCurrentXX = p.currentMode.compensationArgs.U16CustomX;
                 c.Scaling.u32DevCurrentYY = p.currentMode.compensationArgs.U16CustomY;
-                TVParam.CVideoParameter tv = Adapter.Find(p.TargetDevice.U32DeviceID)?.Tv;
-                if (tv != null)
-                {
-                    c.TVParam = new CTVParam { bIsHDTV = tv.bIsHDTV, u32AvbStandard = tv.u32AvailableTVStandard, u32OverScanX = tv.u32OverScanX, u32OverScanY = tv.u32OverScanY, u32TvFormat = tv.u32TvFormat, u32TvStandard = tv.u32TVStandard };
-                }
             }
             return true;
         }
@@ -637,10 +632,10 @@ namespace ServiceLibrary
             return true;
         }
 
+        /// <summary>No display of the simulated adapter offers stereo 3D: false.</summary>
         public bool GetS3DCaps(ref CS3DCaps caps)
         {
-            AdapterDisplay display = Adapter.Find(caps.DisplayDev.U32DeviceID);
-            return display != null && display.S3DSupported;
+            return false;
         }
 
         public bool GetHDMIInfo(ref CHDMIInfo info)

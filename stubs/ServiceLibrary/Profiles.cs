@@ -1,7 +1,7 @@
 // Stand-in for the driver's service library: profile constants and request values. Written from its callers in src/.
 namespace ServiceLibrary
 {
-    /// <summary>Profile values as the Display pages name them; they match those in ServiceLibrary.Utils.</summary>
+    /// <summary>Profile values as the Display pages name them; all but the category are those of ServiceLibrary.Utils.</summary>
     public static class ProfilesConstants
     {
         public enum enUiProfileCategories : uint
@@ -11,42 +11,42 @@ namespace ServiceLibrary
 
         public enum enUiProfileActions : uint
         {
-            SAVE = 2,
-            NEW = 3,
-            RENAME = 5
+            SAVE = (uint)Utils.CUI_PROFILE_OPS.CUI_PROFILE_OP_SET,
+            NEW = (uint)Utils.CUI_PROFILE_OPS.CUI_PROFILE_OP_ADD,
+            RENAME = (uint)Utils.CUI_PROFILE_OPS.CUI_PROFILE_OP_RENAME
         }
 
         public enum enBitMaskProfilePrefernece : uint
         {
-            DEFAULT = 1
+            DEFAULT = (uint)Utils.CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_USER
         }
 
         public enum enCTcCfgCurUsrProfileCfgVersion : uint
         {
-            G4_USR_PROFILE_CFG_VERSION1 = 1
+            G4_USR_PROFILE_CFG_VERSION1 = Utils.CUI_PROFILES_CONSTANTS.USER_PROFILE_VERSION
         }
     }
 
-    /// <summary>Profile values as the Display page's delete path names them; they match those in ServiceLibrary.Utils.</summary>
+    /// <summary>Profile values as the Display page's delete path names them: the display category and those of ServiceLibrary.Utils.</summary>
     public enum eProfilesUICategory : uint
     {
-        PROFILES_REGISTRY_PROFILE = 1
+        PROFILES_REGISTRY_PROFILE = (uint)ProfilesConstants.enUiProfileCategories.DISPLAY
     }
 
     public enum eProfilesUIOps : uint
     {
-        PROFILES_REGISTRY_OPS_DELETE = 4
+        PROFILES_REGISTRY_OPS_DELETE = (uint)Utils.CUI_PROFILE_OPS.CUI_PROFILE_OP_DELETE
     }
 
     public enum eProfilesPreference : uint
     {
-        PROFILES_DISPLAY_PROFILE = 1
+        PROFILES_DISPLAY_PROFILE = (uint)Utils.CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_USER
     }
 
     /// <summary>Request value of a profile operation: a write.</summary>
     public enum eEscapeEvent : uint
     {
-        ESF_Profiles = 2
+        ESF_Profiles = (uint)Utils.CUI_PROFILE_SERVICE_REQ.CUI_REQ_REQUIRED
     }
 }
 
@@ -96,6 +96,6 @@ namespace ServiceLibrary.RSParam
     /// <summary>Request value of a display profile operation: a write.</summary>
     public enum ApplyResult : uint
     {
-        PROFILE_DISPLAY_SUCCESS_MASK = 2
+        PROFILE_DISPLAY_SUCCESS_MASK = (uint)Utils.CUI_PROFILE_SERVICE_REQ.CUI_REQ_REQUIRED
     }
 }
