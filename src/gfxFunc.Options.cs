@@ -76,7 +76,6 @@ namespace GfxUIMetro
                 CDisplayInformation display = new CDisplayInformation
                 {
                     i32Device = (int)device,
-                    bIsSupported = true,
                     bActive = topology.PathInfo.Take((int)topology.U32NumOfPaths).Any(p => p.TargetDevice.U32DeviceID == device),
                     eDFPDevType = deviceInfo.bIsHDMIDevice ? Utils.DFP_TYPES.DFP_TYPE_HDMI : Utils.DFP_TYPES.DFP_TYPE_DVI,
                     strDisplayType = Utils.GetDeviceDisplayStrings(device),

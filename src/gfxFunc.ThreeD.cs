@@ -9,13 +9,12 @@ namespace GfxUIMetro
     {
         /// <summary>
         /// A set writes the 3D values to the driver and keeps a custom anisotropic level in the
-        /// 3D page's registry key; a get reads the values and their defaults back.
+        /// 3D page's registry key; a get reads the values back.
         /// </summary>
         private void ServiceThreeD(object aService)
         {
             ThreeDSettings d = (ThreeDSettings)aService;
             Dictionary<string, uint> val = Adapter.Registry[Settings.CclSettingType.eD3D];
-            Dictionary<string, uint> def = Adapter.RegistryDefaults[Settings.CclSettingType.eD3D];
             if (d.IsServiceReq == SET_REQUEST)
             {
                 val["Basic"] = d.I32BasicVal;
@@ -35,17 +34,11 @@ namespace GfxUIMetro
             else if (d.IsServiceReq == GET_REQUEST)
             {
                 d.I32BasicVal = val["Basic"];
-                d.I32BasicDef = def["Basic"];
                 d.I32VertexProcessingVal = val["VertexProcessing"];
-                d.I32VertexProcessingDef = def["VertexProcessing"];
                 d.I32TextureQualityVal = val["TextureQuality"];
-                d.I32TextureQualityDef = def["TextureQuality"];
                 d.I32AnisotropicVal = val["Anisotropic"];
-                d.I32AnisotropicDef = def["Anisotropic"];
                 d.I32VSyncVal = val["VSync"];
-                d.I32VSyncDef = def["VSync"];
                 d.I32AILVal = val["AIL"];
-                d.I32AILDef = def["AIL"];
             }
         }
     }
