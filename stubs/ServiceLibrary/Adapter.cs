@@ -48,7 +48,6 @@ namespace ServiceLibrary
         public static bool StaticDetection = false;
         /// <summary>Driver DWORD values by setting type; 3D settings live here as well.</summary>
         public static readonly Dictionary<Settings.CclSettingType, Dictionary<string, uint>> Registry = NewRegistry();
-        public static readonly Dictionary<Settings.CclSettingType, Dictionary<string, uint>> RegistryDefaults = NewRegistry();
         public static readonly List<SavedProfile> Profiles = new List<SavedProfile>
         {
             SavedProfile.MediaPreset("Default Profile", 0, 1.0, 1.0),
