@@ -113,9 +113,7 @@ namespace GfxUIMetro
                         }
                         else
                         {
-                            this.strCurrentDriverVersion[(NumIntelAdapters - 1)] = (MainWindow.resmgr.GetString("adapterGfxMode")
-                                                                                   + Constants.SPACE
-                                                                                   + MainWindow.resmgr.GetString("adapterNotAvailable"));
+                            this.strCurrentDriverVersion[(NumIntelAdapters - 1)] = MainWindow.resmgr.GetString("adapterNotAvailable");
                         }
 
                         //Getting Current Graphics Mode info

@@ -60,8 +60,7 @@ namespace GfxUIMetro
 
 
         /// <summary>
-        /// Setting this raises StatesChanged straight away. With no subscriber the delegate is null
-        /// and the call throws NullReferenceException.
+        /// Setting this raises StatesChanged straight away.
         /// </summary>
         public object HKInstance
         {
@@ -69,7 +68,7 @@ namespace GfxUIMetro
                         set
             {
                 _hKeyInstance = value;
-                this.hotKeyStatesChanged((object)this._hKeyInstance);
+                this.hotKeyStatesChanged?.Invoke((object)this._hKeyInstance);
             }
         }
         public MainWindow parentWnd;
@@ -633,7 +632,7 @@ namespace GfxUIMetro
                 {
 
                     System.Drawing.Point point;
-                    if (this.currentScalingOptions == 0)
+                    if (!(DisplayType1 || DisplayType2 || DisplayType3))
                     {
 
                         //In Extended mode, we need a point which maps to device
@@ -676,9 +675,9 @@ namespace GfxUIMetro
                                 CAspectOptionsData.Views.Devices[index].U32DeviceID = displayConfig.PathInfo[index].TargetDevice.U32DeviceID;
 
                                 // The index is set to -1, so when the outer loop increments it the
-                                // scan starts again at path 0. currentScalingOptions may now be
-                                // non-zero, so the next passes take the per-ordinal branch, and
-                                // each ordinal is handled only once.
+                                // scan starts again at path 0. A display has now been found, so
+                                // the next passes take the per-ordinal branch, and each ordinal
+                                // is handled only once.
                                 index = -1;
                                 break;
                             }
@@ -789,7 +788,7 @@ namespace GfxUIMetro
 
 
             // Check if it is being supported
-            if (versionMinorInt == (uint)Utils.OS_INFO.OSMINORVERSION_XP)
+            if (System.Environment.OSVersion.Version.Major == (int)Utils.OS_INFO.OSMAJORVERSION_XP && versionMinorInt == (uint)Utils.OS_INFO.OSMINORVERSION_XP)
             {
                 ServiceLibrary.Settings.GetStaticDetection(ref bRes);
             }
@@ -1051,8 +1050,8 @@ namespace GfxUIMetro
             {
            
                 _d3dInstance = value;
-                // Same as HKInstance: assigning this with no subscriber throws.
-                this.threeDStatesChanged((object)this._d3dInstance);
+                // Same as HKInstance: assigning this raises StatesChanged.
+                this.threeDStatesChanged?.Invoke((object)this._d3dInstance);
             }
         }
 
@@ -1121,8 +1120,7 @@ namespace GfxUIMetro
             set
             {
                 _GfxUIPowerInstance = value;
-                // This throws if nothing has subscribed to StatesChanged.
-                this.powerStatesChanged((object)this._GfxUIPowerInstance);
+                this.powerStatesChanged?.Invoke((object)this._GfxUIPowerInstance);
             }
         }
 

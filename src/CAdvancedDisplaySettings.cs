@@ -247,8 +247,6 @@ namespace GfxUIMetro
         public object Clone()
         {
             
-            // Hue, yellow saturation, keystone and gamma are not copied, so the clone keeps its
-            // own new default objects for them.
             CAdvancedMonitorSettings _advMonitorClone = new CAdvancedMonitorSettings();
             _advMonitorClone.Brightness = (Values)this.Brightness.Clone();
             _advMonitorClone.Contrast = (Values)this.Contrast.Clone();
@@ -277,6 +275,16 @@ namespace GfxUIMetro
             _advMonitorClone.SaturationGreen = (Values)this.SaturationGreen.Clone();
             _advMonitorClone.SaturationMagenta = (Values)this.SaturationMagenta.Clone();
             _advMonitorClone.SaturationRed = (Values)this.SaturationRed.Clone();
+            _advMonitorClone.SaturationYellow = (Values)this.SaturationYellow.Clone();
+            _advMonitorClone.HueBlue = (Values)this.HueBlue.Clone();
+            _advMonitorClone.HueGreen = (Values)this.HueGreen.Clone();
+            _advMonitorClone.HueRed = (Values)this.HueRed.Clone();
+            _advMonitorClone.HueYellow = (Values)this.HueYellow.Clone();
+            _advMonitorClone.HueMagenta = (Values)this.HueMagenta.Clone();
+            _advMonitorClone.HueCyan = (Values)this.HueCyan.Clone();
+            _advMonitorClone.KeystoneHorizontal = (Values)this.KeystoneHorizontal.Clone();
+            _advMonitorClone.KeystoneVertical = (Values)this.KeystoneVertical.Clone();
+            _advMonitorClone.Gamma = (Values)this.Gamma.Clone();
             _advMonitorClone.LinearityHorizontal = (Values)this.LinearityHorizontal.Clone();
             _advMonitorClone.LinearityHorizontalBalance = (Values)this.LinearityHorizontalBalance.Clone();
             _advMonitorClone.LinearityVertical = (Values)this.LinearityVertical.Clone();
@@ -547,9 +555,7 @@ namespace GfxUIMetro
             set
             {
                 _advancedDisplayInstance = value;
-                // Throws when there are no subscribers, because the handler is invoked without a
-                // null check.
-                v(_advancedDisplayInstance); // let the GfxUIWindow know about it
+                v?.Invoke(_advancedDisplayInstance); // let the GfxUIWindow know about it
             }
 
         }

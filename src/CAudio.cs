@@ -60,11 +60,10 @@ namespace GfxUIMetro
             set
             {
                 _GfxUIAudioInstance = value;
-                // A null instance is not sent on, so clearing the instance raises no notification;
-                // with no subscribers the call still throws.
+                // A null instance is not sent on, so clearing the instance raises no notification.
                 if (_GfxUIAudioInstance != null)
                 {
-                    z(_GfxUIAudioInstance); // let the GfxUIWindow know about it
+                    z?.Invoke(_GfxUIAudioInstance); // let the GfxUIWindow know about it
                 }
             }
         }

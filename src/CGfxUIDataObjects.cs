@@ -403,11 +403,11 @@ namespace GfxUIMetro
         private object _GfxUIScalingOptions;
         public object GfxUIScalingOptions
         {
-            // Write-only trigger; with no subscribers the call throws NullReferenceException.
+            // Write-only trigger.
             set
             {
                 _GfxUIScalingOptions = value;
-                stateChangedHandlers(_GfxUIScalingOptions);
+                stateChangedHandlers?.Invoke(_GfxUIScalingOptions);
             }
         }
 
@@ -598,11 +598,11 @@ namespace GfxUIMetro
         private object _displayInstance;
         public object DisplayInstance
         {
-            // Setting this notifies subscribers; it throws when there are none.
+            // Setting this notifies subscribers.
             set
             {
                 _displayInstance = value;
-                stateChangedHandlers(_displayInstance);
+                stateChangedHandlers?.Invoke(_displayInstance);
             }
         }
 

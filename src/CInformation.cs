@@ -116,9 +116,7 @@ namespace GfxUIMetro
             set
             {
                 _infoInstance = value;
-                // With no subscriber the delegate is null and this call throws, so a listener must
-                // be attached before the instance is set.
-                s(_infoInstance); // let the GfxUIWindow know about it
+                s?.Invoke(_infoInstance); // let the GfxUIWindow know about it
             }
 
 

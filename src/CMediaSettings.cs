@@ -92,9 +92,7 @@ namespace GfxUIMetro
             set
             {
                 _MediaInstance = value;
-                // Throws when no handler is registered, because the delegate is invoked without a
-                // null check.
-                u(_MediaInstance); // let the GfxUIWindow know about it
+                u?.Invoke(_MediaInstance); // let the GfxUIWindow know about it
             }
 
         }

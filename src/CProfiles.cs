@@ -15,15 +15,14 @@ namespace GfxUIMetro
         private object _profilesListInstance;
 
         /// <summary>
-        /// Setting raises StatesChanged directly; with no subscriber the event is null and the
-        /// setter throws NullReferenceException.
+        /// Setting raises StatesChanged directly.
         /// </summary>
         public object ProfilesListInstance
         {
             set
             {
                 _profilesListInstance = value;
-                StatesChanged(_profilesListInstance);
+                StatesChanged?.Invoke(_profilesListInstance);
             }
         }
 
@@ -59,14 +58,14 @@ namespace GfxUIMetro
         private object _profilesInstance;
 
         /// <summary>
-        /// Same rule as CProfilesList: a subscriber to StatesChanged must exist before this is set.
+        /// Same as CProfilesList: setting raises StatesChanged directly.
         /// </summary>
         public object ProfilesInstance
         {
             set
             {
                 _profilesInstance = value;
-                StatesChanged(_profilesInstance);
+                StatesChanged?.Invoke(_profilesInstance);
             }
         }
 

@@ -74,6 +74,7 @@ namespace GfxUIMetro
             {
                 this.lblIdentity.FontSize = Math.Round(600 / g.DpiX * 96, 1);
             }
+            g.Dispose();
         }
         public void SetPosition(double l, double t)
         {

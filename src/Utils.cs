@@ -37,7 +37,8 @@ namespace GfxUIMetro
 
         public enum OS_INFO
         {
-            OSMINORVERSION_XP = 1
+            OSMINORVERSION_XP = 1,
+            OSMAJORVERSION_XP = 5
         }
 
         /// <summary>

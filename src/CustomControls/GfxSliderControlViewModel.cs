@@ -56,10 +56,11 @@ namespace GfxUIMetro.CustomControls
             {
                 title = value;
                 NotifyPropertyChanged("Title");
-                // AutomationName and SliderPosition are computed from Title, so bindings must be
-                // told they changed too.
+                // AutomationName, SliderPosition and SliderRowSpan are computed from Title, so
+                // bindings must be told they changed too.
                 NotifyPropertyChanged("AutomationName");
                 NotifyPropertyChanged("SliderPosition");
+                NotifyPropertyChanged("SliderRowSpan");
             }
         } 
 
@@ -156,13 +157,13 @@ namespace GfxUIMetro.CustomControls
             set
             {
                 smallChange = value;
-                double temp = smallChange;
+                decimal temp = (decimal)smallChange;
                 // Steps of 1 or more skip the loop and keep decimalValue as it is.
                 if (smallChange < 1)
                 {
-                 // Counts decimals by scaling up until past 1, e.g. 0.01 -> 0.1 -> 1 gives 2, 0.1
-                 // gives 1.
-                 while (Math.Abs(temp * 10) <= 1)
+                 // Counts decimals by scaling up until whole, e.g. 0.01 -> 0.1 -> 1 gives 2, 0.5
+                 // gives 1, 0.05 gives 2.
+                 while (temp % 1 != 0)
                     {
                         temp = temp * 10;
                         decimalValue++;

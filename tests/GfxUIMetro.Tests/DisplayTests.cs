@@ -21,5 +21,14 @@ namespace GfxUIMetro.Tests
             Assert.Equal(0, Utils.GetScalingValue(string.Empty));
             Assert.Equal(0, Utils.GetOpModeValue("Twin"));
         }
+
+        [Fact]
+        public void AnAudioOrProfileListRequestWithNoListenerIsStoredWithoutThrowing()
+        {
+            CAudio audio = new CAudio();
+            CProfilesList profiles = new CProfilesList();
+            Assert.Null(Record.Exception(() => audio.GfxUIAudioInstance = audio));
+            Assert.Null(Record.Exception(() => profiles.ProfilesListInstance = profiles));
+        }
     }
 }
