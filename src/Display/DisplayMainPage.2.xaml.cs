@@ -88,8 +88,7 @@ namespace GfxUIMetro.Display
                             else if (colorData.colors[intdevicecount].gamutExpansion != null)
                             {
                                 // Gamut expansion counts as a difference only if both sides
-                                // support it and their levels differ. The enabled flag is checked
-                                // next, but only when the new side is enabled.
+                                // support it and their levels or their enabled flags differ.
                                 if ((((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bSupported &&
                                         LastcolorData.colors[intdevicecount].gamutExpansion != null && ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bSupported &&
                                         colorData.colors[intdevicecount].gamutExpansion.GamutExpansionLevel != LastcolorData.colors[intdevicecount].gamutExpansion.GamutExpansionLevel))
@@ -97,7 +96,7 @@ namespace GfxUIMetro.Display
                                     bRetVal = true;
                                     break;
                                 }
-                                else if (((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bEnabled &&
+                                else if (((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bSupported &&
                                                 LastcolorData.colors[intdevicecount].gamutExpansion != null && ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bSupported &&
                                                 ((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bEnabled != ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bEnabled)
                                 {
@@ -226,12 +225,11 @@ namespace GfxUIMetro.Display
                 
                 LoadGammaCurveRelatedControls();
                 this.DisplaySettingsWindowInstance.DisplayColorControlInstance.PopulateGammaRamp(this.instanceColor.gammaRamp);
-                // Uses the same selected index as above without the -1 check. A value of -1 would
-                // throw on this array access.
+                // Uses the same selected index as above, with the same -1 check.
                 int gammaIndex = DisplaySelectedIndex;
                 // Restores the xvYCC toggle from the backup display data, but only for a
                 // resolution that reports colorimetry support.
-                if(ResolutionData.Resolutions[gammaIndex] != null && ResolutionData.Resolutions[gammaIndex].COLORIMETRYSettings != null && ResolutionData.Resolutions[gammaIndex].COLORIMETRYSettings.bSupported)
+                if(-1 != gammaIndex && ResolutionData.Resolutions[gammaIndex] != null && ResolutionData.Resolutions[gammaIndex].COLORIMETRYSettings != null && ResolutionData.Resolutions[gammaIndex].COLORIMETRYSettings.bSupported)
                 this.DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select((this.wndParent.m_gfxFunc.BackUpDisplayData.COLORIMETRYSettings[gammaIndex].bEnabled) ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
             }
 
@@ -301,8 +299,9 @@ namespace GfxUIMetro.Display
                     ResolutionData.selTopology.PathInfo[i].currentMode.compensationArgs.U16CustomY = Convert.ToUInt16(scalingBackup.RotationScaling[i].Scaling.customScalingY.u32CustomActionCurrent);
                 }
 
-                // The sliders are only reset when the selected display itself uses compensation 8.
-                if (8 == ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].currentMode.compensationArgs.U16Compensation)
+                // The sliders are only reset when a display is selected and itself uses
+                // compensation 8.
+                if (-1 != DisplaySelectedIndex && 8 == ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].currentMode.compensationArgs.U16Compensation)
                 {
                     DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.hzSlider.Value = ((double)scalingBackup.RotationScaling[DisplaySelectedIndex].Scaling.customScalingX.u32CustomActionCurrent);
                     DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.vtSlider.Value = ((double)scalingBackup.RotationScaling[DisplaySelectedIndex].Scaling.customScalingY.u32CustomActionCurrent);
@@ -941,6 +940,8 @@ namespace GfxUIMetro.Display
             }
             catch (Exception ex)
             {
+                if (Utils.bShowExceptoin)
+                    Trace.TraceError(ex.StackTrace);
             }
         }
 

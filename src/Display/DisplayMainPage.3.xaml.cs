@@ -236,9 +236,8 @@ namespace GfxUIMetro.Display
                     }
 
                     // refreshIndex and resolutionIndex are already known to be non-negative at
-                    // this point, so this branch always runs and found is set even when the pixel
-                    // depth was not found.
-                    if ((-1 != pixelDepthIndex) || (-1 != refreshIndex) || (-1 != resolutionIndex))
+                    // this point, so found is set only when the pixel depth was found too.
+                    if ((-1 != pixelDepthIndex) && (-1 != refreshIndex) && (-1 != resolutionIndex))
                     {
                         if (-1 == scalingIndex && 0 < aspectRatios.Count)
                         {
@@ -252,9 +251,9 @@ namespace GfxUIMetro.Display
                             if (ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].currentMode.compensationArgs.U16Compensation == 8)
                             {
                                 ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].currentMode.compensationArgs.U16CustomX =
-                                    ResolutionData.GraphicsModes.SortedModeList[ResolutionViewModel.CurrentSelectedIndex].
-                                    ModeInfo[RefreshRateViewModel.CurrentSelectedIndex].SupportedCompensation.U16CustomX;
-                                ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].currentMode.compensationArgs.U16CustomY = ResolutionData.GraphicsModes.SortedModeList[ResolutionViewModel.CurrentSelectedIndex].ModeInfo[RefreshRateViewModel.CurrentSelectedIndex].SupportedCompensation.U16CustomY;
+                                    ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].
+                                    ModeInfo[refreshIndex].SupportedCompensation.U16CustomX;
+                                ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].currentMode.compensationArgs.U16CustomY = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].SupportedCompensation.U16CustomY;
                             }
                         }
                         found = true;
@@ -310,7 +309,7 @@ namespace GfxUIMetro.Display
                                     pixelDepths.Add((ushort)(4 << i));
                                 }
                             }
-                            pixelDepthIndex = pixelDepths.IndexOf(ResolutionData.curTopology.PathInfo[DisplaySelectedIndex].currentMode.U16PixelDepth);
+                            pixelDepthIndex = pixelDepths.IndexOf(ResolutionData.curTopology.PathInfo[index].currentMode.U16PixelDepth);
 
                             if (-1 != pixelDepthIndex)
                             {
@@ -392,10 +391,8 @@ namespace GfxUIMetro.Display
                     pixelDepthIndex = 0;
                 }
             }
-            // The first pass leaves pixelDepthIndex at -1 when the depth is not found, and
-            // ColorDepthItems[-1] would then throw. Before the fallback,
-            // ResolutionViewModel.CurrentSelectedIndex is still -1 from populateSettings, so the
-            // custom scaling copy above reads it while it is still -1.
+            // Either pass leaves every index non-negative here: the first sets found only when
+            // all three resolve, and the fallback ends at index 0 for any it cannot resolve.
             if (-1 != resolutionIndex || -1 != refreshIndex || -1 != pixelDepthIndex)
             {
                 ResolutionViewModel.CurrentSelectedIndex = resolutionIndex;

@@ -321,8 +321,9 @@ namespace GfxUIMetro.Display
                     else
                     {
                         // Re-entry reopens the name dialog only while the selection is still the
-                        // default entry. Otherwise the same selected name is validated again. Each
-                        // retry adds a stack frame until the user cancels or picks a valid name.
+                        // default entry or a system profile. Otherwise the same selected name is
+                        // validated again. Each retry adds a stack frame until the user cancels or
+                        // picks a valid name.
                         ValidateAndCreateNewDisplayProfile();
                     }
                 }
@@ -538,8 +539,8 @@ namespace GfxUIMetro.Display
                 // Every break below leaves the slot loop at the first difference found.
                 for (int nIndex = 0; nIndex < 3; nIndex++)
                 {
-                    //Select Device
-                    if (profilesData.displaySettings.sysConfig.DispCfg[nIndex].DisplayDev.U32DeviceID != currentSysOpMode.DispCfg[nIndex].DisplayDev.U32DeviceID)
+                    //Select Device (a slot with no display has no DisplayDev)
+                    if (profilesData.displaySettings.sysConfig.DispCfg[nIndex].DisplayDev?.U32DeviceID != currentSysOpMode.DispCfg[nIndex].DisplayDev?.U32DeviceID)
                     {
                         bIsChanged = true;
                         break;

@@ -243,9 +243,9 @@ namespace GfxUIMetro.Display
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings =
                     (CAdvancedDisplaySettings)this.bkpUpAdvancedDisplaySettings.Clone();
                 // The restored clone carries the IsServiceReq it had when backed up, which
-                // InitAdvancedDisplayControls sets to 1 before cloning. OR-ing in 2 gives 3 and
-                // keeps that bit instead of replacing it.
-                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq |= 2u;
+                // InitAdvancedDisplayControls sets to 1 before cloning. It is replaced by the
+                // write request 2, as on apply.
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 2u;
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.AdvancedDisplayInstance = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings;
                 // The flag stays true while the controls are refilled. Select and SetITContent
                 // raise the selection callbacks, which only write settings and set IsModified

@@ -142,8 +142,8 @@ namespace GfxUIMetro.Display
                                                         ResolutionData.curTopology.PathInfo[currentPathIndex].currentMode.BInterlaceFlag);
 
             ValidateAndSetPixelDepth(selectedPathIndex, ResolutionData.curTopology.PathInfo[currentPathIndex].currentMode.U16PixelDepth,
-                                                        ResolutionData.curTopology.PathInfo[currentPathIndex].currentMode.U16RefreshRate,
-                                                        ResolutionData.curTopology.PathInfo[currentPathIndex].currentMode.BInterlaceFlag);
+                                                        ResolutionData.selTopology.PathInfo[selectedPathIndex].currentMode.U16RefreshRate,
+                                                        ResolutionData.selTopology.PathInfo[selectedPathIndex].currentMode.BInterlaceFlag);
 
             ValidateAndSetRotation(selectedPathIndex, ResolutionData.curTopology.PathInfo[currentPathIndex].currentMode.U16Rotation);
 
@@ -479,8 +479,8 @@ namespace GfxUIMetro.Display
             else if (ResolutionData.GraphicsModes.IsBPPSupported(ResolutionData.selTopology.PathInfo[selectedIndex].currentMode.U16HzRes,
                                                                  ResolutionData.selTopology.PathInfo[selectedIndex].currentMode.U16VtRes,
                                                                  ResolutionData.GraphicsModes.optimalMode.U16OptimalPixelDepth,
-                                                                 ResolutionData.GraphicsModes.optimalMode.U16OptimalRefreshRate,
-                                                                 ResolutionData.GraphicsModes.optimalMode.BIsInterlaced))
+                                                                 refreshRate,
+                                                                 interlaceFlag))
             {
                 ResolutionData.selTopology.PathInfo[selectedIndex].currentMode.U16PixelDepth = ResolutionData.GraphicsModes.optimalMode.U16OptimalPixelDepth;
             }
