@@ -802,7 +802,7 @@ namespace GfxUIMetro.Media
         /// <summary>
         /// The sample is re-encoded as BMP into memory so System.Drawing.Bitmap can read it. Bitmap
         /// cannot open a pack URI directly. The result is kept in InColorbmp as the untouched
-        /// source for every later render.
+        /// source for every later render; the bitmap it replaces, with its stream, is released.
         /// </summary>
         private void LoadLivePreviewBitmaps(string selection)
         {
@@ -820,6 +820,7 @@ namespace GfxUIMetro.Media
             }
             
             bitmapEncoder.Save(stream);
+            InColorbmp?.Dispose();
             InColorbmp = new System.Drawing.Bitmap(stream);
             imgColorPreview.Source = MediaUtils.GetWPFBitmapImageSource(InColorbmp);
         }
@@ -1251,12 +1252,19 @@ namespace GfxUIMetro.Media
 
         /// <summary>
         /// Refreshes the controls from mediaColorCurrent only; nothing is sent from here. Callers
-        /// run SetMediaColor first when the change must reach the builder.
+        /// run SetMediaColor first when the change must reach the builder. A feature the device
+        /// does not support was never initialised (InitializeControls), so it is not refreshed.
         /// </summary>
         private void UpdateUIControls()
         {
-            UpdateProcampControls();
-            UpdateTccControls();
+            if (IsProcampSupported())
+            {
+                UpdateProcampControls();
+            }
+            if (IsTCCSupported())
+            {
+                UpdateTccControls();
+            }
             UpdateInputRangeControls();
         }
 
@@ -1447,7 +1455,7 @@ namespace GfxUIMetro.Media
         /// </summary>
         public void UpdateBackupWithCurrentProfileValues(CProfilesData profilesData)
         {
-            mediaColorBackup.cColor = profilesData.mediaSettings.mediaData.cColor;
+            mediaColorBackup.cColor = (ServiceLibrary.SrvMediaData.videoColor)profilesData.mediaSettings.mediaData.cColor.Clone();
         }
 
         /// <summary>

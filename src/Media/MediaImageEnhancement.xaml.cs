@@ -225,7 +225,7 @@ namespace GfxUIMetro.Media
         /// </summary>
         public void UpdateBackupWithCurrentProfileValues(CProfilesData profilesData)
         {
-            mediaImageBackup.cQuality = profilesData.mediaSettings.mediaData.cQuality;
+            mediaImageBackup.cQuality = (SrvMediaData.videoQuality)profilesData.mediaSettings.mediaData.cQuality.Clone();
         }
 
         /// <summary>

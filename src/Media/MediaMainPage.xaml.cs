@@ -1094,7 +1094,8 @@ namespace GfxUIMetro.Media
 
       /// <summary>
       /// The default entry is never saved, and system presets are never overwritten. Only user
-      /// profile names reach the SET request.
+      /// profile names reach the SET request, and only with the live settings read; a failure
+      /// shows the add-error message.
       /// </summary>
       private void SaveMediaProfileData(String ProfileName)
         {
@@ -1134,6 +1135,7 @@ namespace GfxUIMetro.Media
                         MetroIntelGenericUIFramework.UserControls.GfxMessageBoxControl.ShowDialogMe(this,
                             WindowStartupLocation.CenterOwner, msg, gfxFunc.appName, MetroIntelGenericUIFramework.Common.GfxMessageBoxImage.Information,
                             MetroIntelGenericUIFramework.Common.GfxMessageBoxButton.OK, new List<string> { Utils.LoadResource("OK") });
+                        return;
                     }
 
                     wndParent.m_gfxFunc.m_builder.profilesData.IsServiceReq = (UInt32)CUI_PROFILE_SERVICE_REQ.CUI_REQ_REQUIRED;
@@ -1146,6 +1148,9 @@ namespace GfxUIMetro.Media
                 }
                 catch (Exception)
                 {
+                    MetroIntelGenericUIFramework.UserControls.GfxMessageBoxControl.ShowDialogMe(this, WindowStartupLocation.CenterOwner,
+                        Utils.LoadResource("ProfilesErrorAdd"), gfxFunc.appName, MetroIntelGenericUIFramework.Common.GfxMessageBoxImage.Information, MetroIntelGenericUIFramework.Common.GfxMessageBoxButton.OK,
+                        new List<string> { Utils.LoadResource("OK") });
                 }
             }
         }
@@ -1188,8 +1193,8 @@ namespace GfxUIMetro.Media
         }
 
         /// <summary>
-        /// On success the combos are rebuilt and the new name is selected. An over-long name only
-        /// shows the invalid-data message.
+        /// On success the combos are rebuilt and the new name is selected. An over-long name, or a
+        /// failed read of the live settings, only shows the invalid-data message.
         /// </summary>
         private void CreateNewMediaProfile(String newProfileName)
         {
@@ -1216,6 +1221,7 @@ namespace GfxUIMetro.Media
                     MetroIntelGenericUIFramework.UserControls.GfxMessageBoxControl.ShowDialogMe(this,
                         WindowStartupLocation.CenterOwner, msg, gfxFunc.appName, MetroIntelGenericUIFramework.Common.GfxMessageBoxImage.Information,
                         MetroIntelGenericUIFramework.Common.GfxMessageBoxButton.OK, new List<string> { Utils.LoadResource("OK") });
+                    return;
                 }
 
                 wndParent.m_gfxFunc.m_builder.profilesData.IsServiceReq = (UInt32)CUI_PROFILE_SERVICE_REQ.CUI_REQ_REQUIRED;
@@ -1554,7 +1560,8 @@ namespace GfxUIMetro.Media
       /// <summary>
       /// Returns true when any compared setting differs. Slider values count as equal while they
       /// are within one step of each other: with fStep 1, 50 and 51 are equal but 50 and 52 differ.
-      /// A slider group is compared only when its enable flag is set in the live settings.
+      /// A slider group or gamut mode is compared only when its enable flag is set in the live
+      /// settings.
       /// </summary>
       private Boolean CompareProfileWithSettings(ref CProfilesData profileData, ref CMediaSettings mediaData)
         {
@@ -1695,6 +1702,23 @@ namespace GfxUIMetro.Media
                 {
                     retVal = true;
                 }
+            }
+
+            if (profileData.mediaSettings.mediaData.cGamut.cbGamutCompression.bEnabled != mediaData.cGamut.cbGamutCompression.bEnabled)
+            {
+                retVal = true;
+            }
+            if (profileData.mediaSettings.mediaData.cGamut.cbGamutExpansion.bEnabled != mediaData.cGamut.cbGamutExpansion.bEnabled)
+            {
+                retVal = true;
+            }
+            if (mediaData.cGamut.cbGamutCompression.bEnabled && profileData.mediaSettings.mediaData.cGamut.uiGamutCompressionVal != mediaData.cGamut.uiGamutCompressionVal)
+            {
+                retVal = true;
+            }
+            if (mediaData.cGamut.cbGamutExpansion.bEnabled && profileData.mediaSettings.mediaData.cGamut.uiGamutExpansionVal != mediaData.cGamut.uiGamutExpansionVal)
+            {
+                retVal = true;
             }
 
             return retVal;

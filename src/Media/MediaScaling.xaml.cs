@@ -153,7 +153,7 @@ namespace GfxUIMetro.Media
         /// </summary>
         public void UpdateBackupWithCurrentProfileValues(CProfilesData profilesData)
         {
-            mediaScalingBackup.cScaling = profilesData.mediaSettings.mediaData.cScaling;
+            mediaScalingBackup.cScaling = (SrvMediaData.videoScaling)profilesData.mediaSettings.mediaData.cScaling.Clone();
         }
 
         /// <summary>

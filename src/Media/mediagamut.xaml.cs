@@ -25,8 +25,8 @@ namespace GfxUIMetro.Media
         /// </summary>
         private CMediaSettings mediaGamutCurrent;
         /// <summary>
-        /// True only while both on/off switches match their defaults; set by UpdateRestoreControl
-        /// and read through IsSetToDefaults.
+        /// True only while both on/off switches and both modes match their defaults; set by
+        /// UpdateRestoreControl and read through IsSetToDefaults.
         /// </summary>
         private bool IsGamutSetToDefaults { get; set; }
 
@@ -478,13 +478,17 @@ namespace GfxUIMetro.Media
         /// </summary>
         public void UpdateRestoreControl()
         {
-            // Only the two enable flags are compared with their defaults; the compression and
-            // expansion mode values are not.
+            // The two enable flags and the compression and expansion mode values are compared
+            // with their defaults, as OnRestore resets all four.
             this.IsGamutSetToDefaults = true;
             if ((mediaGamutCurrent.cGamut.cbGamutCompression.bEnabled
                     != mediaGamutCurrent.cGamut.cbGamutCompression.bDefault)
                 || (mediaGamutCurrent.cGamut.cbGamutExpansion.bEnabled
-                    != mediaGamutCurrent.cGamut.cbGamutExpansion.bDefault))
+                    != mediaGamutCurrent.cGamut.cbGamutExpansion.bDefault)
+                || (mediaGamutCurrent.cGamut.uiGamutCompressionVal
+                    != mediaGamutCurrent.cGamut.uiGamutCompressionDefVal)
+                || (mediaGamutCurrent.cGamut.uiGamutExpansionVal
+                    != mediaGamutCurrent.cGamut.uiGamutExpansionDefVal))
             {
                 // Set this as false since we found an entry that is not equal to default
                 this.IsGamutSetToDefaults = false;
@@ -684,6 +688,7 @@ namespace GfxUIMetro.Media
                     mediaGamutCurrent.cGamut.uiGamutExpansionVal = 1;
                 }
                 SetMediaGamut();
+                this.UpdateRestoreControl();
             }
         }
 
@@ -696,6 +701,7 @@ namespace GfxUIMetro.Media
                     mediaGamutCurrent.cGamut.uiGamutExpansionVal = 2;
                 }
                 SetMediaGamut();
+                this.UpdateRestoreControl();
             }
         }
 
@@ -711,6 +717,7 @@ namespace GfxUIMetro.Media
                     mediaGamutCurrent.cGamut.uiGamutCompressionVal = 1;
                 }
                 SetMediaGamut();
+                this.UpdateRestoreControl();
             }
         }
 
@@ -723,6 +730,7 @@ namespace GfxUIMetro.Media
                     mediaGamutCurrent.cGamut.uiGamutCompressionVal = 2;
                 }
                 SetMediaGamut();
+                this.UpdateRestoreControl();
             }
         }
 
@@ -747,8 +755,8 @@ namespace GfxUIMetro.Media
         /// </summary>   
         public void UpdateBackupWithCurrentProfileValues(CProfilesData profilesData)
         {
-            // The profile's cGamut becomes the baseline that Cancel returns to.
-            mediaGamutBackup.cGamut = profilesData.mediaSettings.mediaData.cGamut;
+            // A copy of the profile's cGamut becomes the baseline that Cancel returns to.
+            mediaGamutBackup.cGamut = (ServiceLibrary.SrvMediaData.videoGamut)profilesData.mediaSettings.mediaData.cGamut.Clone();
         }
 
         /// <summary>
