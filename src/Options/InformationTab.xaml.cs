@@ -76,6 +76,12 @@ namespace GfxUIMetro.Options
            }
         }
 
+        private void InformationtabUnloaded(object sender, RoutedEventArgs e)
+        {
+            // Leaving the tab restores, on the UI thread, the culture SystemInformation switched.
+            System.Threading.Thread.CurrentThread.CurrentCulture = defaultculture;
+        }
+
         public void PortraitUI()
         {
             // In portrait the left column is zero width and the top row gets a star share. The
@@ -181,7 +187,7 @@ namespace GfxUIMetro.Options
         public void SystemInformation()
         {
             DateTime reportTime = DateTime.Now;
-            // The thread culture is switched to en-US here and restored only in the finalizer.
+            // The thread culture is switched to en-US here and restored when the tab is unloaded.
             // Culture-sensitive formatting anywhere on this thread is affected until then.
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             // The same chipset test is repeated in the accelerator and report methods. Newer
@@ -421,10 +427,8 @@ namespace GfxUIMetro.Options
                 {
                     lbAcceleratorUseVal.Text = infoData.stradapterName;
                 }
-                else
+                else if (null != infoData.AdapterInfo)
                 {
-                    // Older chipsets read the name from AdapterInfo without a null check, unlike
-                    // the other AdapterInfo reads on this page.
                     lbAcceleratorUseVal.Text = infoData.AdapterInfo.strAdapterName[0].ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
@@ -640,10 +644,16 @@ namespace GfxUIMetro.Options
                     if ((wStream = wfileDilg.OpenFile()) != null)
                     {
                         StreamWriter sReport = new StreamWriter(wStream);
-                        WriteReport(ref sReport);
-                        // Closing the writer flushes the report and closes the underlying stream.
-                        // An exception thrown by WriteReport skips this line.
-                        sReport.Close();
+                        try
+                        {
+                            WriteReport(ref sReport);
+                        }
+                        finally
+                        {
+                            // Closing the writer flushes the report and closes the underlying
+                            // stream, also when WriteReport throws.
+                            sReport.Close();
+                        }
                     }
                 }
                 catch(UnauthorizedAccessException)
@@ -691,9 +701,12 @@ namespace GfxUIMetro.Options
             wReport.WriteLine(wReport.NewLine);
             wReport.WriteLine("Report Date:\t\t\t" + lbReportDateVal.Content);
             wReport.WriteLine("Report Time[hh:mm:ss]:\t\t" + lbReportTimeVal.Content);
-            // These lines read AdapterInfo without the null checks used on screen, and they rely
-            // on lbReportDateVal and lbReportTimeVal already being filled by SystemInformation.
-            wReport.WriteLine("Driver Version:\t\t\t" + infoData.AdapterInfo.strCurrentDriverVersion[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+            // These lines rely on lbReportDateVal and lbReportTimeVal already being filled by
+            // SystemInformation. The AdapterInfo lines are left out when it is null, as on screen.
+            if (null != infoData.AdapterInfo)
+            {
+                wReport.WriteLine("Driver Version:\t\t\t" + infoData.AdapterInfo.strCurrentDriverVersion[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
             wReport.WriteLine("Operating System:\t\t" + infoData.strOSVersion);
             wReport.WriteLine("Default Language:\t\t" + infoData.strDefaultOSLanguage);
             wReport.WriteLine("Installed DirectX* Version:\t" + infoData.strDirectXVersion);
@@ -704,9 +717,12 @@ namespace GfxUIMetro.Options
             wReport.WriteLine("Physical Memory:\t\t" + infoData.strPhysicalMemory);
             wReport.WriteLine("Processor:\t\t\t" + infoData.strProcessorType);
             wReport.WriteLine("Processor Speed:\t\t" + infoData.strProcessorSpeed);
-            wReport.WriteLine("Vendor ID:\t\t\t" + infoData.AdapterInfo.strVendorID[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
-            wReport.WriteLine("Device ID:\t\t\t" + infoData.AdapterInfo.strDeviceID[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
-            wReport.WriteLine("Device Revision:\t\t" + infoData.AdapterInfo.strHWRevisionID[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+            if (null != infoData.AdapterInfo)
+            {
+                wReport.WriteLine("Vendor ID:\t\t\t" + infoData.AdapterInfo.strVendorID[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+                wReport.WriteLine("Device ID:\t\t\t" + infoData.AdapterInfo.strDeviceID[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+                wReport.WriteLine("Device Revision:\t\t" + infoData.AdapterInfo.strHWRevisionID[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
             wReport.WriteLine(wReport.NewLine);
             wReport.WriteLine(wReport.NewLine);
         }
@@ -730,7 +746,7 @@ namespace GfxUIMetro.Options
             {
                 wReport.WriteLine("Processor Graphics in Use:\t" + infoData.stradapterName);
             }
-            else
+            else if (null != infoData.AdapterInfo)
             {
                 wReport.WriteLine("Accelerator in Use:\t\t" + infoData.AdapterInfo.strAdapterName[0].ToString());
             }

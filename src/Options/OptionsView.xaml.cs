@@ -226,9 +226,11 @@ namespace GfxUIMetro.Options
             else if (((int)K >= 34 && (int)K <= 69) || ((int)K >= 90 && (int)K <= 101) || ((int)K >= 74 && (int)K <= 83)
                 || (K == Key.Up || K == Key.Left || K == Key.Right || K == Key.Down))
             {
-                // Arrow keys show a fixed rotation text and leave _hotkeyKey at its earlier value.
+                // Arrow keys show a fixed rotation text and clear the stored key, so UpdateKeyText
+                // does not rebuild an earlier combination over it.
                 if (K == Key.Up || K == Key.Left || K == Key.Right || K == Key.Down)
                 {
+                    _hotkeyKey = Key.None;
                     switch (K)
                     {
                         case Key.Up:
