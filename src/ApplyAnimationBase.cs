@@ -63,15 +63,14 @@ namespace GfxUIMetro
         /// is done by the GxUIEx.
         private Visibility _ApplyVisibility;
         /// <summary>
-        /// Write-only; setting it raises AnimateApply with the value. With no subscriber the
-        /// delegate is null and the call throws.
+        /// Write-only; setting it raises AnimateApply with the value.
         /// </summary>
         public Visibility ApplyVisibility
         {
             set
             {
                 _ApplyVisibility = value;
-                ApplyAnimation(_ApplyVisibility);
+                ApplyAnimation?.Invoke(_ApplyVisibility);
             }
         }
     }
