@@ -235,14 +235,14 @@ namespace GfxUIMetro.CustomControls
             btnOK.IsEnabled = false;
         }
 
-        private void ProfileNameMouseCapture(object sender, MouseEventArgs e)
+        private void TextBoxNewProfileNameMouseCapture(object sender, MouseEventArgs e)
         {
             if ((wndParent != null) && (wndParent.m_gfxFunc.m_builder.preferences.bShowVirtualKeyBorad == true))
             {
                 Utils.OpenVirtualKeyBoard();
             }
         }
-        private void ProfileNameMouseCapture1(object sender, MouseEventArgs e)
+        private void TextBoxProfileNameMouseCapture(object sender, MouseEventArgs e)
         {
             if ((wndParent != null) && (wndParent.m_gfxFunc.m_builder.preferences.bShowVirtualKeyBorad == true) && (!_mBRenameCtrl))
             {
@@ -307,7 +307,7 @@ namespace GfxUIMetro.CustomControls
                 case 9:
                     this.textBoxProfileName = (TextBox)target;
                     this.textBoxProfileName.TextChanged += new TextChangedEventHandler(this.TextBoxProfileNameChanged);
-                    this.textBoxProfileName.GotMouseCapture += new MouseEventHandler(this.ProfileNameMouseCapture1);
+                    this.textBoxProfileName.GotMouseCapture += new MouseEventHandler(this.TextBoxProfileNameMouseCapture);
                     return;
 
                 case 10:
@@ -317,7 +317,7 @@ namespace GfxUIMetro.CustomControls
                 case 11:
                     this.textBoxNewProfileName = (TextBox)target;
                     this.textBoxNewProfileName.TextChanged += new TextChangedEventHandler(this.TextBoxNewProfileNameChanged);
-                    this.textBoxNewProfileName.GotMouseCapture += new MouseEventHandler(this.ProfileNameMouseCapture);
+                    this.textBoxNewProfileName.GotMouseCapture += new MouseEventHandler(this.TextBoxNewProfileNameMouseCapture);
                     return;
 
                 case 12:
