@@ -107,11 +107,11 @@ namespace GfxUIMetro.CustomControls
             //Don't allow the profile name or the new profile name to have a backslash in it
             string tempProfileName = textBoxProfileName.Text;
 
-            bool vReturn = BValidProfileName(tempProfileName);
+            bool bValidName = BValidProfileName(tempProfileName);
 
             if (!textBoxProfileName.IsReadOnly)
             {
-                if (!vReturn)
+                if (!bValidName)
                 {
                     textBoxProfileName.Text = "";
                 }
@@ -121,7 +121,7 @@ namespace GfxUIMetro.CustomControls
                     GfxMessageBoxControl.ShowDialogMe(this, WindowStartupLocation.CenterOwner, szErrorString, gfxFunc.appName, GfxMessageBoxImage.Warning, GfxMessageBoxButton.OK, new System.Collections.Generic.List<string> { Utils.LoadResource("OK") });
 
                     textBoxProfileName.Text = "";
-                    vReturn = false;
+                    bValidName = false;
                 }
                 else
                 {
@@ -155,7 +155,7 @@ namespace GfxUIMetro.CustomControls
                 }
             }
 
-            if ((vReturn == true))
+            if ((bValidName == true))
             {
                 if ((bValidNewName == true))
                 {
