@@ -269,8 +269,7 @@ namespace GfxUIMetro.CustomControls
         [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0"), EditorBrowsable(EditorBrowsableState.Never)]
         void IComponentConnector.Connect(int connectionId, object target)
         {
-            int num = connectionId;
-            switch (num)
+            switch (connectionId)
             {
                 case 1:
                     ((ProfileNameDialog)target).Loaded += new RoutedEventHandler(this.ProfileNameDialogWindowLoaded);
