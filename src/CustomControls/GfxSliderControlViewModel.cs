@@ -16,7 +16,7 @@ namespace GfxUIMetro.CustomControls
         private string title;
         private double sliderMinimum;
         private double sliderMaximum;
-        private double currentSelectedIndex;
+        private double sliderValue;
         private double tickFrequency;
         private double smallChange;
         private double _largeChange;
@@ -95,11 +95,11 @@ namespace GfxUIMetro.CustomControls
             get
             {
                 // The stored value keeps full precision; only reads are rounded.
-                return Math.Round(currentSelectedIndex, decimalValue);
+                return Math.Round(sliderValue, decimalValue);
             }
             set
             {
-                currentSelectedIndex = value;
+                sliderValue = value;
                 NotifyPropertyChanged("Value");
                 // CurrentValue is text derived from Value and has no setter of its own to raise
                 // this.
