@@ -30,12 +30,12 @@ namespace GfxUIMetro.Power
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected virtual void NotifyPropertyChanged(string imagesource)
+        protected virtual void NotifyPropertyChanged(string propertyName)
         {
             PropertyChangedEventHandler handler = this.PropertyChanged;
             if (handler != null)
             {
-                handler(this, new PropertyChangedEventArgs(imagesource));               
+                handler(this, new PropertyChangedEventArgs(propertyName));               
             }
         }
         #endregion

@@ -15,13 +15,13 @@ namespace GfxUIMetro.ThreeDPage
         /// The handler is copied first so an unsubscribe between the check and the call cannot
         /// leave it null.
         /// </summary>
-        protected virtual void NotifyPropertyChanged(string imagesource)
+        protected virtual void NotifyPropertyChanged(string propertyName)
         {
             PropertyChangedEventHandler handler = PropertyChanged;
             if (handler != null)
             {
 
-                handler(this, new PropertyChangedEventArgs(imagesource));
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 
