@@ -141,7 +141,7 @@ namespace GfxUIMetro.ThreeDPage
                 this.WndParent = (MainWindow)Application.Current.MainWindow;
                 if (WndParent != null)
                 {
-                    this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = 1;
+                    this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = gfxFunc.GET_REQUEST;
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.D3DInstance = this.WndParent.m_gfxFunc.m_builder.myThreeD;
 
                     ReadCurrentAnisotropicValue();
@@ -824,7 +824,7 @@ namespace GfxUIMetro.ThreeDPage
         /// </summary>
         public void UpdateThreeDSettings()
         {
-            this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = 2;
+            this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = gfxFunc.SET_REQUEST;
             this.WndParent.m_gfxFunc.m_builder.myThreeD.D3DInstance = this.WndParent.m_gfxFunc.m_builder.myThreeD;
         }
 
@@ -840,7 +840,7 @@ namespace GfxUIMetro.ThreeDPage
             radioButton3dBasicSettings.Select(Utils.LoadResource("ThreeDBasicBalanced"));
             this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 1;
 
-            this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = 2;
+            this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = gfxFunc.SET_REQUEST;
             this.WndParent.m_gfxFunc.m_builder.myThreeD.D3DInstance = this.WndParent.m_gfxFunc.m_builder.myThreeD;
             radioButton3dCustomAnistropic2x.IsChecked = true;
 
@@ -990,7 +990,7 @@ namespace GfxUIMetro.ThreeDPage
             if (CompareWithBackup())
             {
                 this.WndParent.m_gfxFunc.m_builder.myThreeD = (ThreeDSettings)((ThreeDSettings)this.BckThreeD).Clone();
-                this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = 2;
+                this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = gfxFunc.SET_REQUEST;
                 this.WndParent.m_gfxFunc.m_builder.myThreeD.D3DInstance = this.WndParent.m_gfxFunc.m_builder.myThreeD;
                 SetBackUpValue();
                 InitialiseControls();
