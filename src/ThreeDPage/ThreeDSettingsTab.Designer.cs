@@ -733,8 +733,8 @@ namespace GfxUIMetro.ThreeDPage
         /// <summary>
         /// Radio Button3D vertical sync value changed.
         /// </summary>
-        /// <param name="selectedPowerOption">The selected power option.</param>
-        private void RadioButton3DVerticalSyncValueChanged(string selectedPowerOption)
+        /// <param name="selectedOption">The selected option.</param>
+        private void RadioButton3DVerticalSyncValueChanged(string selectedOption)
         {
             if (!BInitialise)
             {
@@ -766,12 +766,12 @@ namespace GfxUIMetro.ThreeDPage
         /// <summary>
         /// Radio Button AIL value changed.
         /// </summary>
-        /// <param name="selectedPowerOption">The selected option.</param>
-        private void RadioButtonAilValueChanged(string selectedPowerOption)
+        /// <param name="selectedOption">The selected option.</param>
+        private void RadioButtonAilValueChanged(string selectedOption)
         {
             if (!BInitialise)
             {
-                if (selectedPowerOption.Equals(Utils.LoadResource("ISOn")))
+                if (selectedOption.Equals(Utils.LoadResource("ISOn")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32AILVal = 0;
                 }
@@ -788,27 +788,27 @@ namespace GfxUIMetro.ThreeDPage
         /// <summary>
         /// Radio Button3D basic settings value changed.
         /// </summary>
-        /// <param name="selectedPowerOption">The selected power option.</param>
-        private void RadioButton3DBasicSettingsValueChanged(string selectedPowerOption)
+        /// <param name="selectedOption">The selected option.</param>
+        private void RadioButton3DBasicSettingsValueChanged(string selectedOption)
         {
             if (!BInitialise)
             {
-                if (selectedPowerOption.Equals(Utils.LoadResource("ThreeDBasicPerf")))
+                if (selectedOption.Equals(Utils.LoadResource("ThreeDBasicPerf")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 0;
                     ShowHideCustomSettingsControls(Visibility.Collapsed);
                 }
-                else if (selectedPowerOption.Equals(Utils.LoadResource("ThreeDBasicBalanced")))
+                else if (selectedOption.Equals(Utils.LoadResource("ThreeDBasicBalanced")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 1;
                     ShowHideCustomSettingsControls(Visibility.Collapsed);
                 }
-                else if (selectedPowerOption.Equals(Utils.LoadResource("ThreeDBasicQuality")))
+                else if (selectedOption.Equals(Utils.LoadResource("ThreeDBasicQuality")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 2;
                     ShowHideCustomSettingsControls(Visibility.Collapsed);
                 }
-                else if (selectedPowerOption.Equals(Utils.LoadResource("ThreeDBasicCustom")))
+                else if (selectedOption.Equals(Utils.LoadResource("ThreeDBasicCustom")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 3;
                     ShowHideCustomSettingsControls(Visibility.Visible);
