@@ -20,7 +20,7 @@ namespace GfxUIMetro.CustomControls
         private double tickFrequency;
         private double smallChange;
         private double _largeChange;
-        private int decimalValue;
+        private int decimalPlaces;
         private double sliderPosition;
 
         public GfxSliderControlViewModel(string label, double minimum, double maximum, double currentVal, GfxUtils.ValueChangedDelegate valueChangedDelegate, double stepChange)
@@ -95,7 +95,7 @@ namespace GfxUIMetro.CustomControls
             get
             {
                 // The stored value keeps full precision; only reads are rounded.
-                return Math.Round(sliderValue, decimalValue);
+                return Math.Round(sliderValue, decimalPlaces);
             }
             set
             {
@@ -158,7 +158,7 @@ namespace GfxUIMetro.CustomControls
             {
                 smallChange = value;
                 decimal temp = (decimal)smallChange;
-                // Steps of 1 or more skip the loop and keep decimalValue as it is.
+                // Steps of 1 or more skip the loop and keep decimalPlaces as it is.
                 if (smallChange < 1)
                 {
                  // Counts decimals by scaling up until whole, e.g. 0.01 -> 0.1 -> 1 gives 2, 0.5
@@ -166,7 +166,7 @@ namespace GfxUIMetro.CustomControls
                  while (temp % 1 != 0)
                     {
                         temp = temp * 10;
-                        decimalValue++;
+                        decimalPlaces++;
                     }
                 }
                 NotifyPropertyChanged("SmallChange");
