@@ -16,11 +16,11 @@ namespace GfxUIMetro.CustomControls
         private string title;
         private double sliderMinimum;
         private double sliderMaximum;
-        private double currentSelectedIndex;
+        private double sliderValue;
         private double tickFrequency;
         private double smallChange;
         private double _largeChange;
-        private int decimalValue;
+        private int decimalPlaces;
         private double sliderPosition;
 
         public GfxSliderControlViewModel(string label, double minimum, double maximum, double currentVal, GfxUtils.ValueChangedDelegate valueChangedDelegate, double stepChange)
@@ -95,11 +95,11 @@ namespace GfxUIMetro.CustomControls
             get
             {
                 // The stored value keeps full precision; only reads are rounded.
-                return Math.Round(currentSelectedIndex, decimalValue);
+                return Math.Round(sliderValue, decimalPlaces);
             }
             set
             {
-                currentSelectedIndex = value;
+                sliderValue = value;
                 NotifyPropertyChanged("Value");
                 // CurrentValue is text derived from Value and has no setter of its own to raise
                 // this.
@@ -158,7 +158,7 @@ namespace GfxUIMetro.CustomControls
             {
                 smallChange = value;
                 decimal temp = (decimal)smallChange;
-                // Steps of 1 or more skip the loop and keep decimalValue as it is.
+                // Steps of 1 or more skip the loop and keep decimalPlaces as it is.
                 if (smallChange < 1)
                 {
                  // Counts decimals by scaling up until whole, e.g. 0.01 -> 0.1 -> 1 gives 2, 0.5
@@ -166,7 +166,7 @@ namespace GfxUIMetro.CustomControls
                  while (temp % 1 != 0)
                     {
                         temp = temp * 10;
-                        decimalValue++;
+                        decimalPlaces++;
                     }
                 }
                 NotifyPropertyChanged("SmallChange");

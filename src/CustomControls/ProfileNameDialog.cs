@@ -107,11 +107,11 @@ namespace GfxUIMetro.CustomControls
             //Don't allow the profile name or the new profile name to have a backslash in it
             string tempProfileName = textBoxProfileName.Text;
 
-            bool vReturn = BValidProfileName(tempProfileName);
+            bool bValidName = BValidProfileName(tempProfileName);
 
             if (!textBoxProfileName.IsReadOnly)
             {
-                if (!vReturn)
+                if (!bValidName)
                 {
                     textBoxProfileName.Text = "";
                 }
@@ -121,7 +121,7 @@ namespace GfxUIMetro.CustomControls
                     GfxMessageBoxControl.ShowDialogMe(this, WindowStartupLocation.CenterOwner, szErrorString, gfxFunc.appName, GfxMessageBoxImage.Warning, GfxMessageBoxButton.OK, new System.Collections.Generic.List<string> { Utils.LoadResource("OK") });
 
                     textBoxProfileName.Text = "";
-                    vReturn = false;
+                    bValidName = false;
                 }
                 else
                 {
@@ -155,7 +155,7 @@ namespace GfxUIMetro.CustomControls
                 }
             }
 
-            if ((vReturn == true))
+            if ((bValidName == true))
             {
                 if ((bValidNewName == true))
                 {
@@ -235,14 +235,14 @@ namespace GfxUIMetro.CustomControls
             btnOK.IsEnabled = false;
         }
 
-        private void ProfileNameMouseCapture(object sender, MouseEventArgs e)
+        private void TextBoxNewProfileNameMouseCapture(object sender, MouseEventArgs e)
         {
             if ((wndParent != null) && (wndParent.m_gfxFunc.m_builder.preferences.bShowVirtualKeyBorad == true))
             {
                 Utils.OpenVirtualKeyBoard();
             }
         }
-        private void ProfileNameMouseCapture1(object sender, MouseEventArgs e)
+        private void TextBoxProfileNameMouseCapture(object sender, MouseEventArgs e)
         {
             if ((wndParent != null) && (wndParent.m_gfxFunc.m_builder.preferences.bShowVirtualKeyBorad == true) && (!_mBRenameCtrl))
             {
@@ -269,8 +269,7 @@ namespace GfxUIMetro.CustomControls
         [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0"), EditorBrowsable(EditorBrowsableState.Never)]
         void IComponentConnector.Connect(int connectionId, object target)
         {
-            int num = connectionId;
-            switch (num)
+            switch (connectionId)
             {
                 case 1:
                     ((ProfileNameDialog)target).Loaded += new RoutedEventHandler(this.ProfileNameDialogWindowLoaded);
@@ -307,7 +306,7 @@ namespace GfxUIMetro.CustomControls
                 case 9:
                     this.textBoxProfileName = (TextBox)target;
                     this.textBoxProfileName.TextChanged += new TextChangedEventHandler(this.TextBoxProfileNameChanged);
-                    this.textBoxProfileName.GotMouseCapture += new MouseEventHandler(this.ProfileNameMouseCapture1);
+                    this.textBoxProfileName.GotMouseCapture += new MouseEventHandler(this.TextBoxProfileNameMouseCapture);
                     return;
 
                 case 10:
@@ -317,7 +316,7 @@ namespace GfxUIMetro.CustomControls
                 case 11:
                     this.textBoxNewProfileName = (TextBox)target;
                     this.textBoxNewProfileName.TextChanged += new TextChangedEventHandler(this.TextBoxNewProfileNameChanged);
-                    this.textBoxNewProfileName.GotMouseCapture += new MouseEventHandler(this.ProfileNameMouseCapture);
+                    this.textBoxNewProfileName.GotMouseCapture += new MouseEventHandler(this.TextBoxNewProfileNameMouseCapture);
                     return;
 
                 case 12:

@@ -141,7 +141,7 @@ namespace GfxUIMetro.ThreeDPage
                 this.WndParent = (MainWindow)Application.Current.MainWindow;
                 if (WndParent != null)
                 {
-                    this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = 1;
+                    this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = gfxFunc.GET_REQUEST;
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.D3DInstance = this.WndParent.m_gfxFunc.m_builder.myThreeD;
 
                     ReadCurrentAnisotropicValue();
@@ -733,8 +733,8 @@ namespace GfxUIMetro.ThreeDPage
         /// <summary>
         /// Radio Button3D vertical sync value changed.
         /// </summary>
-        /// <param name="selectedPowerOption">The selected power option.</param>
-        private void RadioButton3DVerticalSyncValueChanged(string selectedPowerOption)
+        /// <param name="selectedOption">The selected option.</param>
+        private void RadioButton3DVerticalSyncValueChanged(string selectedOption)
         {
             if (!BInitialise)
             {
@@ -766,12 +766,12 @@ namespace GfxUIMetro.ThreeDPage
         /// <summary>
         /// Radio Button AIL value changed.
         /// </summary>
-        /// <param name="selectedPowerOption">The selected option.</param>
-        private void RadioButtonAilValueChanged(string selectedPowerOption)
+        /// <param name="selectedOption">The selected option.</param>
+        private void RadioButtonAilValueChanged(string selectedOption)
         {
             if (!BInitialise)
             {
-                if (selectedPowerOption.Equals(Utils.LoadResource("ISOn")))
+                if (selectedOption.Equals(Utils.LoadResource("ISOn")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32AILVal = 0;
                 }
@@ -788,27 +788,27 @@ namespace GfxUIMetro.ThreeDPage
         /// <summary>
         /// Radio Button3D basic settings value changed.
         /// </summary>
-        /// <param name="selectedPowerOption">The selected power option.</param>
-        private void RadioButton3DBasicSettingsValueChanged(string selectedPowerOption)
+        /// <param name="selectedOption">The selected option.</param>
+        private void RadioButton3DBasicSettingsValueChanged(string selectedOption)
         {
             if (!BInitialise)
             {
-                if (selectedPowerOption.Equals(Utils.LoadResource("ThreeDBasicPerf")))
+                if (selectedOption.Equals(Utils.LoadResource("ThreeDBasicPerf")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 0;
                     ShowHideCustomSettingsControls(Visibility.Collapsed);
                 }
-                else if (selectedPowerOption.Equals(Utils.LoadResource("ThreeDBasicBalanced")))
+                else if (selectedOption.Equals(Utils.LoadResource("ThreeDBasicBalanced")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 1;
                     ShowHideCustomSettingsControls(Visibility.Collapsed);
                 }
-                else if (selectedPowerOption.Equals(Utils.LoadResource("ThreeDBasicQuality")))
+                else if (selectedOption.Equals(Utils.LoadResource("ThreeDBasicQuality")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 2;
                     ShowHideCustomSettingsControls(Visibility.Collapsed);
                 }
-                else if (selectedPowerOption.Equals(Utils.LoadResource("ThreeDBasicCustom")))
+                else if (selectedOption.Equals(Utils.LoadResource("ThreeDBasicCustom")))
                 {
                     this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 3;
                     ShowHideCustomSettingsControls(Visibility.Visible);
@@ -824,7 +824,7 @@ namespace GfxUIMetro.ThreeDPage
         /// </summary>
         public void UpdateThreeDSettings()
         {
-            this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = 2;
+            this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = gfxFunc.SET_REQUEST;
             this.WndParent.m_gfxFunc.m_builder.myThreeD.D3DInstance = this.WndParent.m_gfxFunc.m_builder.myThreeD;
         }
 
@@ -840,7 +840,7 @@ namespace GfxUIMetro.ThreeDPage
             radioButton3dBasicSettings.Select(Utils.LoadResource("ThreeDBasicBalanced"));
             this.WndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = 1;
 
-            this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = 2;
+            this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = gfxFunc.SET_REQUEST;
             this.WndParent.m_gfxFunc.m_builder.myThreeD.D3DInstance = this.WndParent.m_gfxFunc.m_builder.myThreeD;
             radioButton3dCustomAnistropic2x.IsChecked = true;
 
@@ -990,7 +990,7 @@ namespace GfxUIMetro.ThreeDPage
             if (CompareWithBackup())
             {
                 this.WndParent.m_gfxFunc.m_builder.myThreeD = (ThreeDSettings)((ThreeDSettings)this.BckThreeD).Clone();
-                this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = 2;
+                this.WndParent.m_gfxFunc.m_builder.myThreeD.IsServiceReq = gfxFunc.SET_REQUEST;
                 this.WndParent.m_gfxFunc.m_builder.myThreeD.D3DInstance = this.WndParent.m_gfxFunc.m_builder.myThreeD;
                 SetBackUpValue();
                 InitialiseControls();
