@@ -176,7 +176,7 @@ namespace GfxUIMetro.Media
 
             // Marks the shared instance with service request 1 for all media. SetMediaColor later
             // switches it to request 2 for colour only.
-            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = 1u;
+            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = gfxFunc.GET_REQUEST;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.curService = CMediaSettings.Service.AllMedia;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.MediaInstance = this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance;
             // The backup is a deep clone taken before any edit. Cancel and the restore check
@@ -906,7 +906,7 @@ namespace GfxUIMetro.Media
         private void SetMediaColor()
         {
             this.wndParent.m_gfxFunc.m_builder.profilesData.mediaSettings.bIsValueChanged = true;
-            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = 2u;
+            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = gfxFunc.SET_REQUEST;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.curService = CMediaSettings.Service.Color;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.cColor = (ServiceLibrary.SrvMediaData.videoColor)this.mediaColorCurrent.cColor.Clone();
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.MediaInstance = this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance;

@@ -425,7 +425,7 @@ namespace GfxUIMetro.Media
             mediaGamutCurrent = this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance;
             // Request 1 with service AllMedia marks this as a read of every media setting;
             // SetMediaGamut uses 2 with Gamut.
-            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = 1;
+            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = gfxFunc.GET_REQUEST;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.curService = CMediaSettings.Service.AllMedia;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.MediaInstance = this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance;
             // The backup is cloned so later edits to the shared instance do not change it.
@@ -440,7 +440,7 @@ namespace GfxUIMetro.Media
             // This marks the profile's media settings as changed and queues a Gamut-only request
             // of type 2.
             this.wndParent.m_gfxFunc.m_builder.profilesData.mediaSettings.bIsValueChanged = true;
-            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = 2;
+            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = gfxFunc.SET_REQUEST;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.curService = CMediaSettings.Service.Gamut;
             // A clone of cGamut is stored; when mediaGamutCurrent is the builder instance, this
             // replaces its own cGamut with a copy.
