@@ -665,19 +665,19 @@ namespace GfxUIMetro.Media
             profilesUp = wndParent.m_gfxFunc.m_builder.profilesList.userProfiles;
             profilesSp = wndParent.m_gfxFunc.m_builder.profilesList.systemProfiles;
 
-            int tempCount = 0;
-            int tempCount2 = 0;
+            int userProfileCount = 0;
+            int systemProfileCount = 0;
 
-            if (profilesUp != null) tempCount = profilesUp.Length;
-            if (profilesSp != null) tempCount2 = profilesSp.Length;
+            if (profilesUp != null) userProfileCount = profilesUp.Length;
+            if (profilesSp != null) systemProfileCount = profilesSp.Length;
 
-            profiles = new string[tempCount + tempCount2 + 1];
+            profiles = new string[userProfileCount + systemProfileCount + 1];
             profiles.SetValue(Utils.LoadResource("ProfileComboDefault"), 0);
 
-            if (tempCount != 0 || tempCount2 != 0)
+            if (userProfileCount != 0 || systemProfileCount != 0)
             {
                 if (profilesUp != null) profilesUp.CopyTo(profiles, 1);
-                if (profilesSp != null) profilesSp.CopyTo(profiles, 1 + tempCount);
+                if (profilesSp != null) profilesSp.CopyTo(profiles, 1 + userProfileCount);
             }
 
             return profiles;
@@ -720,8 +720,8 @@ namespace GfxUIMetro.Media
         {
             try
             {
-                int tempcoun = ComboSelectProfile.Items.Count;
-                if (tempcoun > 0)
+                int itemCount = ComboSelectProfile.Items.Count;
+                if (itemCount > 0)
                 {
                     do
                     {
