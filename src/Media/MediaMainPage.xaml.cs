@@ -1784,7 +1784,7 @@ namespace GfxUIMetro.Media
                 string prstrdata = this.ProfilesSelectedItem;
                 if (prstrdata != null)
                 {
-                    CProfilesData tempProfilesData = GetMediaProfileData(prstrdata);
+                    CProfilesData profilesData = GetMediaProfileData(prstrdata);
                     // The default entry and system presets cannot be deleted or renamed.
                     if (IsSystemProfile(prstrdata) || ComboSelectProfile.Items.IndexOf(Utils.LoadResource("ProfileComboDefault")) == this.SelectedProfileIndex)
                     {
@@ -1795,14 +1795,14 @@ namespace GfxUIMetro.Media
                     {
                         appBar.EnableButton(deleteButton);
                         appBar.EnableButton(renameButton);
-                        this.SelectedProfileIndex = ComboSelectProfile.Items.IndexOf(tempProfilesData.profileName);
+                        this.SelectedProfileIndex = ComboSelectProfile.Items.IndexOf(profilesData.profileName);
                     }
 
-                    UpdateMediaProfileDatatoUI(tempProfilesData);
+                    UpdateMediaProfileDatatoUI(profilesData);
                     // When the loaded profile equals the applied state, nothing is pending. Save
                     // is then also disabled for user profiles, because they already hold these
                     // values.
-                    if (!this.CompareMediaProfileDataWithBackupData(tempProfilesData.profileName))
+                    if (!this.CompareMediaProfileDataWithBackupData(profilesData.profileName))
                     {
                         AnimateApplyButton(Visibility.Collapsed);
 

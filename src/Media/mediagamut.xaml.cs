@@ -766,25 +766,25 @@ namespace GfxUIMetro.Media
         {
             // The profile data is cloned so writing back through SetMediaGamut cannot change the
             // profile.
-            ServiceLibrary.SrvMediaData.videoGamut tempGamutData = (ServiceLibrary.SrvMediaData.videoGamut)profilesData.mediaSettings.mediaData.cGamut.Clone();
-            mediaGamutCurrent.cGamut.cbGamutCompression.bEnabled = tempGamutData.cbGamutCompression.bEnabled;
-            mediaGamutCurrent.cGamut.cbGamutExpansion.bEnabled = tempGamutData.cbGamutExpansion.bEnabled;
+            ServiceLibrary.SrvMediaData.videoGamut profileGamut = (ServiceLibrary.SrvMediaData.videoGamut)profilesData.mediaSettings.mediaData.cGamut.Clone();
+            mediaGamutCurrent.cGamut.cbGamutCompression.bEnabled = profileGamut.cbGamutCompression.bEnabled;
+            mediaGamutCurrent.cGamut.cbGamutExpansion.bEnabled = profileGamut.cbGamutExpansion.bEnabled;
 
             // Only 1 or 2 are copied; any other mode value from the profile leaves the current
             // value unchanged.
-            if (1 == tempGamutData.uiGamutCompressionVal)
+            if (1 == profileGamut.uiGamutCompressionVal)
             {
                 mediaGamutCurrent.cGamut.uiGamutCompressionVal = 1;
             }
-            else if (2 == tempGamutData.uiGamutCompressionVal)
+            else if (2 == profileGamut.uiGamutCompressionVal)
             {
                 mediaGamutCurrent.cGamut.uiGamutCompressionVal = 2;
             }
-            if (1 == tempGamutData.uiGamutExpansionVal)
+            if (1 == profileGamut.uiGamutExpansionVal)
             {
                 mediaGamutCurrent.cGamut.uiGamutExpansionVal = 1;
             }
-            else if (2 == tempGamutData.uiGamutExpansionVal)
+            else if (2 == profileGamut.uiGamutExpansionVal)
             {
                 mediaGamutCurrent.cGamut.uiGamutExpansionVal = 2;
             }
