@@ -268,10 +268,10 @@ namespace GfxUIMetro.Media
         /// The argument must match a public property name exactly, or the binding will not refresh;
         /// a rename has to be applied to these strings as well.
         /// </summary>
-        protected virtual void NotifyPropertyChanged(String imagesource)
+        protected virtual void NotifyPropertyChanged(String propertyName)
         {
             if (PropertyChanged != null)
-                PropertyChanged(this, new PropertyChangedEventArgs(imagesource));
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }
