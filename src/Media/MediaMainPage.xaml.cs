@@ -665,19 +665,19 @@ namespace GfxUIMetro.Media
             profilesUp = wndParent.m_gfxFunc.m_builder.profilesList.userProfiles;
             profilesSp = wndParent.m_gfxFunc.m_builder.profilesList.systemProfiles;
 
-            int tempCount = 0;
-            int tempCount2 = 0;
+            int userProfileCount = 0;
+            int systemProfileCount = 0;
 
-            if (profilesUp != null) tempCount = profilesUp.Length;
-            if (profilesSp != null) tempCount2 = profilesSp.Length;
+            if (profilesUp != null) userProfileCount = profilesUp.Length;
+            if (profilesSp != null) systemProfileCount = profilesSp.Length;
 
-            profiles = new string[tempCount + tempCount2 + 1];
+            profiles = new string[userProfileCount + systemProfileCount + 1];
             profiles.SetValue(Utils.LoadResource("ProfileComboDefault"), 0);
 
-            if (tempCount != 0 || tempCount2 != 0)
+            if (userProfileCount != 0 || systemProfileCount != 0)
             {
                 if (profilesUp != null) profilesUp.CopyTo(profiles, 1);
-                if (profilesSp != null) profilesSp.CopyTo(profiles, 1 + tempCount);
+                if (profilesSp != null) profilesSp.CopyTo(profiles, 1 + userProfileCount);
             }
 
             return profiles;
@@ -720,8 +720,8 @@ namespace GfxUIMetro.Media
         {
             try
             {
-                int tempcoun = ComboSelectProfile.Items.Count;
-                if (tempcoun > 0)
+                int itemCount = ComboSelectProfile.Items.Count;
+                if (itemCount > 0)
                 {
                     do
                     {
@@ -1784,7 +1784,7 @@ namespace GfxUIMetro.Media
                 string prstrdata = this.ProfilesSelectedItem;
                 if (prstrdata != null)
                 {
-                    CProfilesData tempProfilesData = GetMediaProfileData(prstrdata);
+                    CProfilesData profilesData = GetMediaProfileData(prstrdata);
                     // The default entry and system presets cannot be deleted or renamed.
                     if (IsSystemProfile(prstrdata) || ComboSelectProfile.Items.IndexOf(Utils.LoadResource("ProfileComboDefault")) == this.SelectedProfileIndex)
                     {
@@ -1795,14 +1795,14 @@ namespace GfxUIMetro.Media
                     {
                         appBar.EnableButton(deleteButton);
                         appBar.EnableButton(renameButton);
-                        this.SelectedProfileIndex = ComboSelectProfile.Items.IndexOf(tempProfilesData.profileName);
+                        this.SelectedProfileIndex = ComboSelectProfile.Items.IndexOf(profilesData.profileName);
                     }
 
-                    UpdateMediaProfileDatatoUI(tempProfilesData);
+                    UpdateMediaProfileDatatoUI(profilesData);
                     // When the loaded profile equals the applied state, nothing is pending. Save
                     // is then also disabled for user profiles, because they already hold these
                     // values.
-                    if (!this.CompareMediaProfileDataWithBackupData(tempProfilesData.profileName))
+                    if (!this.CompareMediaProfileDataWithBackupData(profilesData.profileName))
                     {
                         AnimateApplyButton(Visibility.Collapsed);
 

@@ -425,7 +425,7 @@ namespace GfxUIMetro.Media
             mediaGamutCurrent = this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance;
             // Request 1 with service AllMedia marks this as a read of every media setting;
             // SetMediaGamut uses 2 with Gamut.
-            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = 1;
+            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = gfxFunc.GET_REQUEST;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.curService = CMediaSettings.Service.AllMedia;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.MediaInstance = this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance;
             // The backup is cloned so later edits to the shared instance do not change it.
@@ -440,7 +440,7 @@ namespace GfxUIMetro.Media
             // This marks the profile's media settings as changed and queues a Gamut-only request
             // of type 2.
             this.wndParent.m_gfxFunc.m_builder.profilesData.mediaSettings.bIsValueChanged = true;
-            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = 2;
+            this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.IsServiceReq = gfxFunc.SET_REQUEST;
             this.wndParent.m_gfxFunc.m_builder.mediaSettingsInstance.curService = CMediaSettings.Service.Gamut;
             // A clone of cGamut is stored; when mediaGamutCurrent is the builder instance, this
             // replaces its own cGamut with a copy.
@@ -766,25 +766,25 @@ namespace GfxUIMetro.Media
         {
             // The profile data is cloned so writing back through SetMediaGamut cannot change the
             // profile.
-            ServiceLibrary.SrvMediaData.videoGamut tempGamutData = (ServiceLibrary.SrvMediaData.videoGamut)profilesData.mediaSettings.mediaData.cGamut.Clone();
-            mediaGamutCurrent.cGamut.cbGamutCompression.bEnabled = tempGamutData.cbGamutCompression.bEnabled;
-            mediaGamutCurrent.cGamut.cbGamutExpansion.bEnabled = tempGamutData.cbGamutExpansion.bEnabled;
+            ServiceLibrary.SrvMediaData.videoGamut profileGamut = (ServiceLibrary.SrvMediaData.videoGamut)profilesData.mediaSettings.mediaData.cGamut.Clone();
+            mediaGamutCurrent.cGamut.cbGamutCompression.bEnabled = profileGamut.cbGamutCompression.bEnabled;
+            mediaGamutCurrent.cGamut.cbGamutExpansion.bEnabled = profileGamut.cbGamutExpansion.bEnabled;
 
             // Only 1 or 2 are copied; any other mode value from the profile leaves the current
             // value unchanged.
-            if (1 == tempGamutData.uiGamutCompressionVal)
+            if (1 == profileGamut.uiGamutCompressionVal)
             {
                 mediaGamutCurrent.cGamut.uiGamutCompressionVal = 1;
             }
-            else if (2 == tempGamutData.uiGamutCompressionVal)
+            else if (2 == profileGamut.uiGamutCompressionVal)
             {
                 mediaGamutCurrent.cGamut.uiGamutCompressionVal = 2;
             }
-            if (1 == tempGamutData.uiGamutExpansionVal)
+            if (1 == profileGamut.uiGamutExpansionVal)
             {
                 mediaGamutCurrent.cGamut.uiGamutExpansionVal = 1;
             }
-            else if (2 == tempGamutData.uiGamutExpansionVal)
+            else if (2 == profileGamut.uiGamutExpansionVal)
             {
                 mediaGamutCurrent.cGamut.uiGamutExpansionVal = 2;
             }
