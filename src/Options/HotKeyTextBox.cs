@@ -174,15 +174,15 @@ namespace GfxUIMetro.Options
                 // Repeats from a held key are ignored, so one press is processed once.
                 if (!e.IsRepeat)
                 {
-                    Key T = e.Key;
+                    Key key = e.Key;
                     // While Alt is held, WPF reports Key.System and gives the real key in
                     // SystemKey.
-                    if (Key.System == T)
+                    if (Key.System == key)
                     {
-                        T = e.SystemKey;
+                        key = e.SystemKey;
                     }
 
-                    if (T != Key.LWin)
+                    if (key != Key.LWin)
                     {
                         Modifiers = Keyboard.Modifiers;
 
@@ -194,7 +194,7 @@ namespace GfxUIMetro.Options
                         }
                         else
                         {
-                            returnValue = ProcessKey(T);
+                            returnValue = ProcessKey(key);
                         }
 
                         if (returnValue)
@@ -219,11 +219,11 @@ namespace GfxUIMetro.Options
             bool result = true;
             // A key in this range clears the stored key but still returns true; with no stored key
             // UpdateKeyText leaves the text unchanged.
-            if ((int)K >= 116 && (int)K <= 121)
+            if (K >= Key.LeftShift && K <= Key.RightAlt)
             {
                 _hotkeyKey = Key.None;
             }
-            else if (((int)K >= 34 && (int)K <= 69) || ((int)K >= 90 && (int)K <= 101) || ((int)K >= 74 && (int)K <= 83)
+            else if ((K >= Key.D0 && K <= Key.Z) || (K >= Key.F1 && K <= Key.F12) || (K >= Key.NumPad0 && K <= Key.NumPad9)
                 || (K == Key.Up || K == Key.Left || K == Key.Right || K == Key.Down))
             {
                 // Arrow keys show a fixed rotation text and clear the stored key, so UpdateKeyText
@@ -448,7 +448,7 @@ namespace GfxUIMetro.Options
                     string hotkeyKey = _hotkeyKey.ToString();
                     // Only digit keys are renamed; letters and function keys keep their enum
                     // names.
-                    if ((((int)_hotkeyKey >= 34) && ((int)_hotkeyKey <= 43)) || (((int)_hotkeyKey >= 74) && ((int)_hotkeyKey <= 83)))
+                    if (((_hotkeyKey >= Key.D0) && (_hotkeyKey <= Key.D9)) || ((_hotkeyKey >= Key.NumPad0) && (_hotkeyKey <= Key.NumPad9)))
                     {
                         hotkeyKey = GetConvertedNumberValue(_hotkeyKey);
                     }
