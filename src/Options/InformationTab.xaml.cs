@@ -872,11 +872,10 @@ namespace GfxUIMetro.Options
                 if (lfpNActiveCount > 0)
                     wReport.WriteLine("Non Active Notebook Displays: " + lfpNActiveCount);
             }
-            // These counters are passed to GetDisplayName in the order HDMI, DVI, USB. dfpIndex
-            // counts HDMI displays, currentDevID counts the other digital displays, and
-            // i32DisplayType counts USB displays. Each starts at 1, so the first device of a kind
-            // is written without a number and the second is written as "2".
-            int currentDevID = 1;  int dfpIndex = 1; int i32DisplayType = 1;
+            // These counters are passed to GetDisplayName in the order HDMI, DVI, USB; dviIndex
+            // counts the digital displays that are neither HDMI nor USB. Each starts at 1, so the
+            // first device of a kind is written without a number and the second is written as "2".
+            int dviIndex = 1;  int hdmiIndex = 1; int usbIndex = 1;
             string strDisplayType = String.Empty;
 
             for (int nDevice2 = 0; nDevice2 < (infoData.nDisplays); nDevice2++)
@@ -930,62 +929,62 @@ namespace GfxUIMetro.Options
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.DFP_1))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.DFP_2))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.DFP_3))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.DFP_4))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.HDMI_1))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.HDMI_2))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.HDMI_3))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.HDMI_4))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.TMDS))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.DIIGA))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.DVO))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.USB))
                 {
-                    strDisplayType = GetDisplayName(ref dfpIndex, ref currentDevID, ref i32DisplayType, out nIndex,
+                    strDisplayType = GetDisplayName(ref hdmiIndex, ref dviIndex, ref usbIndex, out nIndex,
                     infoData.ReportInfo[nDevice2].eDFPDevType);
                 }
                 else if (0 != (infoData.ReportInfo[nDevice2].i32Device & (int)Utils.DISPLAY_DEVICES.LFP_1))
