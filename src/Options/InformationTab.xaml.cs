@@ -1619,7 +1619,7 @@ namespace GfxUIMetro.Options
             this.wndParent = (MainWindow)System.Windows.Application.Current.MainWindow;
             // This sets a service-request flag and a self-reference on the shared settings object
             // before the page uses it as infoData.
-            this.wndParent.m_gfxFunc.m_builder.infoSettings.IsServiceReq = 1;
+            this.wndParent.m_gfxFunc.m_builder.infoSettings.IsServiceReq = gfxFunc.GET_REQUEST;
             this.wndParent.m_gfxFunc.m_builder.infoSettings.InfoInstance = this.wndParent.m_gfxFunc.m_builder.infoSettings;
             this.infoData = this.wndParent.m_gfxFunc.m_builder.infoSettings;
             // The array is sized to the display count and filled in LoadDevicesCombo.
