@@ -688,7 +688,6 @@ namespace GfxUIMetro.Options
         /// </summary>
         private void WriteSystemInfo(ref StreamWriter wReport)
         {
-            DateTime reportTime = DateTime.Now;
             if ((ChipSetCheck.UlChipsetID >= (ulong)ChipsetFamily.TGL) || (ChipSetCheck.UlChipsetID >= (ulong)ChipsetFamily.RKL))
             {
                 wReport.WriteLine(infoData.stradapterName);
