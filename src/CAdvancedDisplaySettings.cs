@@ -519,29 +519,29 @@ namespace GfxUIMetro
         public delegate void StateChangedDelegate(object aService);
         //this will allow GfxUIWindow to register
         //to get informed about changes on this class
-        private StateChangedDelegate v;
+        private StateChangedDelegate advancedDisplayStatesChanged;
         public event StateChangedDelegate StatesChanged
         {
             add
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = v;
+                StateChangedDelegate oldState = advancedDisplayStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Combine(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref v, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref advancedDisplayStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
             remove
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = v;
+                StateChangedDelegate oldState = advancedDisplayStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Remove(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref v, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref advancedDisplayStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
         }
@@ -555,7 +555,7 @@ namespace GfxUIMetro
             set
             {
                 _advancedDisplayInstance = value;
-                v?.Invoke(_advancedDisplayInstance); // let the GfxUIWindow know about it
+                advancedDisplayStatesChanged?.Invoke(_advancedDisplayInstance); // let the GfxUIWindow know about it
             }
 
         }
@@ -601,7 +601,7 @@ namespace GfxUIMetro
             _tempAdvSettings.advHDMISettings = (CAdvancedHDMISettings)this.advHDMISettings.Clone();
             // The clone shares the subscriber list, so setting AdvancedDisplayInstance on the copy
             // notifies the same listeners.
-            _tempAdvSettings.v = v;
+            _tempAdvSettings.advancedDisplayStatesChanged = advancedDisplayStatesChanged;
             
             // DeviceID is a reference copy, so the clone and the original point to the same device
             // object.

@@ -12,29 +12,29 @@ namespace GfxUIMetro
         public delegate void StateChangedDelegate(object aService);
         //this will allow GfxUIMainWindow to register
         //to get informed about changes on this class
-        private StateChangedDelegate z;
+        private StateChangedDelegate audioStatesChanged;
         public event StateChangedDelegate StatesChanged
         {
             add
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = z;
+                StateChangedDelegate oldState = audioStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Combine(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref z, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref audioStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
             remove
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = z;
+                StateChangedDelegate oldState = audioStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Remove(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref z, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref audioStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
         }
@@ -63,7 +63,7 @@ namespace GfxUIMetro
                 // A null instance is not sent on, so clearing the instance raises no notification.
                 if (_GfxUIAudioInstance != null)
                 {
-                    z?.Invoke(_GfxUIAudioInstance); // let the GfxUIWindow know about it
+                    audioStatesChanged?.Invoke(_GfxUIAudioInstance); // let the GfxUIWindow know about it
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace GfxUIMetro
             CAudio _tempAudio = new CAudio()
             {
                 audioFeatures = (AudioFeatures)audioFeatures.Clone(),
-                z = z
+                audioStatesChanged = audioStatesChanged
             };
             return _tempAudio;
         }

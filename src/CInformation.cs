@@ -21,7 +21,7 @@ namespace GfxUIMetro
         public delegate void StateChangedDelegate(object aService);
         //this will allow GfxUIWindow to register
         //to get informed about changes on this class
-        private StateChangedDelegate s;
+        private StateChangedDelegate infoStatesChanged;
         public event StateChangedDelegate StatesChanged
         {
             add
@@ -29,26 +29,26 @@ namespace GfxUIMetro
                 // Lock-free subscribe: combine onto a snapshot of the list and retry until no
                 // other thread has replaced the field in between.
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = s;
+                StateChangedDelegate oldState = infoStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Combine(tempStatesChanged, value);
                     // CompareExchange stores the new list only if the field still holds the
                     // snapshot; otherwise it returns the newer list and the loop tries again.
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref s, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref infoStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
             remove
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = s;
+                StateChangedDelegate oldState = infoStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     // Unsubscribing uses the same retry loop, so a concurrent add is not lost.
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Remove(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref s, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref infoStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
         }
@@ -116,7 +116,7 @@ namespace GfxUIMetro
             set
             {
                 _infoInstance = value;
-                s?.Invoke(_infoInstance); // let the GfxUIWindow know about it
+                infoStatesChanged?.Invoke(_infoInstance); // let the GfxUIWindow know about it
             }
 
 

@@ -21,29 +21,29 @@ namespace GfxUIMetro
         public delegate void StateChangedDelegate(object aService);
         //this will allow GfxUIWindow to register
         //to get informed about changes on this class
-        private StateChangedDelegate u;
+        private StateChangedDelegate mediaStatesChanged;
         public event StateChangedDelegate StatesChanged
         {
             add
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = u;
+                StateChangedDelegate oldState = mediaStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Combine(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref u, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref mediaStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
             remove
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = u;
+                StateChangedDelegate oldState = mediaStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Remove(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref u, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref mediaStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
         }
@@ -92,7 +92,7 @@ namespace GfxUIMetro
             set
             {
                 _MediaInstance = value;
-                u?.Invoke(_MediaInstance); // let the GfxUIWindow know about it
+                mediaStatesChanged?.Invoke(_MediaInstance); // let the GfxUIWindow know about it
             }
 
         }
