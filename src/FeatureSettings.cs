@@ -23,7 +23,7 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine((Delegate)b1, (Delegate)value);
+                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine(b1, value);
                     b2= System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, aService, b1);
                 }
                 while ((object)b2 != (object)b1);
@@ -36,7 +36,7 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove((Delegate)b1, (Delegate)value);
+                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove(b1, value);
                     b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, aService, b1);
                 }
                 while ((object)b2 != (object)b1);
@@ -68,7 +68,7 @@ namespace GfxUIMetro
                         set
             {
                 _hKeyInstance = value;
-                this.hotKeyStatesChanged?.Invoke((object)this._hKeyInstance);
+                this.hotKeyStatesChanged?.Invoke(this._hKeyInstance);
             }
         }
         public MainWindow parentWnd;
@@ -142,52 +142,52 @@ namespace GfxUIMetro
                 switch (i)
                 {
                     case (uint)MainWindow.HotkeyIndex.HotkeyMainUIMenu:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyEnableMainUIMenu");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionMainUIMenuDefault");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyEnableMainUIMenu");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionMainUIMenuDefault");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyDisplaySwithching:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyEnableDisplaySwitching");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionDispSwitDefault");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyEnableDisplaySwitching");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionDispSwitDefault");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyPanelFitting:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyEnablePanelFitting");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionPanelFittingDefault");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyEnablePanelFitting");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionPanelFittingDefault");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyEnableS3D:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyEnableS3D");                        
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionS3DDefault");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyEnableS3D");                        
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionS3DDefault");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyLaunchIntelGfxUI:
-                        hotKeyStringList[i] = (string)Utils.LoadResource(gfxFunc.IsIrisGraphics()?"HotkeyLaunchUIForIris":"HotkeyLaunchUI");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionUILaunchDefault"); 
+                        hotKeyStringList[i] = Utils.LoadResource(gfxFunc.IsIrisGraphics()?"HotkeyLaunchUIForIris":"HotkeyLaunchUI");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionUILaunchDefault"); 
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyRotateZero:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyRotateZero");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionRotateZeroDefault");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyRotateZero");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionRotateZeroDefault");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyRotate90:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyRotate90");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionRotate90Default");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyRotate90");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionRotate90Default");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyRotate180:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyRotate180");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionRotate180Default");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyRotate180");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionRotate180Default");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyRotate270:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyRotate270");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionRotate270Default");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyRotate270");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionRotate270Default");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyLaunchTVWizard:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyLaunchTVWizard");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionLaunchTVWDefault");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyLaunchTVWizard");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionLaunchTVWDefault");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyStaticDetection:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyStaticDetection");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionSDDefault");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyStaticDetection");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionSDDefault");
                         break;
                     case (uint)MainWindow.HotkeyIndex.HotkeyGraphicsDefaults:
-                        hotKeyStringList[i] = (string)Utils.LoadResource("HotkeyGraphicsDefaults");
-                        hotKeyActionList[i] = (string)Utils.LoadResource("HotkeyActionRestoreGraphicsDefault");
+                        hotKeyStringList[i] = Utils.LoadResource("HotkeyGraphicsDefaults");
+                        hotKeyActionList[i] = Utils.LoadResource("HotkeyActionRestoreGraphicsDefault");
                         break;
                     // Indexes with no case keep null name and action entries, but they still get
                     // an empty HotKeyCollection, so HotKeys never contains null.
@@ -213,47 +213,47 @@ namespace GfxUIMetro
         public string MapToCustomizationSupportedStrings(string hkeyString)
         {
             string actionID = null;
-            if (hkeyString == (string)Utils.LoadResource("HotkeyEnableDisplaySwitching"))
+            if (hkeyString == Utils.LoadResource("HotkeyEnableDisplaySwitching"))
             {
                 actionID = "3101";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyEnablePanelFitting"))
+            else if (hkeyString == Utils.LoadResource("HotkeyEnablePanelFitting"))
             {
                 actionID = "3105";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyEnableS3D"))
+            else if (hkeyString == Utils.LoadResource("HotkeyEnableS3D"))
             {
                 actionID = "3121";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyEnableMainUIMenu"))
+            else if (hkeyString == Utils.LoadResource("HotkeyEnableMainUIMenu"))
             {
                 actionID = "9530";
             }
-            else if (hkeyString == (string)Utils.LoadResource(gfxFunc.IsIrisGraphics() ? "HotkeyLaunchUIForIris" : "HotkeyLaunchUI"))
+            else if (hkeyString == Utils.LoadResource(gfxFunc.IsIrisGraphics() ? "HotkeyLaunchUIForIris" : "HotkeyLaunchUI"))
             {
                 actionID = "3106";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyRotateZero"))
+            else if (hkeyString == Utils.LoadResource("HotkeyRotateZero"))
             {
                 actionID = "3107";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyRotate90"))
+            else if (hkeyString == Utils.LoadResource("HotkeyRotate90"))
             {
                 actionID = "3108";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyRotate180"))
+            else if (hkeyString == Utils.LoadResource("HotkeyRotate180"))
             {
                 actionID = "3109";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyRotate270"))
+            else if (hkeyString == Utils.LoadResource("HotkeyRotate270"))
             {
                 actionID = "3110";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyGraphicsDefaults"))
+            else if (hkeyString == Utils.LoadResource("HotkeyGraphicsDefaults"))
             {
                 actionID = "4528";
             }
-            else if (hkeyString == (string)Utils.LoadResource("HotkeyStaticDetection"))
+            else if (hkeyString == Utils.LoadResource("HotkeyStaticDetection"))
             {
                 actionID = "9352";
             }
@@ -390,7 +390,7 @@ namespace GfxUIMetro
             switch (hKeyIndex)
             {
                 case (uint)MainWindow.HotkeyIndex.HotkeyMainUIMenu:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyEnableMainUIMenu");
+                    hotkeyStr = Utils.LoadResource("HotkeyEnableMainUIMenu");
                     // An empty resource string hides the shortcut whatever the device can do. A
                     // null from LoadResource would throw here, because nothing catches it.
                     if (hotkeyStr.Length > 0)
@@ -404,7 +404,7 @@ namespace GfxUIMetro
                     }
                     break;
                 case (uint)MainWindow.HotkeyIndex.HotkeyDisplaySwithching:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyEnableDisplaySwitching");
+                    hotkeyStr = Utils.LoadResource("HotkeyEnableDisplaySwitching");
                     if (hotkeyStr.Length > 0)
                     {
                         if (IsDisplaySwitchingMenuSupported(ref DetectedDevs))
@@ -414,7 +414,7 @@ namespace GfxUIMetro
                     }
                     break;
                 case (uint)MainWindow.HotkeyIndex.HotkeyPanelFitting:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyEnablePanelFitting");
+                    hotkeyStr = Utils.LoadResource("HotkeyEnablePanelFitting");
                     if (hotkeyStr.Length > 0)
                     {
                         if (IsPanelFittingMenuSupported(ref DetectedDevs))
@@ -424,7 +424,7 @@ namespace GfxUIMetro
                     }
                     break;
                 case (uint)MainWindow.HotkeyIndex.HotkeyEnableS3D:
-                     hotkeyStr = (string)Utils.LoadResource("HotkeyEnableS3D");
+                     hotkeyStr = Utils.LoadResource("HotkeyEnableS3D");
                      if (hotkeyStr.Length > 0)
                      {
                          if (IsS3DSupported())
@@ -436,14 +436,14 @@ namespace GfxUIMetro
                 case (uint)MainWindow.HotkeyIndex.HotkeyLaunchIntelGfxUI:
                     // This always reads the HotkeyLaunchUI resource, whatever IsIrisGraphics
                     // returns, unlike the constructor and MapToCustomizationSupportedStrings.
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyLaunchUI");
+                    hotkeyStr = Utils.LoadResource("HotkeyLaunchUI");
                     if (hotkeyStr.Length > 0)
                     {
                         bIsDeviceSupported = true;
                     }                
                     break;
                 case (uint)MainWindow.HotkeyIndex.HotkeyRotateZero:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyRotateZero");
+                    hotkeyStr = Utils.LoadResource("HotkeyRotateZero");
                     if (hotkeyStr.Length > 0)
                     {
                         // Bit meanings of the rotation mask as tested here: 8 is 0 degrees, 1 is
@@ -456,7 +456,7 @@ namespace GfxUIMetro
                     }
                     break;               
                 case (uint)MainWindow.HotkeyIndex.HotkeyRotate90:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyRotate90");
+                    hotkeyStr = Utils.LoadResource("HotkeyRotate90");
                     if (hotkeyStr.Length > 0)
                     {
                         if ((this.SupportedRotation & 1u) == 1u)
@@ -466,7 +466,7 @@ namespace GfxUIMetro
                     }
                     break;                
                 case (uint)MainWindow.HotkeyIndex.HotkeyRotate180:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyRotate180");
+                    hotkeyStr = Utils.LoadResource("HotkeyRotate180");
                     if (hotkeyStr.Length > 0)
                     {
                         if ((this.SupportedRotation & 2u) == 2u)
@@ -476,7 +476,7 @@ namespace GfxUIMetro
                     }
                     break;
                 case (uint)MainWindow.HotkeyIndex.HotkeyRotate270:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyRotate270");
+                    hotkeyStr = Utils.LoadResource("HotkeyRotate270");
                     if (hotkeyStr.Length > 0)
                     {
                         if ((this.SupportedRotation & 4u) == 4u)
@@ -486,7 +486,7 @@ namespace GfxUIMetro
                     }
                     break;                                   
                 case (uint)MainWindow.HotkeyIndex.HotkeyStaticDetection:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyStaticDetection");
+                    hotkeyStr = Utils.LoadResource("HotkeyStaticDetection");
                     if (hotkeyStr.Length > 0)
                     {
                         if (IsStaticDetectionSupported())
@@ -496,7 +496,7 @@ namespace GfxUIMetro
                     }
                     break;
                 case (uint)MainWindow.HotkeyIndex.HotkeyGraphicsDefaults:
-                    hotkeyStr = (string)Utils.LoadResource("HotkeyGraphicsDefaults");
+                    hotkeyStr = Utils.LoadResource("HotkeyGraphicsDefaults");
                     if (hotkeyStr.Length > 0)
                     {
                         bIsDeviceSupported = true;
@@ -846,7 +846,7 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine((Delegate)b1, (Delegate)value);
+                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine(b1, value);
                     b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, aService, b1);
                 }
                 while ((object)b2 != (object)b1);
@@ -858,7 +858,7 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove((Delegate)b1, (Delegate)value);
+                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove(b1, value);
                     b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, aService, b1);
                 }
                 while ((object)b2 != (object)b1);
@@ -1051,7 +1051,7 @@ namespace GfxUIMetro
            
                 _d3dInstance = value;
                 // Same as HKInstance: assigning this raises StatesChanged.
-                this.threeDStatesChanged?.Invoke((object)this._d3dInstance);
+                this.threeDStatesChanged?.Invoke(this._d3dInstance);
             }
         }
 
@@ -1095,7 +1095,7 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine((Delegate)b1, (Delegate)value);
+                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine(b1, value);
                     b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, aService, b1);
                 }
                 while ((object)b2 != (object)b1);
@@ -1107,7 +1107,7 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove((Delegate)b1, (Delegate)value);
+                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove(b1, value);
                     b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, aService, b1);
                 }
                 while ((object)b2 != (object)b1);
@@ -1120,7 +1120,7 @@ namespace GfxUIMetro
             set
             {
                 _GfxUIPowerInstance = value;
-                this.powerStatesChanged?.Invoke((object)this._GfxUIPowerInstance);
+                this.powerStatesChanged?.Invoke(this._GfxUIPowerInstance);
             }
         }
 

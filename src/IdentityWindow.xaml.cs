@@ -96,7 +96,7 @@ namespace GfxUIMetro
             this.eli.Height = h - 40; //circle thickness
             this.eli.Width = w - 40;
             // This font size replaces whatever SetPosition() chose if SetDimension runs after it.
-            this.lblIdentity.FontSize = (Convert.ToDouble(h) * 0.7);
+            this.lblIdentity.FontSize = (h * 0.7);
         }
     }
 }
