@@ -23,8 +23,8 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine(b1, value);
-                    b2= System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, aService, b1);
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(b1, value);
+                    b2= System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, newStatesChanged, b1);
                 }
                 while ((object)b2 != (object)b1);
             }
@@ -36,8 +36,8 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, aService, b1);
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(b1, value);
+                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, newStatesChanged, b1);
                 }
                 while ((object)b2 != (object)b1);
             }
@@ -846,8 +846,8 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, aService, b1);
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(b1, value);
+                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, newStatesChanged, b1);
                 }
                 while ((object)b2 != (object)b1);
             }
@@ -858,8 +858,8 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, aService, b1);
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(b1, value);
+                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, newStatesChanged, b1);
                 }
                 while ((object)b2 != (object)b1);
             }
@@ -1095,8 +1095,8 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Combine(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, aService, b1);
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(b1, value);
+                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, newStatesChanged, b1);
                 }
                 while ((object)b2 != (object)b1);
             }
@@ -1107,8 +1107,8 @@ namespace GfxUIMetro
                 do
                 {
                     b1 = b2;
-                    StateChangedDelegate aService = (StateChangedDelegate)Delegate.Remove(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, aService, b1);
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(b1, value);
+                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, newStatesChanged, b1);
                 }
                 while ((object)b2 != (object)b1);
             }
