@@ -18,28 +18,28 @@ namespace GfxUIMetro
         {
             add
             {
-                StateChangedDelegate b1;
-                StateChangedDelegate b2 = hotKeyStatesChanged;
+                StateChangedDelegate tempStatesChanged;
+                StateChangedDelegate oldState = hotKeyStatesChanged;
                 do
                 {
-                    b1 = b2;
-                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(b1, value);
-                    b2= System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, newStatesChanged, b1);
+                    tempStatesChanged = oldState;
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(tempStatesChanged, value);
+                    oldState= System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, newStatesChanged, tempStatesChanged);
                 }
-                while ((object)b2 != (object)b1);
+                while ((object)oldState != (object)tempStatesChanged);
             }
             // Uses the same retry loop as add, so concurrent unsubscribes never lose an update.
             remove
             {
-                StateChangedDelegate b1;
-                StateChangedDelegate b2 = hotKeyStatesChanged;
+                StateChangedDelegate tempStatesChanged;
+                StateChangedDelegate oldState = hotKeyStatesChanged;
                 do
                 {
-                    b1 = b2;
-                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, newStatesChanged, b1);
+                    tempStatesChanged = oldState;
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(tempStatesChanged, value);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref hotKeyStatesChanged, newStatesChanged, tempStatesChanged);
                 }
-                while ((object)b2 != (object)b1);
+                while ((object)oldState != (object)tempStatesChanged);
             }
         }
         /// <summary>
@@ -841,27 +841,27 @@ namespace GfxUIMetro
         {
             add
             {
-                StateChangedDelegate b1;
-                StateChangedDelegate b2 = threeDStatesChanged;
+                StateChangedDelegate tempStatesChanged;
+                StateChangedDelegate oldState = threeDStatesChanged;
                 do
                 {
-                    b1 = b2;
-                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, newStatesChanged, b1);
+                    tempStatesChanged = oldState;
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(tempStatesChanged, value);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, newStatesChanged, tempStatesChanged);
                 }
-                while ((object)b2 != (object)b1);
+                while ((object)oldState != (object)tempStatesChanged);
             }
             remove
             {
-                StateChangedDelegate b1;
-                StateChangedDelegate b2 = threeDStatesChanged;
+                StateChangedDelegate tempStatesChanged;
+                StateChangedDelegate oldState = threeDStatesChanged;
                 do
                 {
-                    b1 = b2;
-                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, newStatesChanged, b1);
+                    tempStatesChanged = oldState;
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(tempStatesChanged, value);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref threeDStatesChanged, newStatesChanged, tempStatesChanged);
                 }
-                while ((object)b2 != (object)b1);
+                while ((object)oldState != (object)tempStatesChanged);
             }
         }
         /// <summary>
@@ -1090,27 +1090,27 @@ namespace GfxUIMetro
         {
             add
             {
-                StateChangedDelegate b1;
-                StateChangedDelegate b2 = powerStatesChanged;
+                StateChangedDelegate tempStatesChanged;
+                StateChangedDelegate oldState = powerStatesChanged;
                 do
                 {
-                    b1 = b2;
-                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, newStatesChanged, b1);
+                    tempStatesChanged = oldState;
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Combine(tempStatesChanged, value);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, newStatesChanged, tempStatesChanged);
                 }
-                while ((object)b2 != (object)b1);
+                while ((object)oldState != (object)tempStatesChanged);
             }
             remove
             {
-                StateChangedDelegate b1;
-                StateChangedDelegate b2 = powerStatesChanged;
+                StateChangedDelegate tempStatesChanged;
+                StateChangedDelegate oldState = powerStatesChanged;
                 do
                 {
-                    b1 = b2;
-                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(b1, value);
-                    b2 = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, newStatesChanged, b1);
+                    tempStatesChanged = oldState;
+                    StateChangedDelegate newStatesChanged = (StateChangedDelegate)Delegate.Remove(tempStatesChanged, value);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref powerStatesChanged, newStatesChanged, tempStatesChanged);
                 }
-                while ((object)b2 != (object)b1);
+                while ((object)oldState != (object)tempStatesChanged);
             }
         }
         private object _GfxUIPowerInstance;
