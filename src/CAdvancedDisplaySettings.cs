@@ -81,7 +81,7 @@ namespace GfxUIMetro
         {
             // When a field is added here it must also be added to this initializer, or clones will
             // lose it.
-            CAdvancedHDMISettings _advHDMISettings = new CAdvancedHDMISettings()
+            return new CAdvancedHDMISettings()
             {
                 ITContent = this.ITContent,
                 PictureAspectRatio = this.PictureAspectRatio,
@@ -89,7 +89,6 @@ namespace GfxUIMetro
                 Flags = this.Flags
                 
             };
-            return _advHDMISettings;
         }
 
         #endregion
@@ -129,7 +128,7 @@ namespace GfxUIMetro
         {
             // Every Values field below must appear here, or the clone shares that object with the
             // source.
-            CAdvancedTVSettings _tempAdvTVSetting = new CAdvancedTVSettings()
+            return new CAdvancedTVSettings()
             {
                 AdvancedAdaptiveFlickerFilter = (Values)this.AdvancedAdaptiveFlickerFilter.Clone(),
 
@@ -155,8 +154,6 @@ namespace GfxUIMetro
                 YC = (Values)this.YC.Clone(),
                 Flags = this.Flags
             };
-
-            return _tempAdvTVSetting;
         }
 
         #endregion
@@ -294,8 +291,7 @@ namespace GfxUIMetro
             _advMonitorClone.ColorTempList.Clear();
             foreach (string coltmp in ColorTempList)
             {
-                string _temp = string.Copy(coltmp);
-                _advMonitorClone.ColorTempList.Add(_temp);
+                _advMonitorClone.ColorTempList.Add(string.Copy(coltmp));
             }
             _advMonitorClone.IsDegaussRequired = this.IsDegaussRequired;
             _advMonitorClone.IsDegaussSupported = this.IsDegaussSupported;

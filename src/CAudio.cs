@@ -88,12 +88,11 @@ namespace GfxUIMetro
 
         public object Clone()
         {
-            CAudio _tempAudio = new CAudio()
+            return new CAudio()
             {
                 audioFeatures = (AudioFeatures)audioFeatures.Clone(),
                 audioStatesChanged = audioStatesChanged
             };
-            return _tempAudio;
         }
 
         #endregion

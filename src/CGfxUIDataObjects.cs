@@ -112,7 +112,6 @@ namespace GfxUIMetro
         /// </summary>
         public void getCurTopology()
         {
-            CTopology topology = new CTopology();
             CDisplayConfig displayConfig = new CDisplayConfig();
 
             displayConfig.GetConfiguration(ref this.selTopology);

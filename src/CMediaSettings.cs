@@ -128,9 +128,7 @@ namespace GfxUIMetro
         {
             // The copy does not take over the subscribers, so a clone raises no notifications
             // until someone subscribes.
-            CMediaSettings cms = new CMediaSettings(this);
-            
-            return cms;
+            return new CMediaSettings(this);
         }
 
         #endregion

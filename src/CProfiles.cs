@@ -116,9 +116,7 @@ namespace GfxUIMetro
         /// </summary>
         public object Clone()
         {
-            CProfilesData newProfilesData = new CProfilesData();
-
-            return newProfilesData;
+            return new CProfilesData();
         }
     }
 }//namespace

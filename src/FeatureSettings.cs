@@ -124,8 +124,7 @@ namespace GfxUIMetro
             }
             public object Clone()
             {
-                HotKeyCollection hkc = (HotKeyCollection)MemberwiseClone();
-                return hkc;
+                return MemberwiseClone();
             }
         }
         public HotKeyCollection[] HotKeys;
@@ -196,8 +195,7 @@ namespace GfxUIMetro
                         hotKeyActionList[i] = null;
                         break;
                 }
-                HotKeyCollection hkc = new HotKeyCollection();
-                HotKeys[i] = hkc;
+                HotKeys[i] = new HotKeyCollection();
             }
         
             // This is taken before any registry read, so the backup holds the field's default of
@@ -870,9 +868,7 @@ namespace GfxUIMetro
         /// </summary>
         public object Clone()
         {
-            ThreeDSettings sys = (ThreeDSettings)MemberwiseClone();
-
-            return sys;
+            return MemberwiseClone();
         }
         private uint _i32BasicVal;
         public uint I32BasicVal
