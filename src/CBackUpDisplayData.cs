@@ -15,13 +15,13 @@ namespace GfxUIMetro
         /// These three arrays are sized 3, one slot for each display, and the constructor fills
         /// every slot so none is left null.
         /// </summary>
-        public ServiceLibrary.CheckBoxFeature[] MBMSettings = new ServiceLibrary.CheckBoxFeature[3];
-        public ServiceLibrary.CheckBoxFeature[] COLORIMETRYSettings = new ServiceLibrary.CheckBoxFeature[3];
-        public bool[] isXvycc = new bool[3];
+        public ServiceLibrary.CheckBoxFeature[] MBMSettings = new ServiceLibrary.CheckBoxFeature[Utils.NUMDISPLAYS];
+        public ServiceLibrary.CheckBoxFeature[] COLORIMETRYSettings = new ServiceLibrary.CheckBoxFeature[Utils.NUMDISPLAYS];
+        public bool[] isXvycc = new bool[Utils.NUMDISPLAYS];
         public GfxUIMetro.Options.Preferences bck_Preferences = new GfxUIMetro.Options.Preferences();
         public CBackUpDisplayData()
         {
-            for (int count = 0; count < 3; count++)
+            for (int count = 0; count < Utils.NUMDISPLAYS; count++)
             {
                 MBMSettings[count] = new ServiceLibrary.CheckBoxFeature();
                 COLORIMETRYSettings[count] = new ServiceLibrary.CheckBoxFeature();

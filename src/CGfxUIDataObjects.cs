@@ -25,7 +25,7 @@ namespace GfxUIMetro
         //Current Display configuration information.
         public CConfig CurConfig = new CConfig();
         //Position data of all the devices is stored in the below array.
-        public Rect[] PositionData = new Rect[3];
+        public Rect[] PositionData = new Rect[Utils.NUMDISPLAYS];
         //Stores all the type of configurations that an user can select for the current configuration.
         public CAvailableConfigs AvailableConfigs = new CAvailableConfigs();
 
@@ -38,7 +38,7 @@ namespace GfxUIMetro
 
             int i = 0;
 
-            for (i = 0; i < 3; i++)
+            for (i = 0; i < Utils.NUMDISPLAYS; i++)
             {
                 PositionData[i] = new Rect();
             }
@@ -95,8 +95,8 @@ namespace GfxUIMetro
         {
             this.selTopology = new CTopology();
             this.curTopology = new CTopology();
-            this.Resolutions = new CResolution[3];
-            for (int i = 0; i < 3; i++)
+            this.Resolutions = new CResolution[Utils.NUMDISPLAYS];
+            for (int i = 0; i < Utils.NUMDISPLAYS; i++)
             {
                 this.Resolutions[i] = new CResolution();
             }
@@ -225,7 +225,7 @@ namespace GfxUIMetro
     /// </summary>
     public class CColorData : FuncBaseClass, System.ICloneable
     {         //care shoudl be taken while assigning new values. dont pass referance collections
-        public CColor[] colors = new CColor[3];        
+        public CColor[] colors = new CColor[Utils.NUMDISPLAYS];        
         uint _isNGServiceReq;
         public uint IsNGServiceReq
         {
@@ -237,7 +237,7 @@ namespace GfxUIMetro
         /// </summary>
         public CColorData()
         {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < Utils.NUMDISPLAYS; i++)
             {
                 colors[i] = new CColor();
             }
@@ -252,7 +252,7 @@ namespace GfxUIMetro
             // Copying IsServiceReq goes through its setter, so a value with bit 1 set also starts
             // the apply animation.
             tempRetValue.IsServiceReq = this.IsServiceReq;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < Utils.NUMDISPLAYS; i++)
             {
                 tempRetValue.colors[i] = (CColor)this.colors[i].Clone();
             }
@@ -411,11 +411,11 @@ namespace GfxUIMetro
         }
 
         // variables
-        public CRotationScaling[] RotationScaling = new CRotationScaling[3]; // stores the Rotation & scaling information of each logical display.
+        public CRotationScaling[] RotationScaling = new CRotationScaling[Utils.NUMDISPLAYS]; // stores the Rotation & scaling information of each logical display.
         public uint SelectedDeviceIndex = 0; // this is used to indicate the selected display in ES.
         public CRotationScalingData()
         {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < Utils.NUMDISPLAYS; i++)
             {
                 RotationScaling[i] = new CRotationScaling();
             }
@@ -426,7 +426,7 @@ namespace GfxUIMetro
             // Copying IsServiceReq through its setter may raise the apply animation.
             tempRotationScaling.IsServiceReq = this.IsServiceReq;
             tempRotationScaling.SelectedDeviceIndex = this.SelectedDeviceIndex;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < Utils.NUMDISPLAYS; i++)
             {
                 tempRotationScaling.RotationScaling[i] = (CRotationScaling)this.RotationScaling[i].Clone();
             }

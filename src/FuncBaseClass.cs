@@ -14,7 +14,7 @@ namespace GfxUIMetro
                 _isServiceReq = value;
                 // Bit 1 (value 2) set means the interface must show the apply animation; other
                 // bits only store the value.
-                if ((_isServiceReq & 2) != 0)
+                if ((_isServiceReq & gfxFunc.SET_REQUEST) != 0)
                 {
                     // important call, should see it used... its visibility is SET here...
                     base.ApplyVisibility = Visibility.Visible;
