@@ -60,7 +60,7 @@ namespace GfxUIMetro
         }
 
         // for setting the font size
-        public void SetPosition()
+        public void SetFontSize()
         {            
             System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
 
@@ -86,16 +86,16 @@ namespace GfxUIMetro
         {
             this.Height = h;
             this.Width = w;
-            this.gri.Height = h;
-            this.gri.Width = w;
+            this.DisplayIdGrid.Height = h;
+            this.DisplayIdGrid.Width = w;
             this.DisplayIdCanvas.Height = h;
             this.DisplayIdCanvas.Width = w;
             this.lblIdentity.Height = h;
             this.lblIdentity.Width = w;
             // Shrinks the ellipse by 40 in each direction to leave room for the circle's outline.
-            this.eli.Height = h - 40; //circle thickness
-            this.eli.Width = w - 40;
-            // This font size replaces whatever SetPosition() chose if SetDimension runs after it.
+            this.DisplayIdCircle.Height = h - 40; //circle thickness
+            this.DisplayIdCircle.Width = w - 40;
+            // This font size replaces whatever SetFontSize() chose if SetDimension runs after it.
             this.lblIdentity.FontSize = (h * 0.7);
         }
     }
