@@ -290,8 +290,8 @@ namespace GfxUIMetro
 
         public bool GetHotKeyStatusFromRegistry()
         {
-            bool b;
-            b = true;
+            bool bHotkeysEnabled;
+            bHotkeysEnabled = true;
 
             try
             {
@@ -334,10 +334,10 @@ namespace GfxUIMetro
             // read throws, the last in-memory value decides the result.
             if (this.HotkeysEnabledInt == 0)
             {
-                b = false;
+                bHotkeysEnabled = false;
             }
 
-            return b;
+            return bHotkeysEnabled;
         }
         private int _iHotkeysEnabled;
         public int HotkeysEnabledInt
