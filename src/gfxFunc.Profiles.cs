@@ -15,63 +15,63 @@ namespace GfxUIMetro
         /// </summary>
         private void ServiceProfiles(object aService)
         {
-            CProfilesData d = (CProfilesData)aService;
-            bool media = d.uiProfileCategory == (uint)CUI_PROFILE_CATEGORY.CUI_PROFILE_TYPE_BASIC_SETTINGS;
-            SavedProfile p = FindProfile(d.profileName, d.uiProfileCategory);
-            CUI_PROFILE_OPS op = (CUI_PROFILE_OPS)d.uiProfileOps;
-            if (op != CUI_PROFILE_OPS.CUI_PROFILE_OP_GET && p != null && p.Preference == (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM)
+            CProfilesData data = (CProfilesData)aService;
+            bool media = data.uiProfileCategory == (uint)CUI_PROFILE_CATEGORY.CUI_PROFILE_TYPE_BASIC_SETTINGS;
+            SavedProfile profile = FindProfile(data.profileName, data.uiProfileCategory);
+            CUI_PROFILE_OPS op = (CUI_PROFILE_OPS)data.uiProfileOps;
+            if (op != CUI_PROFILE_OPS.CUI_PROFILE_OP_GET && profile != null && profile.Preference == (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM)
             {
                 return;
             }
             switch (op)
             {
                 case CUI_PROFILE_OPS.CUI_PROFILE_OP_GET:
-                    d.bValidProfilesOnly = p != null && (media || p.SysConfig.DispCfg.All(c => c.DisplayDev.U32DeviceID == 0 || Adapter.Displays.Any(a => a.Device.U32DeviceID == c.DisplayDev.U32DeviceID)));
-                    if (p == null)
+                    data.bValidProfilesOnly = profile != null && (media || profile.SysConfig.DispCfg.All(c => c.DisplayDev.U32DeviceID == 0 || Adapter.Displays.Any(a => a.Device.U32DeviceID == c.DisplayDev.U32DeviceID)));
+                    if (profile == null)
                     {
                         break;
                     }
-                    p = (SavedProfile)p.Clone();
+                    profile = (SavedProfile)profile.Clone();
                     if (media)
                     {
-                        d.mediaSettings.mediaData = p.Media;
-                        d.mediaSettings.uiProfilePreference = p.Preference;
-                        d.mediaSettings.uiVersion = p.Version;
+                        data.mediaSettings.mediaData = profile.Media;
+                        data.mediaSettings.uiProfilePreference = profile.Preference;
+                        data.mediaSettings.uiVersion = profile.Version;
                     }
                     else
                     {
-                        d.displaySettings.sysConfig = p.SysConfig;
-                        d.displaySettings.colorData = System.Array.ConvertAll(p.Colors, AsCColor);
-                        d.displaySettings.uiProfilePreference = p.Preference;
-                        d.displaySettings.uiVersion = p.Version;
+                        data.displaySettings.sysConfig = profile.SysConfig;
+                        data.displaySettings.colorData = System.Array.ConvertAll(profile.Colors, AsCColor);
+                        data.displaySettings.uiProfilePreference = profile.Preference;
+                        data.displaySettings.uiVersion = profile.Version;
                     }
                     break;
                 case CUI_PROFILE_OPS.CUI_PROFILE_OP_SET:
                 case CUI_PROFILE_OPS.CUI_PROFILE_OP_ADD:
-                    Adapter.Profiles.Remove(p);
+                    Adapter.Profiles.Remove(profile);
                     Adapter.Profiles.Add((SavedProfile)new SavedProfile
                     {
-                        Name = d.profileName,
-                        Category = d.uiProfileCategory,
-                        Preference = media ? d.mediaSettings.uiProfilePreference : d.displaySettings.uiProfilePreference,
-                        Version = media ? d.mediaSettings.uiVersion : d.displaySettings.uiVersion,
-                        SysConfig = media ? null : d.displaySettings.sysConfig,
-                        Colors = media ? null : d.displaySettings.colorData,
-                        Media = media ? d.mediaSettings.mediaData : null,
+                        Name = data.profileName,
+                        Category = data.uiProfileCategory,
+                        Preference = media ? data.mediaSettings.uiProfilePreference : data.displaySettings.uiProfilePreference,
+                        Version = media ? data.mediaSettings.uiVersion : data.displaySettings.uiVersion,
+                        SysConfig = media ? null : data.displaySettings.sysConfig,
+                        Colors = media ? null : data.displaySettings.colorData,
+                        Media = media ? data.mediaSettings.mediaData : null,
                     }.Clone());
                     break;
                 case CUI_PROFILE_OPS.CUI_PROFILE_OP_DELETE:
-                    Adapter.Profiles.Remove(p);
+                    Adapter.Profiles.Remove(profile);
                     break;
                 case CUI_PROFILE_OPS.CUI_PROFILE_OP_RENAME:
-                    SavedProfile target = FindProfile(d.newProfileName, d.uiProfileCategory);
-                    if (p != null && target?.Preference != (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM)
+                    SavedProfile target = FindProfile(data.newProfileName, data.uiProfileCategory);
+                    if (profile != null && target?.Preference != (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM)
                     {
-                        if (target != p)
+                        if (target != profile)
                         {
                             Adapter.Profiles.Remove(target);
                         }
-                        p.Name = d.newProfileName;
+                        profile.Name = data.newProfileName;
                     }
                     break;
             }
@@ -82,10 +82,10 @@ namespace GfxUIMetro
         /// </summary>
         private void ServiceProfilesList(object aService)
         {
-            CProfilesList l = (CProfilesList)aService;
-            SavedProfile[] own = Adapter.Profiles.Where(p => p.Category == (uint)l.ProfileCategory).ToArray();
-            l.userProfiles = own.Where(p => p.Preference != (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM).Select(p => p.Name).ToArray();
-            l.systemProfiles = own.Where(p => p.Preference == (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM).Select(p => p.Name).ToArray();
+            CProfilesList list = (CProfilesList)aService;
+            SavedProfile[] own = Adapter.Profiles.Where(p => p.Category == (uint)list.ProfileCategory).ToArray();
+            list.userProfiles = own.Where(p => p.Preference != (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM).Select(p => p.Name).ToArray();
+            list.systemProfiles = own.Where(p => p.Preference == (uint)CUI_PROFILE_PREFRENCE.CUI_PREFRENCE_SYSTEM).Select(p => p.Name).ToArray();
         }
 
         /// <summary>

@@ -13,32 +13,32 @@ namespace GfxUIMetro
         /// </summary>
         private void ServiceThreeD(object aService)
         {
-            ThreeDSettings d = (ThreeDSettings)aService;
+            ThreeDSettings settings = (ThreeDSettings)aService;
             Dictionary<string, uint> val = Adapter.Registry[Settings.CclSettingType.eD3D];
-            if (d.IsServiceReq == SET_REQUEST)
+            if (settings.IsServiceReq == SET_REQUEST)
             {
-                val["Basic"] = d.I32BasicVal;
-                val["VertexProcessing"] = d.I32VertexProcessingVal;
-                val["TextureQuality"] = d.I32TextureQualityVal;
-                val["Anisotropic"] = d.I32AnisotropicVal;
-                val["VSync"] = d.I32VSyncVal;
-                val["AIL"] = d.I32AILVal;
-                if (d.I32AnisotropicVal != 0)
+                val["Basic"] = settings.I32BasicVal;
+                val["VertexProcessing"] = settings.I32VertexProcessingVal;
+                val["TextureQuality"] = settings.I32TextureQualityVal;
+                val["Anisotropic"] = settings.I32AnisotropicVal;
+                val["VSync"] = settings.I32VSyncVal;
+                val["AIL"] = settings.I32AILVal;
+                if (settings.I32AnisotropicVal != 0)
                 {
                     using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Intel\\Display\\igfxcui\\3D"))
                     {
-                        key.SetValue("CustomAnisotropicFiltering", BitConverter.GetBytes(d.I32AnisotropicVal), RegistryValueKind.Binary);
+                        key.SetValue("CustomAnisotropicFiltering", BitConverter.GetBytes(settings.I32AnisotropicVal), RegistryValueKind.Binary);
                     }
                 }
             }
-            else if (d.IsServiceReq == GET_REQUEST)
+            else if (settings.IsServiceReq == GET_REQUEST)
             {
-                d.I32BasicVal = val["Basic"];
-                d.I32VertexProcessingVal = val["VertexProcessing"];
-                d.I32TextureQualityVal = val["TextureQuality"];
-                d.I32AnisotropicVal = val["Anisotropic"];
-                d.I32VSyncVal = val["VSync"];
-                d.I32AILVal = val["AIL"];
+                settings.I32BasicVal = val["Basic"];
+                settings.I32VertexProcessingVal = val["VertexProcessing"];
+                settings.I32TextureQualityVal = val["TextureQuality"];
+                settings.I32AnisotropicVal = val["Anisotropic"];
+                settings.I32VSyncVal = val["VSync"];
+                settings.I32AILVal = val["AIL"];
             }
         }
     }
