@@ -57,17 +57,17 @@ namespace GfxUIMetro
             for (uint devNum = 0; Win32API.EnumDisplayDevices(null, devNum, ref displayDev, 0); devNum++)
             {
                 //Found adapter, get the Device ID
-                String str = displayDev.DeviceID;
+                String deviceID = displayDev.DeviceID;
 
-                String Struntrimmed = null;
+                String vendorID = null;
                 int locOfNeedle = 0;
-                locOfNeedle = str.IndexOf("VEN_");
+                locOfNeedle = deviceID.IndexOf("VEN_");
                 // When "VEN_" is missing, locOfNeedle is -1 and -1 + 7 = 6, so any ID of six or
                 // more characters still passes and Substring(3, 4) is read.
-                if ((locOfNeedle + 7) <= str.Length)
+                if ((locOfNeedle + 7) <= deviceID.Length)
                 {
-                    Struntrimmed = str.Substring(locOfNeedle + 4, 4);
-                    if (Struntrimmed.Equals("8086"))
+                    vendorID = deviceID.Substring(locOfNeedle + 4, 4);
+                    if (vendorID.Equals("8086"))
                     {
                         // A fourth matching adapter makes the count 4, and writing at index 3
                         // throws IndexOutOfRangeException.
@@ -78,7 +78,7 @@ namespace GfxUIMetro
 
                             try
                             {
-                                this.strVendorID[(NumIntelAdapters - 1)] = str.Substring(locOfNeedle + 4, 4);  
+                                this.strVendorID[(NumIntelAdapters - 1)] = deviceID.Substring(locOfNeedle + 4, 4);  
                             }
                             catch (Exception)
                             {
@@ -87,17 +87,17 @@ namespace GfxUIMetro
                         }
 
                         //find DEV_ part of device ID.
-                        locOfNeedle = str.IndexOf("DEV_");
+                        locOfNeedle = deviceID.IndexOf("DEV_");
                         if (locOfNeedle != -1)
                         {
-                            this.strDeviceID[(NumIntelAdapters - 1)] = str.Substring(locOfNeedle + 4, 4);
+                            this.strDeviceID[(NumIntelAdapters - 1)] = deviceID.Substring(locOfNeedle + 4, 4);
                         }
 
-                        locOfNeedle = str.IndexOf("REV_");
+                        locOfNeedle = deviceID.IndexOf("REV_");
                         if (locOfNeedle != -1)
                         {
                             // The revision is two characters, but vendor and device are four.
-                            this.strHWRevisionID[(NumIntelAdapters - 1)] = str.Substring(locOfNeedle + 4, 2);
+                            this.strHWRevisionID[(NumIntelAdapters - 1)] = deviceID.Substring(locOfNeedle + 4, 2);
                         }
 
 
