@@ -81,7 +81,7 @@ namespace GfxUIMetro
         {
             // When a field is added here it must also be added to this initializer, or clones will
             // lose it.
-            CAdvancedHDMISettings _advHDMISettings = new CAdvancedHDMISettings()
+            return new CAdvancedHDMISettings()
             {
                 ITContent = this.ITContent,
                 PictureAspectRatio = this.PictureAspectRatio,
@@ -89,7 +89,6 @@ namespace GfxUIMetro
                 Flags = this.Flags
                 
             };
-            return _advHDMISettings;
         }
 
         #endregion
@@ -129,7 +128,7 @@ namespace GfxUIMetro
         {
             // Every Values field below must appear here, or the clone shares that object with the
             // source.
-            CAdvancedTVSettings _tempAdvTVSetting = new CAdvancedTVSettings()
+            return new CAdvancedTVSettings()
             {
                 AdvancedAdaptiveFlickerFilter = (Values)this.AdvancedAdaptiveFlickerFilter.Clone(),
 
@@ -155,8 +154,6 @@ namespace GfxUIMetro
                 YC = (Values)this.YC.Clone(),
                 Flags = this.Flags
             };
-
-            return _tempAdvTVSetting;
         }
 
         #endregion
@@ -294,8 +291,7 @@ namespace GfxUIMetro
             _advMonitorClone.ColorTempList.Clear();
             foreach (string coltmp in ColorTempList)
             {
-                string _temp = string.Copy(coltmp);
-                _advMonitorClone.ColorTempList.Add(_temp);
+                _advMonitorClone.ColorTempList.Add(string.Copy(coltmp));
             }
             _advMonitorClone.IsDegaussRequired = this.IsDegaussRequired;
             _advMonitorClone.IsDegaussSupported = this.IsDegaussSupported;
@@ -519,29 +515,29 @@ namespace GfxUIMetro
         public delegate void StateChangedDelegate(object aService);
         //this will allow GfxUIWindow to register
         //to get informed about changes on this class
-        private StateChangedDelegate v;
+        private StateChangedDelegate advancedDisplayStatesChanged;
         public event StateChangedDelegate StatesChanged
         {
             add
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = v;
+                StateChangedDelegate oldState = advancedDisplayStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Combine(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref v, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref advancedDisplayStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
             remove
             {
                 StateChangedDelegate tempStatesChanged;
-                StateChangedDelegate oldState = v;
+                StateChangedDelegate oldState = advancedDisplayStatesChanged;
                 do
                 {
                     tempStatesChanged = oldState;
                     StateChangedDelegate newStatesChanged = (StateChangedDelegate)System.Delegate.Remove(tempStatesChanged, value);
-                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref v, newStatesChanged, tempStatesChanged);
+                    oldState = System.Threading.Interlocked.CompareExchange<StateChangedDelegate>(ref advancedDisplayStatesChanged, newStatesChanged, tempStatesChanged);
                 } while (oldState != tempStatesChanged);
             }
         }
@@ -555,7 +551,7 @@ namespace GfxUIMetro
             set
             {
                 _advancedDisplayInstance = value;
-                v?.Invoke(_advancedDisplayInstance); // let the GfxUIWindow know about it
+                advancedDisplayStatesChanged?.Invoke(_advancedDisplayInstance); // let the GfxUIWindow know about it
             }
 
         }
@@ -601,7 +597,7 @@ namespace GfxUIMetro
             _tempAdvSettings.advHDMISettings = (CAdvancedHDMISettings)this.advHDMISettings.Clone();
             // The clone shares the subscriber list, so setting AdvancedDisplayInstance on the copy
             // notifies the same listeners.
-            _tempAdvSettings.v = v;
+            _tempAdvSettings.advancedDisplayStatesChanged = advancedDisplayStatesChanged;
             
             // DeviceID is a reference copy, so the clone and the original point to the same device
             // object.
