@@ -635,7 +635,7 @@ namespace GfxUIMetro.Display
                     instanceColor.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                     colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                     // Do not do apply restart if others settings are enabled.
-                    RotationScalingData.IsServiceReq = 0;
+                    RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                     LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Gamma = instanceColor.Gamma;
                     dspSettings.DisplayInstance = dspSettings;
 
@@ -706,7 +706,7 @@ namespace GfxUIMetro.Display
                 instanceColor.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 // Do not do apply restart if others settings are enabled.
-                RotationScalingData.IsServiceReq = 0;
+                RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Brightness = instanceColor.Brightness;
                 dspSettings.DisplayInstance = dspSettings;
 
@@ -773,7 +773,7 @@ namespace GfxUIMetro.Display
                 instanceColor.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 // Do not do apply restart if others settings are enabled.
-                RotationScalingData.IsServiceReq = 0;
+                RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Contrast = instanceColor.Contrast;
                 dspSettings.DisplayInstance = dspSettings;
 
@@ -800,7 +800,7 @@ namespace GfxUIMetro.Display
 
                 colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 // Do not do apply restart if others settings are enabled.
-                RotationScalingData.IsServiceReq = 0;
+                RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Hue = instanceColor.Hue;
                 dspSettings.DisplayInstance = dspSettings;
                 EnableOrDisableRestoreDefaults();
@@ -820,7 +820,7 @@ namespace GfxUIMetro.Display
                 instanceColor.IsHLSServiceReq = (uint)CStates.EnumService.Service_Enable;
                 colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 // Do not do apply restart if others settings are enabled.
-                RotationScalingData.IsServiceReq = 0;
+                RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Saturation = instanceColor.Saturation;
                 dspSettings.DisplayInstance = dspSettings;
                 // Restore-defaults is worked out inline here instead of through

@@ -502,7 +502,7 @@ namespace GfxUIMetro.Display
 
             // Setting IsServiceReq to 0 marks that building the controls does not need a service
             // request.
-            ResolutionData.IsServiceReq = 0;
+            ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
         }
 
         /// <summary>
@@ -526,7 +526,7 @@ namespace GfxUIMetro.Display
                 // checked once for every path.
                 if (0 == iDeviceID && 0 == iscaling && backupScalingData != null)
                 {
-                    dspSettings.RotationScalingData.IsServiceReq = 1;
+                    dspSettings.RotationScalingData.IsServiceReq = GfxService.GET_SERVICE;
                     dspSettings.RotationScalingData.GfxUIScalingOptions = dspSettings.RotationScalingData;
                     backupScalingData = (CRotationScalingData)RotationScalingData.Clone();
                 }
@@ -630,7 +630,7 @@ namespace GfxUIMetro.Display
                 this.DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.CollapseRotation();
             }
 
-            ResolutionData.IsServiceReq = 0;
+            ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
         }
     }
 }

@@ -53,7 +53,7 @@ namespace GfxUIMetro.Display
                 DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.refreshRateControl.IsEnabled = true;
                 // Rebuilding the lists is not a user change, so the pending-service flag is
                 // cleared.
-                ResolutionData.IsServiceReq = 0u;
+                ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
             }
             catch (Exception e)
             {
@@ -109,7 +109,7 @@ namespace GfxUIMetro.Display
 
             // Rebuilding the depth list is not a user change, so the pending-service flag is
             // cleared.
-            ResolutionData.IsServiceReq = 0u;
+            ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace GfxUIMetro.Display
                 // The display's mode list is marked as source modes after its resolution controls
                 // are rebuilt.
                 ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].EModeInfoType = ServiceLibrary.CDisplayConfig.ModeInfoType.SourceMode;
-                ResolutionData.IsServiceReq = 0u;
+                ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
                 UpdatePreview();
             }
             if (!displaySettingsWindow.DisplayGeneralSettingsControlInstance.IsBasic)
@@ -216,7 +216,7 @@ namespace GfxUIMetro.Display
             // IsInternalUpdate to avoid it.
             if (!IsInternalUpdate)
             {
-                ResolutionData.IsServiceReq = 2u;
+                ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
             }
         }
 
@@ -293,7 +293,7 @@ namespace GfxUIMetro.Display
 
             if (!IsInternalUpdate)
             {
-                ResolutionData.IsServiceReq = 2u;
+                ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
             }
         }
 
@@ -343,7 +343,7 @@ namespace GfxUIMetro.Display
 
                     if (!IsInternalUpdate)
                     {
-                        ResolutionData.IsServiceReq = 2u;
+                        ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
                     }
                 }
             }
@@ -406,7 +406,7 @@ namespace GfxUIMetro.Display
                             }
                         }
 
-                        RotationScalingData.IsServiceReq = 2u;
+                        RotationScalingData.IsServiceReq = GfxService.SERVICE_ONLY;
                         RotationScalingData.GfxUIScalingOptions = RotationScalingData;
                     }                    
                 }
@@ -462,7 +462,7 @@ namespace GfxUIMetro.Display
                             }
                         }
 
-                        RotationScalingData.IsServiceReq = 2u;
+                        RotationScalingData.IsServiceReq = GfxService.SERVICE_ONLY;
                         RotationScalingData.GfxUIScalingOptions = RotationScalingData;
                     }
                 }
@@ -525,7 +525,7 @@ namespace GfxUIMetro.Display
                         if (bDiffRotationFromInitial)
                         {
                             MultipleDisplaysWindowInstance.OnConfigurationChanged();
-                            ResolutionData.IsServiceReq = 2u;
+                            ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
                         }
                     }
                     UpdatePreview();
@@ -586,7 +586,7 @@ namespace GfxUIMetro.Display
                     if (!IsInternalUpdate)
                     {
                         MultipleDisplaysWindowInstance.OnConfigurationChanged();
-                        ResolutionData.IsServiceReq = 2u;                        
+                        ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;                        
                     }
                     UpdatePreview();
                 }

@@ -565,7 +565,7 @@ namespace GfxUIMetro.Display
                     //for enabling the Apply button
                     MultipleDisplaysWindowInstance.OnConfigurationChanged();
                     UpdateDirtyBitForDisplayProfiles(true);
-                    DeviceData.IsServiceReq = 2;
+                    DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
                 }
             }
             
@@ -632,7 +632,7 @@ namespace GfxUIMetro.Display
                     UpdateDevicesComboSlection();
                     MultipleDisplaysWindowInstance.OnConfigurationChanged();
                     UpdateDirtyBitForDisplayProfiles(true);                   
-                    DeviceData.IsServiceReq = 2;
+                    DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
                 }
             }
         }
@@ -695,7 +695,7 @@ namespace GfxUIMetro.Display
                     UpdateDevicesComboSlection();
                     MultipleDisplaysWindowInstance.OnConfigurationChanged();
                     UpdateDirtyBitForDisplayProfiles(true);                   
-                    DeviceData.IsServiceReq = 2;
+                    DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
                 }
             }
         }
@@ -720,7 +720,7 @@ namespace GfxUIMetro.Display
                 {
                     Resolution = ResolutionData.Resolutions[SelectedDeviceIndex];                                       
                     populateSettings(SelectedDeviceIndex);
-                    ResolutionData.IsServiceReq = 0;                    
+                    ResolutionData.IsServiceReq = GfxService.NO_SERVICE;                    
                 }
                 catch (Exception)
                 {

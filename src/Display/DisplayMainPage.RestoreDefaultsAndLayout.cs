@@ -84,13 +84,13 @@ namespace GfxUIMetro.Display
             // Make all services required for rendering color settings
             // Applying color settings could affect other resolution and rotaion settings.To ensure all applied in a single classy
             // all services are inclosed in here.
-            instanceColor.IsServiceReq = 0x02;
-            instanceColor.IsHLSServiceReq = 0x02;
-            instanceColor.IsWGServiceReq = 0x02;
-            instanceColor.IsNGServiceReq = 0x02;
-            colorData.IsServiceReq = 0x02;
-            ResolutionData.IsServiceReq = 0x02;
-            RotationScalingData.IsServiceReq = 0x0;
+            instanceColor.IsServiceReq = GfxService.SERVICE_ONLY;
+            instanceColor.IsHLSServiceReq = GfxService.SERVICE_ONLY;
+            instanceColor.IsWGServiceReq = GfxService.SERVICE_ONLY;
+            instanceColor.IsNGServiceReq = GfxService.SERVICE_ONLY;
+            colorData.IsServiceReq = GfxService.SERVICE_ONLY;
+            ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
+            RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
 
             dspSettings.DisplayInstance = dspSettings;
             // Gamma is stored multiplied by 100, so the slider shows one decimal place; for
@@ -528,7 +528,7 @@ namespace GfxUIMetro.Display
             if (movedMonitor != null)
             {
                 this.Recalculate(movedMonitor);
-                this.DeviceData.IsServiceReq = 0x02;
+                this.DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
                 SetPositionWindowState(movedMonitor, MonitorState.SELECTED_FOCUS);
             }
         }

@@ -178,7 +178,7 @@ namespace GfxUIMetro.Display
         private void InitAdvancedDisplayControls(MainWindow wndParent)
         {
             wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.bIsSupportedToBeQueried = false;
-            wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 1u;
+            wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = GfxService.GET_SERVICE;
             // The instance is assigned to itself only after IsServiceReq and
             // bIsSupportedToBeQueried are set. Keep that order, so the assignment happens with the
             // request values already in place.
@@ -226,7 +226,7 @@ namespace GfxUIMetro.Display
         {
             if (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings != null)
             {
-                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 2u;
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = GfxService.SERVICE_ONLY;
                 // IsServiceReq is set to 2 before the self-assignment. InitAdvancedDisplayTab and
                 // InitAdvancedDisplayControls use 1 for the same step.
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.AdvancedDisplayInstance = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings;
@@ -245,7 +245,7 @@ namespace GfxUIMetro.Display
                 // The restored clone carries the IsServiceReq it had when backed up, which
                 // InitAdvancedDisplayControls sets to 1 before cloning. It is replaced by the
                 // write request 2, as on apply.
-                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 2u;
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = GfxService.SERVICE_ONLY;
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.AdvancedDisplayInstance = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings;
                 // The flag stays true while the controls are refilled. Select and SetITContent
                 // raise the selection callbacks, which only write settings and set IsModified
@@ -351,7 +351,7 @@ namespace GfxUIMetro.Display
             wndParent = (MainWindow)System.Windows.Application.Current.MainWindow;
             if (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings != null)
             {
-                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 1u;
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = GfxService.GET_SERVICE;
                 // bIsSupportedToBeQueried is true only across the self-assignment below and is
                 // cleared right after it. No later assignment runs with it set.
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.bIsSupportedToBeQueried = true;
