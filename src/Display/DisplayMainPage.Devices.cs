@@ -89,16 +89,16 @@ namespace GfxUIMetro.Display
                             {
                                 // Gamut expansion counts as a difference only if both sides
                                 // support it and their levels or their enabled flags differ.
-                                if ((((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bSupported &&
-                                        LastcolorData.colors[intdevicecount].gamutExpansion != null && ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bSupported &&
+                                if ((colorData.colors[intdevicecount].gamutExpansion.bSupported &&
+                                        LastcolorData.colors[intdevicecount].gamutExpansion != null && LastcolorData.colors[intdevicecount].gamutExpansion.bSupported &&
                                         colorData.colors[intdevicecount].gamutExpansion.GamutExpansionLevel != LastcolorData.colors[intdevicecount].gamutExpansion.GamutExpansionLevel))
                                 {
                                     bRetVal = true;
                                     break;
                                 }
-                                else if (((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bSupported &&
-                                                LastcolorData.colors[intdevicecount].gamutExpansion != null && ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bSupported &&
-                                                ((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bEnabled != ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bEnabled)
+                                else if (colorData.colors[intdevicecount].gamutExpansion.bSupported &&
+                                                LastcolorData.colors[intdevicecount].gamutExpansion != null && LastcolorData.colors[intdevicecount].gamutExpansion.bSupported &&
+                                                colorData.colors[intdevicecount].gamutExpansion.bEnabled != LastcolorData.colors[intdevicecount].gamutExpansion.bEnabled)
                                 {
                                     bRetVal = true;
                                     break;
@@ -106,9 +106,9 @@ namespace GfxUIMetro.Display
                             }
 
                             //XVYCC
-                            if (colorData.colors[intdevicecount].narrowGamut != null && ((CheckBoxFeature)colorData.colors[intdevicecount].narrowGamut).bSupported &&
-                                LastcolorData.colors[intdevicecount].narrowGamut != null && ((CheckBoxFeature)LastcolorData.colors[intdevicecount].narrowGamut).bSupported &&
-                                ((CheckBoxFeature)colorData.colors[intdevicecount].narrowGamut).bEnabled != ((CheckBoxFeature)LastcolorData.colors[intdevicecount].narrowGamut).bEnabled)
+                            if (colorData.colors[intdevicecount].narrowGamut != null && colorData.colors[intdevicecount].narrowGamut.bSupported &&
+                                LastcolorData.colors[intdevicecount].narrowGamut != null && LastcolorData.colors[intdevicecount].narrowGamut.bSupported &&
+                                colorData.colors[intdevicecount].narrowGamut.bEnabled != LastcolorData.colors[intdevicecount].narrowGamut.bEnabled)
                             {
                                 bRetVal = true;
                                 break;
@@ -283,7 +283,7 @@ namespace GfxUIMetro.Display
                             // PostMessageW queues the message and returns without waiting, so the
                             // receiving dialog handles it after this loop has moved on. The device
                             // ID goes in wParam and the packed scaling in lParam.
-                            NativeMethods.PostMessageW(hWnd.ToInt32(), Convert.ToInt32(WM_CUI_CUSTOM_SCALING_MSG), Convert.ToInt32(CurrentDevice), msgcustomscaling);
+                            NativeMethods.PostMessageW(hWnd.ToInt32(), WM_CUI_CUSTOM_SCALING_MSG, Convert.ToInt32(CurrentDevice), msgcustomscaling);
                         }
                     }
                     
@@ -434,10 +434,10 @@ namespace GfxUIMetro.Display
                             IntPtr handle = NativeMethods.FindWindowEx(hWindow, IntPtr.Zero, "#32770", null);
                             // The dialog is sent the total count of available view types, not the
                             // filtered count shown in the list.
-                            int present_mode_count = (int)this.DeviceData.AvailableConfigs.AvailableViewTypesList.Count;
+                            int present_mode_count = this.DeviceData.AvailableConfigs.AvailableViewTypesList.Count;
                             if (handle != IntPtr.Zero)
                             {
-                                NativeMethods.PostMessageW(handle.ToInt32(), Convert.ToInt32(GUIConstants.WM_CUI_AVAILABLE_MODES_MSG), Convert.ToInt32(GUIConstants.WP_MESSAGE), present_mode_count);
+                                NativeMethods.PostMessageW(handle.ToInt32(), GUIConstants.WM_CUI_AVAILABLE_MODES_MSG, GUIConstants.WP_MESSAGE, present_mode_count);
                             }
                             else
                             {
@@ -550,7 +550,7 @@ namespace GfxUIMetro.Display
                     if (ResolutionData.selTopology.OpMode.IsCollage)
                     {
                         if (ResolutionData.selTopology.OpMode.IsUnknownCollage)
-                            ResolutionData.selTopology.OpMode.CollageType = (eCollageType)(int)MultipleDisplaysWindowInstance.GetDefaultCollageType();
+                            ResolutionData.selTopology.OpMode.CollageType = MultipleDisplaysWindowInstance.GetDefaultCollageType();
 
                         DeviceData.CurConfig.OpMode.CollageType = ResolutionData.selTopology.OpMode.CollageType; //Update deviceData for collage
 

@@ -537,7 +537,7 @@ namespace GfxUIMetro.Display
             if (iDeviceID == ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].TargetDevice.U32DeviceID)
             {
                 this.DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.hzSlider.Value = (iscaling & 0xFFFF);
-                this.DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.vtSlider.Value = (int)((iscaling >> 16) & 0xFFFF);
+                this.DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.vtSlider.Value = ((iscaling >> 16) & 0xFFFF);
             }
             IsScalingUpdate = false;
         }

@@ -402,7 +402,7 @@ namespace GfxUIMetro.Display
                                 // 3276875. Packing only holds while each value fits in 16 bits,
                                 // which the 0 to 100 slider range set in
                                 // comboScalingSelectionChanged keeps.
-                                NativeMethods.PostMessageW(hWnd.ToInt32(), Convert.ToInt32(WM_CUI_CUSTOM_SCALING_MSG), Convert.ToInt32(DeviceId), (Convert.ToInt32(customScalingX.u32CustomActionCurrent) << 16 | Convert.ToInt32(customScalingY.u32CustomActionCurrent)));
+                                NativeMethods.PostMessageW(hWnd.ToInt32(), WM_CUI_CUSTOM_SCALING_MSG, Convert.ToInt32(DeviceId), (Convert.ToInt32(customScalingX.u32CustomActionCurrent) << 16 | Convert.ToInt32(customScalingY.u32CustomActionCurrent)));
                             }
                         }
 
@@ -458,7 +458,7 @@ namespace GfxUIMetro.Display
                                 // Same packing as the horizontal handler: X goes in the high 16
                                 // bits and Y in the low 16 bits, so X = 50 and Y = 75 gives
                                 // 3276875.
-                                NativeMethods.PostMessageW(hWnd.ToInt32(), Convert.ToInt32(WM_CUI_CUSTOM_SCALING_MSG), Convert.ToInt32(DeviceId), (Convert.ToInt32(customScalingX.u32CustomActionCurrent) << 16 | Convert.ToInt32(customScalingY.u32CustomActionCurrent)));
+                                NativeMethods.PostMessageW(hWnd.ToInt32(), WM_CUI_CUSTOM_SCALING_MSG, Convert.ToInt32(DeviceId), (Convert.ToInt32(customScalingX.u32CustomActionCurrent) << 16 | Convert.ToInt32(customScalingY.u32CustomActionCurrent)));
                             }
                         }
 

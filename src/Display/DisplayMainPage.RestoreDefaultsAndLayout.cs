@@ -265,7 +265,7 @@ namespace GfxUIMetro.Display
                     if (DeviceData.PositionData[i].Width == 0 || DeviceData.PositionData[i].Height == 0)
                     {
                         CDisplayConfig CDisplayTemp = new CDisplayConfig();
-                        CDisplayTemp.GetOptimalMode(ref ResolutionData.selTopology, (int)i);
+                        CDisplayTemp.GetOptimalMode(ref ResolutionData.selTopology, i);
                         
                         if (ResolutionData.selTopology.PathInfo[i].currentMode.U16Rotation == 8 ||
                             ResolutionData.selTopology.PathInfo[i].currentMode.U16Rotation == 2)

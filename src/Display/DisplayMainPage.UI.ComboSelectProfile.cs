@@ -732,8 +732,8 @@ namespace GfxUIMetro.Display
                                 // flag.
                                 if (profilesData.displaySettings.colorData[nIndex].gamutExpansion != null && 
                                      ((CColorData)this.backupColorData).colors[nIndex].gamutExpansion != null &&
-                                    ((ServiceLibrary.CheckBoxFeature)profilesData.displaySettings.colorData[nIndex].gamutExpansion).bSupported &&
-                                    ((ServiceLibrary.CheckBoxFeature)((CColorData)this.backupColorData).colors[nIndex].gamutExpansion).bSupported &&
+                                    profilesData.displaySettings.colorData[nIndex].gamutExpansion.bSupported &&
+                                    ((CColorData)this.backupColorData).colors[nIndex].gamutExpansion.bSupported &&
                                     profilesData.displaySettings.colorData[nIndex].gamutExpansion.GamutExpansionLevel != ((CColorData)this.backupColorData).colors[nIndex].gamutExpansion.GamutExpansionLevel)
                                 {
                                     bIsChanged = true;
@@ -741,8 +741,8 @@ namespace GfxUIMetro.Display
                                 }
                                 if (profilesData.displaySettings.colorData[nIndex].narrowGamut != null && 
                                      ((CColorData)this.backupColorData).colors[nIndex].narrowGamut != null && 
-                                     ((ServiceLibrary.CheckBoxFeature)profilesData.displaySettings.colorData[nIndex].narrowGamut).bEnabled !=
-                                     ((ServiceLibrary.CheckBoxFeature)((CColorData)this.backupColorData).colors[nIndex].narrowGamut).bEnabled)
+                                     profilesData.displaySettings.colorData[nIndex].narrowGamut.bEnabled !=
+                                     ((CColorData)this.backupColorData).colors[nIndex].narrowGamut.bEnabled)
                                 {
                                     bIsChanged = true;
                                     break;

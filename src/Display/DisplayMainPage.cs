@@ -212,7 +212,7 @@ namespace GfxUIMetro.Display
             // CAdvancedDisplayDevice.
             if (displayDevice.IsDFP())
             {
-                advdeviceInfo.DisplayDev.U32DeviceID = (uint)displayDevice.U32DeviceID;
+                advdeviceInfo.DisplayDev.U32DeviceID = displayDevice.U32DeviceID;
                 ServiceLibrary.CDisplayConfig dispConfigObj = new ServiceLibrary.CDisplayConfig();
                 if (dispConfigObj.GetDisplayDeviceInfo(ref advdeviceInfo))
                 {
