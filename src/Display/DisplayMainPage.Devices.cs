@@ -36,7 +36,7 @@ namespace GfxUIMetro.Display
             bool bRetVal = false;
             // Both colour arrays must hold at least three entries. A null slot on either side
             // means that device is not compared.
-            for (int intdevicecount = 0; intdevicecount < 3; intdevicecount++)
+            for (int intdevicecount = 0; intdevicecount < Utils.NUMDISPLAYS; intdevicecount++)
             {
                 if (colorData.colors[intdevicecount] != null && LastcolorData.colors[intdevicecount] != null)
                 {
@@ -192,7 +192,7 @@ namespace GfxUIMetro.Display
                     // Every device slot is first marked as needing no service. Only slots whose
                     // backup has a device with a non-zero ID get a clone of the backup and are
                     // flagged for service again.
-                    for (int i = 0; i < 3; i++)
+                    for (int i = 0; i < Utils.NUMDISPLAYS; i++)
                     {
                         colorData.colors[i].IsServiceReq = GfxService.NO_SERVICE;
                         colorData.colors[i].IsHLSServiceReq = GfxService.NO_SERVICE;
@@ -683,14 +683,14 @@ namespace GfxUIMetro.Display
                         int arrayIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[deviceindex].AvailableViewsList.Count - 1;
                         int visibleCombos = this.DeviceCombos.Length;
 
-                        for (hashtableIndex = 0; hashtableIndex < 3; hashtableIndex++)
+                        for (hashtableIndex = 0; hashtableIndex < Utils.NUMDISPLAYS; hashtableIndex++)
                         {
                             DeviceOptions[hashtableIndex].Clear();
                         }
 
                         for (hashtableIndex = 0; hashtableIndex < DeviceData.AvailableConfigs.AvailableViewTypesList[deviceindex].AvailableViewsList[arrayIndex].ViewList.Count; hashtableIndex++)
                         {
-                            for (int arrayCount = 0; arrayCount < 3; arrayCount++)
+                            for (int arrayCount = 0; arrayCount < Utils.NUMDISPLAYS; arrayCount++)
                             {
                                 // Device ID 0 marks an empty slot and is never offered. Duplicate
                                 // IDs are added only once per combo.
@@ -700,7 +700,7 @@ namespace GfxUIMetro.Display
                                 }
                             }
                         }
-                        for (hashtableIndex = 0; hashtableIndex < 3; hashtableIndex++)
+                        for (hashtableIndex = 0; hashtableIndex < Utils.NUMDISPLAYS; hashtableIndex++)
                         {
                             this.DeviceOptions[hashtableIndex].Sort();
                             this.DeviceCombos[hashtableIndex].Items.Clear();
@@ -717,7 +717,7 @@ namespace GfxUIMetro.Display
                             }
                             this.DeviceCombos[hashtableIndex].IsEnabled = true;
                         }
-                        uint[] newDeviceID = new uint[3];
+                        uint[] newDeviceID = new uint[Utils.NUMDISPLAYS];
 
                         // Copies one device ID per current path, then lets MakeConfigValid fix the
                         // config before the op mode is copied into the selected topology.
@@ -884,7 +884,7 @@ namespace GfxUIMetro.Display
                 {
                     DeviceSelector.IsEnabled = false;
                     DeviceSelector.Items.Clear();
-                    for (i = 0; ((i < 3) && (0 != DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID)); i++)
+                    for (i = 0; ((i < Utils.NUMDISPLAYS) && (0 != DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID)); i++)
                     {
                         DeviceSelector.Items.Add(Utils.GetDeviceDisplayStrings(DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID));
                     }
@@ -896,7 +896,7 @@ namespace GfxUIMetro.Display
 
                 // Copies the device IDs into the resolution and colour slots. It stops early if
                 // either data object is missing.
-                for (i = 0; ((i < 3) && (0 != DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID)); i++)
+                for (i = 0; ((i < Utils.NUMDISPLAYS) && (0 != DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID)); i++)
                 {
                     if (null == ResolutionData || null == colorData)
                     {

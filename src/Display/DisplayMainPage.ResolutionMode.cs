@@ -511,7 +511,7 @@ namespace GfxUIMetro.Display
                 CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
                 // Holds the previous device IDs, at most three, for MakeConfigValid, which is told
                 // slot 0 was the one changed.
-                uint[] displayConfigArr = new uint[3];
+                uint[] displayConfigArr = new uint[Utils.NUMDISPLAYS];
                 for (ushort displayIndex = 0; displayIndex < ResolutionData.curTopology.U32NumOfPaths; displayIndex++)
                 {
                     displayConfigArr[displayIndex] = curConfig.ConfigElements.Devices[displayIndex].U32DeviceID;
@@ -583,7 +583,7 @@ namespace GfxUIMetro.Display
                 }
 
                 CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
-                uint[] displayConfigArr = new uint[3];
+                uint[] displayConfigArr = new uint[Utils.NUMDISPLAYS];
                 for (ushort displayIndex = 0; displayIndex < ResolutionData.curTopology.U32NumOfPaths; displayIndex++)
                 {
                     displayConfigArr[displayIndex] = curConfig.ConfigElements.Devices[displayIndex].U32DeviceID;
@@ -649,7 +649,7 @@ namespace GfxUIMetro.Display
                 }
                 
                 CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
-                uint[] displayConfigArr = new uint[3];
+                uint[] displayConfigArr = new uint[Utils.NUMDISPLAYS];
                 for (ushort displayIndex = 0; displayIndex < ResolutionData.curTopology.U32NumOfPaths; displayIndex++)
                 {
                     displayConfigArr[displayIndex] = curConfig.ConfigElements.Devices[displayIndex].U32DeviceID;

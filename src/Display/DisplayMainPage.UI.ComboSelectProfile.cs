@@ -43,7 +43,7 @@ namespace GfxUIMetro.Display
 
                     // Only slots with a device and a non-zero device ID get a fresh clone from the
                     // backup. Other slots, with no display, are saved empty (null).
-                    for (int nIndex = 0; nIndex < 3; nIndex++)
+                    for (int nIndex = 0; nIndex < Utils.NUMDISPLAYS; nIndex++)
                     {
                         this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.colorData[nIndex] = null;
                         if (((CColorData)this.backupColorData).colors[nIndex].device != null && ((CColorData)this.backupColorData).colors[nIndex].device.U32DeviceID != 0)
@@ -52,7 +52,7 @@ namespace GfxUIMetro.Display
                         } 
                     }
 
-                    for (uint ucCounter = 0; ucCounter < 3; ucCounter++)
+                    for (uint ucCounter = 0; ucCounter < Utils.NUMDISPLAYS; ucCounter++)
                     {
                         // The selected color is always taken from the live builder settings, not
                         // from the backup. So the saved profile reflects the current selection
@@ -173,7 +173,7 @@ namespace GfxUIMetro.Display
                 // keep whatever was in profilesData, while selectedColor below is still refreshed.
                 if(this.instanceColor != null)
                 {
-                    for (int nIndex = 0; nIndex < 3; nIndex++)
+                    for (int nIndex = 0; nIndex < Utils.NUMDISPLAYS; nIndex++)
                     {
                         this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.colorData[nIndex] = null;
                         if (((CColorData)this.backupColorData).colors[nIndex].device != null && ((CColorData)this.backupColorData).colors[nIndex].device.U32DeviceID != 0)
@@ -183,7 +183,7 @@ namespace GfxUIMetro.Display
                     }
                 }
 
-                for (uint ucCounter = 0; ucCounter < 3; ucCounter++)
+                for (uint ucCounter = 0; ucCounter < Utils.NUMDISPLAYS; ucCounter++)
                 {
                     if (this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.colorData[ucCounter] != null)
                     {
@@ -537,7 +537,7 @@ namespace GfxUIMetro.Display
             {
                 // Exactly three display slots are compared, the same fixed count used when saving.
                 // Every break below leaves the slot loop at the first difference found.
-                for (int nIndex = 0; nIndex < 3; nIndex++)
+                for (int nIndex = 0; nIndex < Utils.NUMDISPLAYS; nIndex++)
                 {
                     //Select Device (a slot with no display has no DisplayDev)
                     if (profilesData.displaySettings.sysConfig.DispCfg[nIndex].DisplayDev?.U32DeviceID != currentSysOpMode.DispCfg[nIndex].DisplayDev?.U32DeviceID)

@@ -187,7 +187,7 @@ namespace GfxUIMetro.Display
                                 if (profilesData.bValidProfilesOnly == true)
                                 {
                                     //base restriction on current num of devices connected unlike existing one which is based on max num of devices ever supported.
-                                    for (int selectedDevice = 0; selectedDevice < 3; selectedDevice++)
+                                    for (int selectedDevice = 0; selectedDevice < Utils.NUMDISPLAYS; selectedDevice++)
                                     {
                                         // A device whose gamut expansion is enabled but
                                         // unsupported makes the profile invalid only if that
@@ -213,7 +213,7 @@ namespace GfxUIMetro.Display
                                         }
                                     }//end of for
 
-                                    for (int selectedDevice2 = 0; selectedDevice2 < 3; selectedDevice2++)
+                                    for (int selectedDevice2 = 0; selectedDevice2 < Utils.NUMDISPLAYS; selectedDevice2++)
                                     {
                                         //base restriction on current num of devices connected unlike existing one which is based on max num of devices ever supported.
                                         if (profilesData.displaySettings.colorData[selectedDevice2] != null && profilesData.displaySettings.colorData[selectedDevice2].narrowGamut != null)
