@@ -283,10 +283,10 @@ namespace GfxUIMetro.Display
                         // The on/off selector reuses the "AudioOn"/"AudioOff" resource strings, so
                         // this comparison must use the same key that InitColorControls uses when
                         // selecting.
-                        bool bTemp = DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.CurrentSelected().Equals(Utils.LoadResource("AudioOn")) ? true : false;
-                        if (ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bEnabled != bTemp)
+                        bool bIsOn = DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.CurrentSelected().Equals(Utils.LoadResource("AudioOn")) ? true : false;
+                        if (ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bEnabled != bIsOn)
                         {
-                            ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bEnabled = bTemp;
+                            ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bEnabled = bIsOn;
                             bEnableORDisable = true;
                         }
                     }
@@ -313,10 +313,10 @@ namespace GfxUIMetro.Display
                 UpdateDirtyBitForDisplayProfiles(true);
                 if (instanceColor.narrowGamut != null && instanceColor.narrowGamut.bSupported)
                 {
-                    bool bTemp = false;
+                    bool bIsOn = false;
 
-                        bTemp = DisplaySettingsWindowInstance.DisplayColorControlInstance.colorAccuracyControl.CurrentSelected().Equals(Utils.LoadResource("ISOn")) ? true : false;                    
-                    instanceColor.narrowGamut.bEnabled = bTemp;
+                        bIsOn = DisplaySettingsWindowInstance.DisplayColorControlInstance.colorAccuracyControl.CurrentSelected().Equals(Utils.LoadResource("ISOn")) ? true : false;                    
+                    instanceColor.narrowGamut.bEnabled = bIsOn;
                 }
                 instanceColor.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 instanceColor.IsNGServiceReq = (uint)CStates.EnumService.Service_Enable;
@@ -340,7 +340,7 @@ namespace GfxUIMetro.Display
             int iIndex = DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex;
 
             ServiceLibrary.CDevice cd = new ServiceLibrary.CDevice();
-            ServiceLibrary.CheckBoxFeature chkSupportedbG = new ServiceLibrary.CheckBoxFeature();
+            ServiceLibrary.CheckBoxFeature colorimetry = new ServiceLibrary.CheckBoxFeature();
 
             uint iFlag = 0;
 
@@ -370,17 +370,17 @@ namespace GfxUIMetro.Display
                         // Records whether Apply was disabled before the synthetic value change. If
                         // the call below enables it, the button is hidden again, so it does not
                         // show up for a default view.
-                        bool IsApplyButtonEnabled = false;
+                        bool wasApplyButtonDisabled = false;
                         if (!applyButton.IsEnabled)
                         {
-                            IsApplyButtonEnabled = true;
+                            wasApplyButtonDisabled = true;
                         }
                         // This is called after LoadGammaCurveRelatedControls has re-enabled the
                         // change flag, so it does run. It only records a change if the slider
                         // value differs from the stored gamma.
                         sliderDisplayGamma_ValueChanged();
                         // Apply button should stay disabled, as the default UI needs no setting to be applied.
-                        if (IsApplyButtonEnabled == true && applyButton.IsEnabled)
+                        if (wasApplyButtonDisabled == true && applyButton.IsEnabled)
                         {
                             AnimateApplyButton(Visibility.Collapsed);
                         }
@@ -395,7 +395,7 @@ namespace GfxUIMetro.Display
                 if (ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bSupported == true)
                 {
                     cd.U32DeviceID = ResolutionData.Resolutions[iIndex].DisplayDev.U32DeviceID;
-                    ServiceLibrary.Settings.GetCOLORIMETRYInfo(cd, ref chkSupportedbG, ref iFlag);
+                    ServiceLibrary.Settings.GetCOLORIMETRYInfo(cd, ref colorimetry, ref iFlag);
 
                     // YCbCr takes precedence over xvYCC when both flag bits are set. If neither is
                     // set, the Title keeps its earlier value, and the row is collapsed when that
@@ -426,7 +426,7 @@ namespace GfxUIMetro.Display
 
                     // Shows the state reported by the driver, not the value cached in
                     // ResolutionData.
-                    DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select(chkSupportedbG.bEnabled ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
+                    DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select(colorimetry.bEnabled ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
                 }
                 else
                 {

@@ -226,11 +226,11 @@ namespace GfxUIMetro.Display
                 LoadGammaCurveRelatedControls();
                 this.DisplaySettingsWindowInstance.DisplayColorControlInstance.PopulateGammaRamp(this.instanceColor.gammaRamp);
                 // Uses the same selected index as above, with the same -1 check.
-                int gammaIndex = DisplaySelectedIndex;
+                int displayIndex = DisplaySelectedIndex;
                 // Restores the xvYCC toggle from the backup display data, but only for a
                 // resolution that reports colorimetry support.
-                if(-1 != gammaIndex && ResolutionData.Resolutions[gammaIndex] != null && ResolutionData.Resolutions[gammaIndex].COLORIMETRYSettings != null && ResolutionData.Resolutions[gammaIndex].COLORIMETRYSettings.bSupported)
-                this.DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select((this.wndParent.m_gfxFunc.BackUpDisplayData.COLORIMETRYSettings[gammaIndex].bEnabled) ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
+                if(-1 != displayIndex && ResolutionData.Resolutions[displayIndex] != null && ResolutionData.Resolutions[displayIndex].COLORIMETRYSettings != null && ResolutionData.Resolutions[displayIndex].COLORIMETRYSettings.bSupported)
+                this.DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select((this.wndParent.m_gfxFunc.BackUpDisplayData.COLORIMETRYSettings[displayIndex].bEnabled) ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
             }
 
             if (null != DeviceData)
@@ -751,7 +751,7 @@ namespace GfxUIMetro.Display
          -----------------------------------------------------------------------------------------*/
         private void UpdateDevicesComboSlection()
         {
-            int hashtableIndex = 0;
+            int comboIndex = 0;
             int visibleCombos = 0;
           
             try
@@ -766,14 +766,14 @@ namespace GfxUIMetro.Display
                     else
                         visibleCombos = 3;
 
-                    for (hashtableIndex = 0; hashtableIndex < visibleCombos; hashtableIndex++)
+                    for (comboIndex = 0; comboIndex < visibleCombos; comboIndex++)
                     {
                         // A third combo that offers only "None" has nothing to choose, so it is
                         // hidden.
-                        if ((hashtableIndex == 2) && (1 == DeviceCombos[hashtableIndex].Items.Count)
-                            && (DeviceCombos[hashtableIndex].Items[0].Equals(Utils.LoadResource("NoneDisplay"))) )
+                        if ((comboIndex == 2) && (1 == DeviceCombos[comboIndex].Items.Count)
+                            && (DeviceCombos[comboIndex].Items[0].Equals(Utils.LoadResource("NoneDisplay"))) )
                         {
-                            DeviceCombos[hashtableIndex].Visibility = Visibility.Collapsed;
+                            DeviceCombos[comboIndex].Visibility = Visibility.Collapsed;
                         }
                         else
                         {
@@ -781,24 +781,24 @@ namespace GfxUIMetro.Display
                              * NumActiveDevices is <= number of devices in current configuration
                              * condition passed, NONE option is NOT supported and need to enable all combo boxes up to max index level.
                              */
-                            if (hashtableIndex < DeviceData.CurConfig.OpMode.U16NActiveDevices)
+                            if (comboIndex < DeviceData.CurConfig.OpMode.U16NActiveDevices)
                             {
-                                for (int arrayCount = 0; arrayCount < this.DeviceOptions[hashtableIndex].Count; arrayCount++)
+                                for (int arrayCount = 0; arrayCount < this.DeviceOptions[comboIndex].Count; arrayCount++)
                                 {
-                                    int intChosenIndex = this.DeviceOptions[hashtableIndex].IndexOf(DeviceData.CurConfig.ConfigElements.Devices[hashtableIndex].U32DeviceID);
-                                    if (this.DeviceCombos[hashtableIndex].SelectedIndex != intChosenIndex)
+                                    int intChosenIndex = this.DeviceOptions[comboIndex].IndexOf(DeviceData.CurConfig.ConfigElements.Devices[comboIndex].U32DeviceID);
+                                    if (this.DeviceCombos[comboIndex].SelectedIndex != intChosenIndex)
                                     {
                                         IsInternalUpdate = true;
-                                        DeviceCombos[hashtableIndex].SelectedIndex = intChosenIndex;
+                                        DeviceCombos[comboIndex].SelectedIndex = intChosenIndex;
                                         IsInternalUpdate = false;
                                         break;
                                     }
                                 }
 
-                                this.DeviceCombos[hashtableIndex].Visibility = Visibility.Visible;
+                                this.DeviceCombos[comboIndex].Visibility = Visibility.Visible;
 
 
-                                switch (hashtableIndex)
+                                switch (comboIndex)
                                 {
                                     case 0:
                                         // A device group box is only shown when its label resource
@@ -806,39 +806,39 @@ namespace GfxUIMetro.Display
                                         // most three combos.
                                         if (!Utils.LoadResource("DisplayPrimaryDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
                                     case 1:
                                         if (!Utils.LoadResource("Display2ndDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
                                     case 2:
                                         if (!Utils.LoadResource("Display3rdDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
 
                                     case 3:
                                         if (!Utils.LoadResource("Display4thDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
 
                                     case 4:
                                         if (!Utils.LoadResource("Display5thDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
                                     case 5:
                                         if (!Utils.LoadResource("Display6thDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
 
@@ -846,10 +846,10 @@ namespace GfxUIMetro.Display
                                         break;
                                 }                                
                             }
-                            else if (2 < DeviceCombos[hashtableIndex].Items.Count)
+                            else if (2 < DeviceCombos[comboIndex].Items.Count)
                             {
-                                this.DeviceCombos[hashtableIndex].Visibility = Visibility.Visible;
-                                this.DeviceCombos[hashtableIndex].SelectedItem = Utils.LoadResource("NoneDisplay");
+                                this.DeviceCombos[comboIndex].Visibility = Visibility.Visible;
+                                this.DeviceCombos[comboIndex].SelectedItem = Utils.LoadResource("NoneDisplay");
                             }
 
                         }
@@ -907,7 +907,7 @@ namespace GfxUIMetro.Display
                 }
                 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 

@@ -201,12 +201,12 @@ namespace GfxUIMetro.Display
                     // U16PixelDepth is a bit mask in which bit n stands for a depth of 4 << n. For
                     // example, a mask of 0b1100 gives the list {16, 32}. Only the low four bits
                     // are read.
-                    uint temp = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
+                    uint pixelDepthMask = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
                     pixelDepths.Clear();
                     int Iloop;
                     for (Iloop = 0; Iloop < 4; Iloop++)
                     {
-                        if (0 != ((1 << Iloop) & temp))
+                        if (0 != ((1 << Iloop) & pixelDepthMask))
                         {
                             pixelDepths.Add((ushort)(4 << Iloop));
                         }
@@ -300,11 +300,11 @@ namespace GfxUIMetro.Display
                         {
                             // find the pixel depth index
                             List<ushort> pixelDepths = new List<ushort>();
-                            uint temp = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
+                            uint pixelDepthMask = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
                             pixelDepths.Clear();
                             for (int i = 0; i < 4; i++)
                             {
-                                if (0 != ((1 << i) & temp))
+                                if (0 != ((1 << i) & pixelDepthMask))
                                 {
                                     pixelDepths.Add((ushort)(4 << i));
                                 }
@@ -354,11 +354,11 @@ namespace GfxUIMetro.Display
                         {
                             // find the pixel depth index
                             List<ushort> pixelDepths = new List<ushort>();
-                            uint temp = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
+                            uint pixelDepthMask = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
                             pixelDepths.Clear();
                             for (int i = 0; i < 4; i++)
                             {
-                                if (0 != ((1 << i) & temp))
+                                if (0 != ((1 << i) & pixelDepthMask))
                                 {
                                     pixelDepths.Add((ushort)(4 << i));
                                 }

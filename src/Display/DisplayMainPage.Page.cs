@@ -220,7 +220,7 @@ namespace GfxUIMetro.Display
         /// <summary>
         /// A tile moved; a move by the user (not the first layout) is a pending change.
         /// </summary>
-        private void monitor2_PositionChanged(object sender, MonitorPositionChangedEventArgs e)
+        private void monitor_PositionChanged(object sender, MonitorPositionChangedEventArgs e)
         {
             UpdateMonitorPosition((MonitorControl)sender, e);
             if (!bIsInit)

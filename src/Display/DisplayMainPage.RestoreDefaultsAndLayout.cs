@@ -264,8 +264,8 @@ namespace GfxUIMetro.Display
                     // mode is also zero, the tile stays zero-sized.
                     if (DeviceData.PositionData[i].Width == 0 || DeviceData.PositionData[i].Height == 0)
                     {
-                        CDisplayConfig CDisplayTemp = new CDisplayConfig();
-                        CDisplayTemp.GetOptimalMode(ref ResolutionData.selTopology, i);
+                        CDisplayConfig displayConfig = new CDisplayConfig();
+                        displayConfig.GetOptimalMode(ref ResolutionData.selTopology, i);
                         
                         if (ResolutionData.selTopology.PathInfo[i].currentMode.U16Rotation == 8 ||
                             ResolutionData.selTopology.PathInfo[i].currentMode.U16Rotation == 2)
@@ -319,7 +319,7 @@ namespace GfxUIMetro.Display
                     adap1Monitors[i].Height = adap1Monitors[i].RealRect.Height / ScaleFactor;
                     Canvas.SetLeft(adap1Monitors[i], adap1Monitors[i].RealRect.Left / ScaleFactor);
                     Canvas.SetTop(adap1Monitors[i], adap1Monitors[i].RealRect.Top / ScaleFactor);
-                    adap1Monitors[i].PositionChanged += new MonitorControl.PositionChangedDelegate(monitor2_PositionChanged);
+                    adap1Monitors[i].PositionChanged += new MonitorControl.PositionChangedDelegate(monitor_PositionChanged);
                     adap1Monitors[i].DragCompleted += new DragCompletedEventHandler(monitor_DragCompleted);
                     adap1Monitors[i].MouseEnter += new MouseEventHandler(monitor_mouseEnter);
                     adap1Monitors[i].MouseLeave += new MouseEventHandler(monitor_mouseLeave);
@@ -457,7 +457,7 @@ namespace GfxUIMetro.Display
                     adap1Monitors[dCount].Height = adap1Monitors[dCount].RealRect.Height / ScaleFactor;
                     Canvas.SetLeft(adap1Monitors[dCount], adap1Monitors[dCount].RealRect.Left / ScaleFactor);
                     Canvas.SetTop(adap1Monitors[dCount], adap1Monitors[dCount].RealRect.Top / ScaleFactor);
-                    adap1Monitors[dCount].PositionChanged += new MonitorControl.PositionChangedDelegate(monitor2_PositionChanged);
+                    adap1Monitors[dCount].PositionChanged += new MonitorControl.PositionChangedDelegate(monitor_PositionChanged);
                     adap1Monitors[dCount].DragCompleted += new DragCompletedEventHandler(monitor_DragCompleted);
                     adap1Monitors[dCount].MouseEnter += new MouseEventHandler(monitor_mouseEnter);
                     adap1Monitors[dCount].MouseLeave += new MouseEventHandler(monitor_mouseLeave);
@@ -572,7 +572,7 @@ namespace GfxUIMetro.Display
             // listeners see the settled position.
             MonitorPositionChangedEventArgs positionArgs = new MonitorPositionChangedEventArgs();
             positionArgs.NewPosition = new Point(Canvas.GetLeft(MovedMonitor), Canvas.GetTop(MovedMonitor));
-            this.monitor2_PositionChanged(MovedMonitor, positionArgs);
+            this.monitor_PositionChanged(MovedMonitor, positionArgs);
 
         }
         #endregion Recalculate

@@ -28,7 +28,7 @@ namespace GfxUIMetro.Display
             // Returns true as soon as any compared colour value differs. It returns false when
             // either side's entry for this index is null, or when every compared pair is equal or
             // skipped.
-            bool bTemp = false;
+            bool bIsChanged = false;
             if (profilesData.displaySettings.colorData[index] != null && LastcolorData.colors[index] != null)
             {
                 // Walks three slots of each control's I32CurrentValues, so each of those arrays
@@ -40,21 +40,21 @@ namespace GfxUIMetro.Display
                     if (profilesData.displaySettings.colorData[index].Brightness != null && LastcolorData.colors[index].Brightness != null
                         && profilesData.displaySettings.colorData[index].Brightness.I32CurrentValues[i] != LastcolorData.colors[index].Brightness.I32CurrentValues[i])
                     {
-                        bTemp = true;
+                        bIsChanged = true;
                         break;
                     }
 
                     if (profilesData.displaySettings.colorData[index].Contrast != null && LastcolorData.colors[index].Contrast != null
                         && profilesData.displaySettings.colorData[index].Contrast.I32CurrentValues[i] != LastcolorData.colors[index].Contrast.I32CurrentValues[i])
                     {
-                        bTemp = true;
+                        bIsChanged = true;
                         break;
                     }
 
                     if (profilesData.displaySettings.colorData[index].Gamma != null && LastcolorData.colors[index].Gamma != null
                         && profilesData.displaySettings.colorData[index].Gamma.I32CurrentValues[i] != LastcolorData.colors[index].Gamma.I32CurrentValues[i])
                     {
-                        bTemp = true;
+                        bIsChanged = true;
                         break;
                     }
 
@@ -66,14 +66,14 @@ namespace GfxUIMetro.Display
                         if (profilesData.displaySettings.colorData[index].Hue != null && LastcolorData.colors[index].Hue != null
                             && profilesData.displaySettings.colorData[index].Hue.I32CurrentValues[i] != LastcolorData.colors[index].Hue.I32CurrentValues[i])
                         {
-                            bTemp = true;
+                            bIsChanged = true;
                             break;
                         }
 
                         if (profilesData.displaySettings.colorData[index].Saturation != null && LastcolorData.colors[index].Saturation != null
                         && profilesData.displaySettings.colorData[index].Saturation.I32CurrentValues[i] != LastcolorData.colors[index].Saturation.I32CurrentValues[i])
                         {
-                            bTemp = true;
+                            bIsChanged = true;
                             break;
                         }
                     }
@@ -83,7 +83,7 @@ namespace GfxUIMetro.Display
                         if (profilesData.displaySettings.colorData[index].gamutExpansion != null && profilesData.displaySettings.colorData[index].gamutExpansion.bSupported
                             && LastcolorData.colors[index].gamutExpansion != null && LastcolorData.colors[index].gamutExpansion.bSupported && profilesData.displaySettings.colorData[index].gamutExpansion.GamutExpansionLevel != LastcolorData.colors[index].gamutExpansion.GamutExpansionLevel)
                         {
-                            bTemp = true;
+                            bIsChanged = true;
                             break;
                         }
                     }
@@ -94,12 +94,12 @@ namespace GfxUIMetro.Display
                         && LastcolorData.colors[index].narrowGamut != null
                         && profilesData.displaySettings.colorData[index].narrowGamut.bEnabled != LastcolorData.colors[index].narrowGamut.bEnabled)
                     {
-                        bTemp = true;
+                        bIsChanged = true;
                         break;
                     }
                 }
             }
-            return bTemp;
+            return bIsChanged;
         }
 
         /// <summary>
@@ -213,10 +213,10 @@ namespace GfxUIMetro.Display
                                         }
                                     }//end of for
 
-                                    for (int selectedDevice2 = 0; selectedDevice2 < Utils.NUMDISPLAYS; selectedDevice2++)
+                                    for (int selectedDevice = 0; selectedDevice < Utils.NUMDISPLAYS; selectedDevice++)
                                     {
                                         //base restriction on current num of devices connected unlike existing one which is based on max num of devices ever supported.
-                                        if (profilesData.displaySettings.colorData[selectedDevice2] != null && profilesData.displaySettings.colorData[selectedDevice2].narrowGamut != null)
+                                        if (profilesData.displaySettings.colorData[selectedDevice] != null && profilesData.displaySettings.colorData[selectedDevice].narrowGamut != null)
                                         {
                                             //find anyone displayid connected
                                             for (int i = 0; i < ResolutionData.curTopology.U32NumOfPaths; i++)
@@ -226,7 +226,7 @@ namespace GfxUIMetro.Display
                                                 // not. The device's flag is read from colors[i], so
                                                 // colors is indexed by path position in the same
                                                 // order as PathInfo.
-                                                if ((ResolutionData.curTopology.PathInfo[i].TargetDevice.U32DeviceID == profilesData.displaySettings.colorData[selectedDevice2].device.U32DeviceID) && profilesData.displaySettings.colorData[selectedDevice2].narrowGamut.bSupported && (!wndParent.m_gfxFunc.m_builder.DisplaySettings.colorData.colors[i].narrowGamut.bSupported))
+                                                if ((ResolutionData.curTopology.PathInfo[i].TargetDevice.U32DeviceID == profilesData.displaySettings.colorData[selectedDevice].device.U32DeviceID) && profilesData.displaySettings.colorData[selectedDevice].narrowGamut.bSupported && (!wndParent.m_gfxFunc.m_builder.DisplaySettings.colorData.colors[i].narrowGamut.bSupported))
                                                 {
                                                     profilesData.bValidProfilesOnly = false;
                                                     break;
@@ -307,8 +307,8 @@ namespace GfxUIMetro.Display
                                         // When the profile matches the current settings there is
                                         // nothing to apply, so Apply is hidden and Save is
                                         // disabled.
-                                        bool bTemp = this.CompareProfileDataWithCurrentData(profilesData);
-                                        if (bTemp == false)
+                                        bool bIsChanged = this.CompareProfileDataWithCurrentData(profilesData);
+                                        if (bIsChanged == false)
                                         {
                                             // Hide Apply if there is no pending change
                                             AnimateApplyButton(Visibility.Collapsed);
