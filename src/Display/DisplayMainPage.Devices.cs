@@ -681,7 +681,6 @@ namespace GfxUIMetro.Display
                     if (-1 != deviceindex && 0 != DeviceData.AvailableConfigs.AvailableViewTypesList.Count)
                     {
                         int arrayIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[deviceindex].AvailableViewsList.Count - 1;
-                        int visibleCombos = this.DeviceCombos.Length;
 
                         for (hashtableIndex = 0; hashtableIndex < Utils.NUMDISPLAYS; hashtableIndex++)
                         {

@@ -285,7 +285,6 @@ namespace GfxUIMetro.Display
 
                 //Set valid positions
                 double refX = DeviceData.PositionData[0].Width;
-                double refY = DeviceData.PositionData[0].Height;
                 for (dCount = 1; dCount < numberOfDevices; dCount++)
                 {
                     if (DeviceData.PositionData[dCount].X == DeviceData.PositionData[0].X &&
@@ -430,7 +429,6 @@ namespace GfxUIMetro.Display
 
                 //Set valid positions
                 double refX = DeviceData.PositionData[0].Width;
-                double refY = DeviceData.PositionData[0].Height;
                 for (dCount = 1; dCount < numberOfDevices; dCount++)
                 {
                     if (DeviceData.PositionData[dCount].X == DeviceData.PositionData[0].X &&

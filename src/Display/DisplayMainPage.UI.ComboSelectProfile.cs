@@ -229,7 +229,7 @@ namespace GfxUIMetro.Display
                                                 {
                                                     Utils.LoadResource("OK"),
                                                 };
-                GfxMessageBoxResult errResult = GfxMessageBoxControl.ShowDialogMe(this, System.Windows.WindowStartupLocation.CenterOwner, sErrorMessage, gfxFunc.appName, GfxMessageBoxImage.Warning, GfxMessageBoxButton.OK, listButtonContent, false, 0);
+                GfxMessageBoxControl.ShowDialogMe(this, System.Windows.WindowStartupLocation.CenterOwner, sErrorMessage, gfxFunc.appName, GfxMessageBoxImage.Warning, GfxMessageBoxButton.OK, listButtonContent, false, 0);
             }
         }
 
@@ -389,7 +389,7 @@ namespace GfxUIMetro.Display
                                                     Utils.LoadResource("OK"),
                                                 };
 
-                GfxMessageBoxResult errResult = GfxMessageBoxControl.ShowDialogMe(this, System.Windows.WindowStartupLocation.CenterOwner, sErrorMessage, gfxFunc.appName, GfxMessageBoxImage.Warning, GfxMessageBoxButton.OK, listButtonContent, false, 0);
+                GfxMessageBoxControl.ShowDialogMe(this, System.Windows.WindowStartupLocation.CenterOwner, sErrorMessage, gfxFunc.appName, GfxMessageBoxImage.Warning, GfxMessageBoxButton.OK, listButtonContent, false, 0);
             }
         }
 
@@ -464,7 +464,6 @@ namespace GfxUIMetro.Display
                         {
                             errMsg = Utils.LoadResource("ProfilesErrorInvalidOperation");
                         }
-                        string message = Utils.LoadResource("ProfilesErrorInvalidOperation");
                         GfxMessageBoxResult errResult = GfxMessageBoxControl.ShowDialogMe(this, System.Windows.WindowStartupLocation.CenterOwner, errMsg, gfxFunc.appName, GfxMessageBoxImage.Warning, GfxMessageBoxButton.OK, new List<string>() { Utils.LoadResource("OK") }, false, 0);
 
                         if (GfxMessageBoxResult.OK == errResult)

@@ -175,7 +175,6 @@ namespace GfxUIMetro.Display
                             break;
 
                         default:
-                            MainWindow m_wndMain = (MainWindow)System.Windows.Application.Current.MainWindow;
                             string strDefaultCombo = Utils.LoadResource("ProfileComboDefault");
                             // A saved profile was picked. The default entry goes to the else
                             // branch further down.
