@@ -42,7 +42,7 @@ namespace GfxUIMetro.Display
                     // Gamma is stored as an integer scaled by 100 and shown with one decimal
                     // place; for example a stored 220 shows as 2.2, and 225 shows as 2.3 after
                     // rounding. IsGammaValueChanged reverses this scaling.
-                    GammaSliderViewModel.Value = Math.Round((double)(instanceColor.Gamma.I32CurrentValues[0] / 100f), 1);
+                    GammaSliderViewModel.Value = Math.Round((double)(instanceColor.Gamma.I32CurrentValues[(int)EnumColorChannelIndex.Red] / 100f), 1);
                     GammaSliderViewModel.SliderMinimum = Math.Round((double)(instanceColor.Gamma.I32MinValue / 100f), 1);
                     GammaSliderViewModel.SliderMaximum = Math.Round((double)(instanceColor.Gamma.I32MaxValue / 100f), 1);
                 }
@@ -51,14 +51,14 @@ namespace GfxUIMetro.Display
                 {
                     // Sliders are loaded from channel 0 only. When the channels differ, the Red
                     // option is selected below, so channel 0 is taken to be Red.
-                    BrightnessSliderViewModel.Value = (double)instanceColor.Brightness.I32CurrentValues[0];
+                    BrightnessSliderViewModel.Value = (double)instanceColor.Brightness.I32CurrentValues[(int)EnumColorChannelIndex.Red];
                     BrightnessSliderViewModel.SliderMinimum = (double)instanceColor.Brightness.I32MinValue;
                     BrightnessSliderViewModel.SliderMaximum = (double)instanceColor.Brightness.I32MaxValue;
                 }
 
                 if (ContrastSliderViewModel != null)
                 {
-                    ContrastSliderViewModel.Value = (double)instanceColor.Contrast.I32CurrentValues[0];
+                    ContrastSliderViewModel.Value = (double)instanceColor.Contrast.I32CurrentValues[(int)EnumColorChannelIndex.Red];
                     ContrastSliderViewModel.SliderMinimum = (double)instanceColor.Contrast.I32MinValue;
                     ContrastSliderViewModel.SliderMaximum = (double)instanceColor.Contrast.I32MaxValue;
                 }
@@ -162,14 +162,14 @@ namespace GfxUIMetro.Display
             {
                 if (HueSliderViewModel != null)
                 {
-                    HueSliderViewModel.Value = (double)instanceColor.Hue.I32CurrentValues[0];
+                    HueSliderViewModel.Value = (double)instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Red];
                     HueSliderViewModel.SliderMinimum = (double)instanceColor.Hue.I32MinValue;
                     HueSliderViewModel.SliderMaximum = (double)instanceColor.Hue.I32MaxValue;
                 }
 
                 if (SaturationSliderViewModel != null)
                 {
-                    SaturationSliderViewModel.Value = (double)instanceColor.Saturation.I32CurrentValues[0];
+                    SaturationSliderViewModel.Value = (double)instanceColor.Saturation.I32CurrentValues[(int)EnumColorChannelIndex.Red];
                     SaturationSliderViewModel.SliderMinimum = (double)instanceColor.Saturation.I32MinValue;
                     SaturationSliderViewModel.SliderMaximum = (double)instanceColor.Saturation.I32MaxValue;
                 }

@@ -43,9 +43,9 @@ namespace GfxUIMetro.Display
             // repopulated once.
             m_displayGammaRampChangeEnabled = false;
 
-            instanceColor.Gamma.I32CurrentValues[0] = instanceColor.Gamma.I32CurrentValues[1] = instanceColor.Gamma.I32CurrentValues[2] = instanceColor.Gamma.I32DefaultValue;
-            instanceColor.Brightness.I32CurrentValues[0] = instanceColor.Brightness.I32CurrentValues[1] = instanceColor.Brightness.I32CurrentValues[2] = instanceColor.Brightness.I32DefaultValue;
-            instanceColor.Contrast.I32CurrentValues[0] = instanceColor.Contrast.I32CurrentValues[1] = instanceColor.Contrast.I32CurrentValues[2] = instanceColor.Contrast.I32DefaultValue;
+            instanceColor.Gamma.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Gamma.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Gamma.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Gamma.I32DefaultValue;
+            instanceColor.Brightness.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Brightness.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Brightness.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Brightness.I32DefaultValue;
+            instanceColor.Contrast.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Contrast.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Contrast.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Contrast.I32DefaultValue;
 
             // LastcolorData is indexed by the combo box's selected index, while colorimetry below
             // uses DisplaySelectedIndex; both must refer to the same display.
@@ -55,8 +55,8 @@ namespace GfxUIMetro.Display
 
             if (instanceColor.bHLSSupport)
             {
-                instanceColor.Hue.I32CurrentValues[0] = instanceColor.Hue.I32CurrentValues[1] = instanceColor.Hue.I32CurrentValues[2] = instanceColor.Hue.I32DefaultValue;
-                instanceColor.Saturation.I32CurrentValues[0] = instanceColor.Saturation.I32CurrentValues[1] = instanceColor.Saturation.I32CurrentValues[2] = instanceColor.Saturation.I32DefaultValue;
+                instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Hue.I32DefaultValue;
+                instanceColor.Saturation.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Saturation.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Saturation.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Saturation.I32DefaultValue;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Hue = instanceColor.Hue;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Saturation = instanceColor.Saturation;
             }
@@ -114,7 +114,7 @@ namespace GfxUIMetro.Display
             DisplaySettingsWindowInstance.DisplayColorControlInstance.PopulateGammaRamp(instanceColor.gammaRamp);
             appBar.DisableButton(this.restoreDefaultsButton);
             m_displayGammaRampChangeEnabled = true;
-            DisplaySettingsWindowInstance.DisplayGeneralSettingsControlVM.SelectedColorOption = 0;
+            DisplaySettingsWindowInstance.DisplayGeneralSettingsControlVM.SelectedColorOption = (int)EnumUIColorIndex.All;
             UpdateDirtyBitForDisplayProfiles(true);
         }
 
@@ -139,7 +139,7 @@ namespace GfxUIMetro.Display
 		        {
                     // For hue, only the first channel is compared with the default, while
                     // saturation uses IsSetToDefault.
-                    if (instanceColor.Saturation.IsSetToDefault() && instanceColor.Hue.I32CurrentValues[0] == instanceColor.Hue.I32DefaultValue)
+                    if (instanceColor.Saturation.IsSetToDefault() && instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Red] == instanceColor.Hue.I32DefaultValue)
 			        {
                         appBar.DisableButton(this.restoreDefaultsButton);
 			        }
