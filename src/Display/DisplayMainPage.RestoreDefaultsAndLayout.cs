@@ -43,9 +43,9 @@ namespace GfxUIMetro.Display
             // repopulated once.
             m_displayGammaRampChangeEnabled = false;
 
-            instanceColor.Gamma.I32CurrentValues[0] = instanceColor.Gamma.I32CurrentValues[1] = instanceColor.Gamma.I32CurrentValues[2] = instanceColor.Gamma.I32DefaultValue;
-            instanceColor.Brightness.I32CurrentValues[0] = instanceColor.Brightness.I32CurrentValues[1] = instanceColor.Brightness.I32CurrentValues[2] = instanceColor.Brightness.I32DefaultValue;
-            instanceColor.Contrast.I32CurrentValues[0] = instanceColor.Contrast.I32CurrentValues[1] = instanceColor.Contrast.I32CurrentValues[2] = instanceColor.Contrast.I32DefaultValue;
+            instanceColor.Gamma.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Gamma.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Gamma.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Gamma.I32DefaultValue;
+            instanceColor.Brightness.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Brightness.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Brightness.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Brightness.I32DefaultValue;
+            instanceColor.Contrast.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Contrast.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Contrast.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Contrast.I32DefaultValue;
 
             // LastcolorData is indexed by the combo box's selected index, while colorimetry below
             // uses DisplaySelectedIndex; both must refer to the same display.
@@ -55,8 +55,8 @@ namespace GfxUIMetro.Display
 
             if (instanceColor.bHLSSupport)
             {
-                instanceColor.Hue.I32CurrentValues[0] = instanceColor.Hue.I32CurrentValues[1] = instanceColor.Hue.I32CurrentValues[2] = instanceColor.Hue.I32DefaultValue;
-                instanceColor.Saturation.I32CurrentValues[0] = instanceColor.Saturation.I32CurrentValues[1] = instanceColor.Saturation.I32CurrentValues[2] = instanceColor.Saturation.I32DefaultValue;
+                instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Hue.I32DefaultValue;
+                instanceColor.Saturation.I32CurrentValues[(int)EnumColorChannelIndex.Red] = instanceColor.Saturation.I32CurrentValues[(int)EnumColorChannelIndex.Green] = instanceColor.Saturation.I32CurrentValues[(int)EnumColorChannelIndex.Blue] = instanceColor.Saturation.I32DefaultValue;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Hue = instanceColor.Hue;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Saturation = instanceColor.Saturation;
             }
@@ -84,13 +84,13 @@ namespace GfxUIMetro.Display
             // Make all services required for rendering color settings
             // Applying color settings could affect other resolution and rotaion settings.To ensure all applied in a single classy
             // all services are inclosed in here.
-            instanceColor.IsServiceReq = 0x02;
-            instanceColor.IsHLSServiceReq = 0x02;
-            instanceColor.IsWGServiceReq = 0x02;
-            instanceColor.IsNGServiceReq = 0x02;
-            colorData.IsServiceReq = 0x02;
-            ResolutionData.IsServiceReq = 0x02;
-            RotationScalingData.IsServiceReq = 0x0;
+            instanceColor.IsServiceReq = GfxService.SERVICE_ONLY;
+            instanceColor.IsHLSServiceReq = GfxService.SERVICE_ONLY;
+            instanceColor.IsWGServiceReq = GfxService.SERVICE_ONLY;
+            instanceColor.IsNGServiceReq = GfxService.SERVICE_ONLY;
+            colorData.IsServiceReq = GfxService.SERVICE_ONLY;
+            ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
+            RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
 
             dspSettings.DisplayInstance = dspSettings;
             // Gamma is stored multiplied by 100, so the slider shows one decimal place; for
@@ -114,7 +114,7 @@ namespace GfxUIMetro.Display
             DisplaySettingsWindowInstance.DisplayColorControlInstance.PopulateGammaRamp(instanceColor.gammaRamp);
             appBar.DisableButton(this.restoreDefaultsButton);
             m_displayGammaRampChangeEnabled = true;
-            DisplaySettingsWindowInstance.DisplayGeneralSettingsControlVM.SelectedColorOption = 0;
+            DisplaySettingsWindowInstance.DisplayGeneralSettingsControlVM.SelectedColorOption = (int)EnumUIColorIndex.All;
             UpdateDirtyBitForDisplayProfiles(true);
         }
 
@@ -139,7 +139,7 @@ namespace GfxUIMetro.Display
 		        {
                     // For hue, only the first channel is compared with the default, while
                     // saturation uses IsSetToDefault.
-                    if (instanceColor.Saturation.IsSetToDefault() && instanceColor.Hue.I32CurrentValues[0] == instanceColor.Hue.I32DefaultValue)
+                    if (instanceColor.Saturation.IsSetToDefault() && instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Red] == instanceColor.Hue.I32DefaultValue)
 			        {
                         appBar.DisableButton(this.restoreDefaultsButton);
 			        }
@@ -264,8 +264,8 @@ namespace GfxUIMetro.Display
                     // mode is also zero, the tile stays zero-sized.
                     if (DeviceData.PositionData[i].Width == 0 || DeviceData.PositionData[i].Height == 0)
                     {
-                        CDisplayConfig CDisplayTemp = new CDisplayConfig();
-                        CDisplayTemp.GetOptimalMode(ref ResolutionData.selTopology, (int)i);
+                        CDisplayConfig displayConfig = new CDisplayConfig();
+                        displayConfig.GetOptimalMode(ref ResolutionData.selTopology, i);
                         
                         if (ResolutionData.selTopology.PathInfo[i].currentMode.U16Rotation == 8 ||
                             ResolutionData.selTopology.PathInfo[i].currentMode.U16Rotation == 2)
@@ -285,7 +285,6 @@ namespace GfxUIMetro.Display
 
                 //Set valid positions
                 double refX = DeviceData.PositionData[0].Width;
-                double refY = DeviceData.PositionData[0].Height;
                 for (dCount = 1; dCount < numberOfDevices; dCount++)
                 {
                     if (DeviceData.PositionData[dCount].X == DeviceData.PositionData[0].X &&
@@ -319,7 +318,7 @@ namespace GfxUIMetro.Display
                     adap1Monitors[i].Height = adap1Monitors[i].RealRect.Height / ScaleFactor;
                     Canvas.SetLeft(adap1Monitors[i], adap1Monitors[i].RealRect.Left / ScaleFactor);
                     Canvas.SetTop(adap1Monitors[i], adap1Monitors[i].RealRect.Top / ScaleFactor);
-                    adap1Monitors[i].PositionChanged += new MonitorControl.PositionChangedDelegate(monitor2_PositionChanged);
+                    adap1Monitors[i].PositionChanged += new MonitorControl.PositionChangedDelegate(monitor_PositionChanged);
                     adap1Monitors[i].DragCompleted += new DragCompletedEventHandler(monitor_DragCompleted);
                     adap1Monitors[i].MouseEnter += new MouseEventHandler(monitor_mouseEnter);
                     adap1Monitors[i].MouseLeave += new MouseEventHandler(monitor_mouseLeave);
@@ -430,7 +429,6 @@ namespace GfxUIMetro.Display
 
                 //Set valid positions
                 double refX = DeviceData.PositionData[0].Width;
-                double refY = DeviceData.PositionData[0].Height;
                 for (dCount = 1; dCount < numberOfDevices; dCount++)
                 {
                     if (DeviceData.PositionData[dCount].X == DeviceData.PositionData[0].X &&
@@ -457,7 +455,7 @@ namespace GfxUIMetro.Display
                     adap1Monitors[dCount].Height = adap1Monitors[dCount].RealRect.Height / ScaleFactor;
                     Canvas.SetLeft(adap1Monitors[dCount], adap1Monitors[dCount].RealRect.Left / ScaleFactor);
                     Canvas.SetTop(adap1Monitors[dCount], adap1Monitors[dCount].RealRect.Top / ScaleFactor);
-                    adap1Monitors[dCount].PositionChanged += new MonitorControl.PositionChangedDelegate(monitor2_PositionChanged);
+                    adap1Monitors[dCount].PositionChanged += new MonitorControl.PositionChangedDelegate(monitor_PositionChanged);
                     adap1Monitors[dCount].DragCompleted += new DragCompletedEventHandler(monitor_DragCompleted);
                     adap1Monitors[dCount].MouseEnter += new MouseEventHandler(monitor_mouseEnter);
                     adap1Monitors[dCount].MouseLeave += new MouseEventHandler(monitor_mouseLeave);
@@ -528,7 +526,7 @@ namespace GfxUIMetro.Display
             if (movedMonitor != null)
             {
                 this.Recalculate(movedMonitor);
-                this.DeviceData.IsServiceReq = 0x02;
+                this.DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
                 SetPositionWindowState(movedMonitor, MonitorState.SELECTED_FOCUS);
             }
         }
@@ -572,7 +570,7 @@ namespace GfxUIMetro.Display
             // listeners see the settled position.
             MonitorPositionChangedEventArgs positionArgs = new MonitorPositionChangedEventArgs();
             positionArgs.NewPosition = new Point(Canvas.GetLeft(MovedMonitor), Canvas.GetTop(MovedMonitor));
-            this.monitor2_PositionChanged(MovedMonitor, positionArgs);
+            this.monitor_PositionChanged(MovedMonitor, positionArgs);
 
         }
         #endregion Recalculate

@@ -53,7 +53,7 @@ namespace GfxUIMetro.Display
                 DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.refreshRateControl.IsEnabled = true;
                 // Rebuilding the lists is not a user change, so the pending-service flag is
                 // cleared.
-                ResolutionData.IsServiceReq = 0u;
+                ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
             }
             catch (Exception e)
             {
@@ -109,7 +109,7 @@ namespace GfxUIMetro.Display
 
             // Rebuilding the depth list is not a user change, so the pending-service flag is
             // cleared.
-            ResolutionData.IsServiceReq = 0u;
+            ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace GfxUIMetro.Display
                 // The display's mode list is marked as source modes after its resolution controls
                 // are rebuilt.
                 ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].EModeInfoType = ServiceLibrary.CDisplayConfig.ModeInfoType.SourceMode;
-                ResolutionData.IsServiceReq = 0u;
+                ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
                 UpdatePreview();
             }
             if (!displaySettingsWindow.DisplayGeneralSettingsControlInstance.IsBasic)
@@ -216,7 +216,7 @@ namespace GfxUIMetro.Display
             // IsInternalUpdate to avoid it.
             if (!IsInternalUpdate)
             {
-                ResolutionData.IsServiceReq = 2u;
+                ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
             }
         }
 
@@ -293,7 +293,7 @@ namespace GfxUIMetro.Display
 
             if (!IsInternalUpdate)
             {
-                ResolutionData.IsServiceReq = 2u;
+                ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
             }
         }
 
@@ -343,7 +343,7 @@ namespace GfxUIMetro.Display
 
                     if (!IsInternalUpdate)
                     {
-                        ResolutionData.IsServiceReq = 2u;
+                        ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
                     }
                 }
             }
@@ -402,11 +402,11 @@ namespace GfxUIMetro.Display
                                 // 3276875. Packing only holds while each value fits in 16 bits,
                                 // which the 0 to 100 slider range set in
                                 // comboScalingSelectionChanged keeps.
-                                NativeMethods.PostMessageW(hWnd.ToInt32(), Convert.ToInt32(WM_CUI_CUSTOM_SCALING_MSG), Convert.ToInt32(DeviceId), (Convert.ToInt32(customScalingX.u32CustomActionCurrent) << 16 | Convert.ToInt32(customScalingY.u32CustomActionCurrent)));
+                                NativeMethods.PostMessageW(hWnd.ToInt32(), WM_CUI_CUSTOM_SCALING_MSG, Convert.ToInt32(DeviceId), (Convert.ToInt32(customScalingX.u32CustomActionCurrent) << 16 | Convert.ToInt32(customScalingY.u32CustomActionCurrent)));
                             }
                         }
 
-                        RotationScalingData.IsServiceReq = 2u;
+                        RotationScalingData.IsServiceReq = GfxService.SERVICE_ONLY;
                         RotationScalingData.GfxUIScalingOptions = RotationScalingData;
                     }                    
                 }
@@ -458,11 +458,11 @@ namespace GfxUIMetro.Display
                                 // Same packing as the horizontal handler: X goes in the high 16
                                 // bits and Y in the low 16 bits, so X = 50 and Y = 75 gives
                                 // 3276875.
-                                NativeMethods.PostMessageW(hWnd.ToInt32(), Convert.ToInt32(WM_CUI_CUSTOM_SCALING_MSG), Convert.ToInt32(DeviceId), (Convert.ToInt32(customScalingX.u32CustomActionCurrent) << 16 | Convert.ToInt32(customScalingY.u32CustomActionCurrent)));
+                                NativeMethods.PostMessageW(hWnd.ToInt32(), WM_CUI_CUSTOM_SCALING_MSG, Convert.ToInt32(DeviceId), (Convert.ToInt32(customScalingX.u32CustomActionCurrent) << 16 | Convert.ToInt32(customScalingY.u32CustomActionCurrent)));
                             }
                         }
 
-                        RotationScalingData.IsServiceReq = 2u;
+                        RotationScalingData.IsServiceReq = GfxService.SERVICE_ONLY;
                         RotationScalingData.GfxUIScalingOptions = RotationScalingData;
                     }
                 }
@@ -525,7 +525,7 @@ namespace GfxUIMetro.Display
                         if (bDiffRotationFromInitial)
                         {
                             MultipleDisplaysWindowInstance.OnConfigurationChanged();
-                            ResolutionData.IsServiceReq = 2u;
+                            ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;
                         }
                     }
                     UpdatePreview();
@@ -586,7 +586,7 @@ namespace GfxUIMetro.Display
                     if (!IsInternalUpdate)
                     {
                         MultipleDisplaysWindowInstance.OnConfigurationChanged();
-                        ResolutionData.IsServiceReq = 2u;                        
+                        ResolutionData.IsServiceReq = GfxService.SERVICE_ONLY;                        
                     }
                     UpdatePreview();
                 }

@@ -511,7 +511,7 @@ namespace GfxUIMetro.Display
                 CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
                 // Holds the previous device IDs, at most three, for MakeConfigValid, which is told
                 // slot 0 was the one changed.
-                uint[] displayConfigArr = new uint[3];
+                uint[] displayConfigArr = new uint[Utils.NUMDISPLAYS];
                 for (ushort displayIndex = 0; displayIndex < ResolutionData.curTopology.U32NumOfPaths; displayIndex++)
                 {
                     displayConfigArr[displayIndex] = curConfig.ConfigElements.Devices[displayIndex].U32DeviceID;
@@ -565,7 +565,7 @@ namespace GfxUIMetro.Display
                     //for enabling the Apply button
                     MultipleDisplaysWindowInstance.OnConfigurationChanged();
                     UpdateDirtyBitForDisplayProfiles(true);
-                    DeviceData.IsServiceReq = 2;
+                    DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
                 }
             }
             
@@ -583,7 +583,7 @@ namespace GfxUIMetro.Display
                 }
 
                 CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
-                uint[] displayConfigArr = new uint[3];
+                uint[] displayConfigArr = new uint[Utils.NUMDISPLAYS];
                 for (ushort displayIndex = 0; displayIndex < ResolutionData.curTopology.U32NumOfPaths; displayIndex++)
                 {
                     displayConfigArr[displayIndex] = curConfig.ConfigElements.Devices[displayIndex].U32DeviceID;
@@ -632,7 +632,7 @@ namespace GfxUIMetro.Display
                     UpdateDevicesComboSlection();
                     MultipleDisplaysWindowInstance.OnConfigurationChanged();
                     UpdateDirtyBitForDisplayProfiles(true);                   
-                    DeviceData.IsServiceReq = 2;
+                    DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
                 }
             }
         }
@@ -649,7 +649,7 @@ namespace GfxUIMetro.Display
                 }
                 
                 CDisplayConfig.CConfig curConfig = DeviceData.CurConfig;
-                uint[] displayConfigArr = new uint[3];
+                uint[] displayConfigArr = new uint[Utils.NUMDISPLAYS];
                 for (ushort displayIndex = 0; displayIndex < ResolutionData.curTopology.U32NumOfPaths; displayIndex++)
                 {
                     displayConfigArr[displayIndex] = curConfig.ConfigElements.Devices[displayIndex].U32DeviceID;
@@ -695,7 +695,7 @@ namespace GfxUIMetro.Display
                     UpdateDevicesComboSlection();
                     MultipleDisplaysWindowInstance.OnConfigurationChanged();
                     UpdateDirtyBitForDisplayProfiles(true);                   
-                    DeviceData.IsServiceReq = 2;
+                    DeviceData.IsServiceReq = GfxService.SERVICE_ONLY;
                 }
             }
         }
@@ -720,7 +720,7 @@ namespace GfxUIMetro.Display
                 {
                     Resolution = ResolutionData.Resolutions[SelectedDeviceIndex];                                       
                     populateSettings(SelectedDeviceIndex);
-                    ResolutionData.IsServiceReq = 0;                    
+                    ResolutionData.IsServiceReq = GfxService.NO_SERVICE;                    
                 }
                 catch (Exception)
                 {

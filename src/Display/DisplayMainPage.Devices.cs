@@ -36,7 +36,7 @@ namespace GfxUIMetro.Display
             bool bRetVal = false;
             // Both colour arrays must hold at least three entries. A null slot on either side
             // means that device is not compared.
-            for (int intdevicecount = 0; intdevicecount < 3; intdevicecount++)
+            for (int intdevicecount = 0; intdevicecount < Utils.NUMDISPLAYS; intdevicecount++)
             {
                 if (colorData.colors[intdevicecount] != null && LastcolorData.colors[intdevicecount] != null)
                 {
@@ -89,16 +89,16 @@ namespace GfxUIMetro.Display
                             {
                                 // Gamut expansion counts as a difference only if both sides
                                 // support it and their levels or their enabled flags differ.
-                                if ((((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bSupported &&
-                                        LastcolorData.colors[intdevicecount].gamutExpansion != null && ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bSupported &&
+                                if ((colorData.colors[intdevicecount].gamutExpansion.bSupported &&
+                                        LastcolorData.colors[intdevicecount].gamutExpansion != null && LastcolorData.colors[intdevicecount].gamutExpansion.bSupported &&
                                         colorData.colors[intdevicecount].gamutExpansion.GamutExpansionLevel != LastcolorData.colors[intdevicecount].gamutExpansion.GamutExpansionLevel))
                                 {
                                     bRetVal = true;
                                     break;
                                 }
-                                else if (((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bSupported &&
-                                                LastcolorData.colors[intdevicecount].gamutExpansion != null && ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bSupported &&
-                                                ((CheckBoxFeature)colorData.colors[intdevicecount].gamutExpansion).bEnabled != ((CheckBoxFeature)LastcolorData.colors[intdevicecount].gamutExpansion).bEnabled)
+                                else if (colorData.colors[intdevicecount].gamutExpansion.bSupported &&
+                                                LastcolorData.colors[intdevicecount].gamutExpansion != null && LastcolorData.colors[intdevicecount].gamutExpansion.bSupported &&
+                                                colorData.colors[intdevicecount].gamutExpansion.bEnabled != LastcolorData.colors[intdevicecount].gamutExpansion.bEnabled)
                                 {
                                     bRetVal = true;
                                     break;
@@ -106,9 +106,9 @@ namespace GfxUIMetro.Display
                             }
 
                             //XVYCC
-                            if (colorData.colors[intdevicecount].narrowGamut != null && ((CheckBoxFeature)colorData.colors[intdevicecount].narrowGamut).bSupported &&
-                                LastcolorData.colors[intdevicecount].narrowGamut != null && ((CheckBoxFeature)LastcolorData.colors[intdevicecount].narrowGamut).bSupported &&
-                                ((CheckBoxFeature)colorData.colors[intdevicecount].narrowGamut).bEnabled != ((CheckBoxFeature)LastcolorData.colors[intdevicecount].narrowGamut).bEnabled)
+                            if (colorData.colors[intdevicecount].narrowGamut != null && colorData.colors[intdevicecount].narrowGamut.bSupported &&
+                                LastcolorData.colors[intdevicecount].narrowGamut != null && LastcolorData.colors[intdevicecount].narrowGamut.bSupported &&
+                                colorData.colors[intdevicecount].narrowGamut.bEnabled != LastcolorData.colors[intdevicecount].narrowGamut.bEnabled)
                             {
                                 bRetVal = true;
                                 break;
@@ -192,7 +192,7 @@ namespace GfxUIMetro.Display
                     // Every device slot is first marked as needing no service. Only slots whose
                     // backup has a device with a non-zero ID get a clone of the backup and are
                     // flagged for service again.
-                    for (int i = 0; i < 3; i++)
+                    for (int i = 0; i < Utils.NUMDISPLAYS; i++)
                     {
                         colorData.colors[i].IsServiceReq = GfxService.NO_SERVICE;
                         colorData.colors[i].IsHLSServiceReq = GfxService.NO_SERVICE;
@@ -226,11 +226,11 @@ namespace GfxUIMetro.Display
                 LoadGammaCurveRelatedControls();
                 this.DisplaySettingsWindowInstance.DisplayColorControlInstance.PopulateGammaRamp(this.instanceColor.gammaRamp);
                 // Uses the same selected index as above, with the same -1 check.
-                int gammaIndex = DisplaySelectedIndex;
+                int displayIndex = DisplaySelectedIndex;
                 // Restores the xvYCC toggle from the backup display data, but only for a
                 // resolution that reports colorimetry support.
-                if(-1 != gammaIndex && ResolutionData.Resolutions[gammaIndex] != null && ResolutionData.Resolutions[gammaIndex].COLORIMETRYSettings != null && ResolutionData.Resolutions[gammaIndex].COLORIMETRYSettings.bSupported)
-                this.DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select((this.wndParent.m_gfxFunc.BackUpDisplayData.COLORIMETRYSettings[gammaIndex].bEnabled) ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
+                if(-1 != displayIndex && ResolutionData.Resolutions[displayIndex] != null && ResolutionData.Resolutions[displayIndex].COLORIMETRYSettings != null && ResolutionData.Resolutions[displayIndex].COLORIMETRYSettings.bSupported)
+                this.DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select((this.wndParent.m_gfxFunc.BackUpDisplayData.COLORIMETRYSettings[displayIndex].bEnabled) ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
             }
 
             if (null != DeviceData)
@@ -283,7 +283,7 @@ namespace GfxUIMetro.Display
                             // PostMessageW queues the message and returns without waiting, so the
                             // receiving dialog handles it after this loop has moved on. The device
                             // ID goes in wParam and the packed scaling in lParam.
-                            NativeMethods.PostMessageW(hWnd.ToInt32(), Convert.ToInt32(WM_CUI_CUSTOM_SCALING_MSG), Convert.ToInt32(CurrentDevice), msgcustomscaling);
+                            NativeMethods.PostMessageW(hWnd.ToInt32(), WM_CUI_CUSTOM_SCALING_MSG, Convert.ToInt32(CurrentDevice), msgcustomscaling);
                         }
                     }
                     
@@ -434,10 +434,10 @@ namespace GfxUIMetro.Display
                             IntPtr handle = NativeMethods.FindWindowEx(hWindow, IntPtr.Zero, "#32770", null);
                             // The dialog is sent the total count of available view types, not the
                             // filtered count shown in the list.
-                            int present_mode_count = (int)this.DeviceData.AvailableConfigs.AvailableViewTypesList.Count;
+                            int present_mode_count = this.DeviceData.AvailableConfigs.AvailableViewTypesList.Count;
                             if (handle != IntPtr.Zero)
                             {
-                                NativeMethods.PostMessageW(handle.ToInt32(), Convert.ToInt32(GUIConstants.WM_CUI_AVAILABLE_MODES_MSG), Convert.ToInt32(GUIConstants.WP_MESSAGE), present_mode_count);
+                                NativeMethods.PostMessageW(handle.ToInt32(), GUIConstants.WM_CUI_AVAILABLE_MODES_MSG, GUIConstants.WP_MESSAGE, present_mode_count);
                             }
                             else
                             {
@@ -550,7 +550,7 @@ namespace GfxUIMetro.Display
                     if (ResolutionData.selTopology.OpMode.IsCollage)
                     {
                         if (ResolutionData.selTopology.OpMode.IsUnknownCollage)
-                            ResolutionData.selTopology.OpMode.CollageType = (eCollageType)(int)MultipleDisplaysWindowInstance.GetDefaultCollageType();
+                            ResolutionData.selTopology.OpMode.CollageType = MultipleDisplaysWindowInstance.GetDefaultCollageType();
 
                         DeviceData.CurConfig.OpMode.CollageType = ResolutionData.selTopology.OpMode.CollageType; //Update deviceData for collage
 
@@ -681,16 +681,15 @@ namespace GfxUIMetro.Display
                     if (-1 != deviceindex && 0 != DeviceData.AvailableConfigs.AvailableViewTypesList.Count)
                     {
                         int arrayIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[deviceindex].AvailableViewsList.Count - 1;
-                        int visibleCombos = this.DeviceCombos.Length;
 
-                        for (hashtableIndex = 0; hashtableIndex < 3; hashtableIndex++)
+                        for (hashtableIndex = 0; hashtableIndex < Utils.NUMDISPLAYS; hashtableIndex++)
                         {
                             DeviceOptions[hashtableIndex].Clear();
                         }
 
                         for (hashtableIndex = 0; hashtableIndex < DeviceData.AvailableConfigs.AvailableViewTypesList[deviceindex].AvailableViewsList[arrayIndex].ViewList.Count; hashtableIndex++)
                         {
-                            for (int arrayCount = 0; arrayCount < 3; arrayCount++)
+                            for (int arrayCount = 0; arrayCount < Utils.NUMDISPLAYS; arrayCount++)
                             {
                                 // Device ID 0 marks an empty slot and is never offered. Duplicate
                                 // IDs are added only once per combo.
@@ -700,7 +699,7 @@ namespace GfxUIMetro.Display
                                 }
                             }
                         }
-                        for (hashtableIndex = 0; hashtableIndex < 3; hashtableIndex++)
+                        for (hashtableIndex = 0; hashtableIndex < Utils.NUMDISPLAYS; hashtableIndex++)
                         {
                             this.DeviceOptions[hashtableIndex].Sort();
                             this.DeviceCombos[hashtableIndex].Items.Clear();
@@ -717,7 +716,7 @@ namespace GfxUIMetro.Display
                             }
                             this.DeviceCombos[hashtableIndex].IsEnabled = true;
                         }
-                        uint[] newDeviceID = new uint[3];
+                        uint[] newDeviceID = new uint[Utils.NUMDISPLAYS];
 
                         // Copies one device ID per current path, then lets MakeConfigValid fix the
                         // config before the op mode is copied into the selected topology.
@@ -751,7 +750,7 @@ namespace GfxUIMetro.Display
          -----------------------------------------------------------------------------------------*/
         private void UpdateDevicesComboSlection()
         {
-            int hashtableIndex = 0;
+            int comboIndex = 0;
             int visibleCombos = 0;
           
             try
@@ -766,14 +765,14 @@ namespace GfxUIMetro.Display
                     else
                         visibleCombos = 3;
 
-                    for (hashtableIndex = 0; hashtableIndex < visibleCombos; hashtableIndex++)
+                    for (comboIndex = 0; comboIndex < visibleCombos; comboIndex++)
                     {
                         // A third combo that offers only "None" has nothing to choose, so it is
                         // hidden.
-                        if ((hashtableIndex == 2) && (1 == DeviceCombos[hashtableIndex].Items.Count)
-                            && (DeviceCombos[hashtableIndex].Items[0].Equals(Utils.LoadResource("NoneDisplay"))) )
+                        if ((comboIndex == 2) && (1 == DeviceCombos[comboIndex].Items.Count)
+                            && (DeviceCombos[comboIndex].Items[0].Equals(Utils.LoadResource("NoneDisplay"))) )
                         {
-                            DeviceCombos[hashtableIndex].Visibility = Visibility.Collapsed;
+                            DeviceCombos[comboIndex].Visibility = Visibility.Collapsed;
                         }
                         else
                         {
@@ -781,24 +780,24 @@ namespace GfxUIMetro.Display
                              * NumActiveDevices is <= number of devices in current configuration
                              * condition passed, NONE option is NOT supported and need to enable all combo boxes up to max index level.
                              */
-                            if (hashtableIndex < DeviceData.CurConfig.OpMode.U16NActiveDevices)
+                            if (comboIndex < DeviceData.CurConfig.OpMode.U16NActiveDevices)
                             {
-                                for (int arrayCount = 0; arrayCount < this.DeviceOptions[hashtableIndex].Count; arrayCount++)
+                                for (int arrayCount = 0; arrayCount < this.DeviceOptions[comboIndex].Count; arrayCount++)
                                 {
-                                    int intChosenIndex = this.DeviceOptions[hashtableIndex].IndexOf(DeviceData.CurConfig.ConfigElements.Devices[hashtableIndex].U32DeviceID);
-                                    if (this.DeviceCombos[hashtableIndex].SelectedIndex != intChosenIndex)
+                                    int intChosenIndex = this.DeviceOptions[comboIndex].IndexOf(DeviceData.CurConfig.ConfigElements.Devices[comboIndex].U32DeviceID);
+                                    if (this.DeviceCombos[comboIndex].SelectedIndex != intChosenIndex)
                                     {
                                         IsInternalUpdate = true;
-                                        DeviceCombos[hashtableIndex].SelectedIndex = intChosenIndex;
+                                        DeviceCombos[comboIndex].SelectedIndex = intChosenIndex;
                                         IsInternalUpdate = false;
                                         break;
                                     }
                                 }
 
-                                this.DeviceCombos[hashtableIndex].Visibility = Visibility.Visible;
+                                this.DeviceCombos[comboIndex].Visibility = Visibility.Visible;
 
 
-                                switch (hashtableIndex)
+                                switch (comboIndex)
                                 {
                                     case 0:
                                         // A device group box is only shown when its label resource
@@ -806,39 +805,39 @@ namespace GfxUIMetro.Display
                                         // most three combos.
                                         if (!Utils.LoadResource("DisplayPrimaryDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
                                     case 1:
                                         if (!Utils.LoadResource("Display2ndDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
                                     case 2:
                                         if (!Utils.LoadResource("Display3rdDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
 
                                     case 3:
                                         if (!Utils.LoadResource("Display4thDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
 
                                     case 4:
                                         if (!Utils.LoadResource("Display5thDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
                                     case 5:
                                         if (!Utils.LoadResource("Display6thDevice").Equals(""))
                                         {
-                                            this.DeviceGroupBoxes[hashtableIndex].Visibility = Visibility.Visible;
+                                            this.DeviceGroupBoxes[comboIndex].Visibility = Visibility.Visible;
                                         }
                                         break;
 
@@ -846,10 +845,10 @@ namespace GfxUIMetro.Display
                                         break;
                                 }                                
                             }
-                            else if (2 < DeviceCombos[hashtableIndex].Items.Count)
+                            else if (2 < DeviceCombos[comboIndex].Items.Count)
                             {
-                                this.DeviceCombos[hashtableIndex].Visibility = Visibility.Visible;
-                                this.DeviceCombos[hashtableIndex].SelectedItem = Utils.LoadResource("NoneDisplay");
+                                this.DeviceCombos[comboIndex].Visibility = Visibility.Visible;
+                                this.DeviceCombos[comboIndex].SelectedItem = Utils.LoadResource("NoneDisplay");
                             }
 
                         }
@@ -884,7 +883,7 @@ namespace GfxUIMetro.Display
                 {
                     DeviceSelector.IsEnabled = false;
                     DeviceSelector.Items.Clear();
-                    for (i = 0; ((i < 3) && (0 != DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID)); i++)
+                    for (i = 0; ((i < Utils.NUMDISPLAYS) && (0 != DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID)); i++)
                     {
                         DeviceSelector.Items.Add(Utils.GetDeviceDisplayStrings(DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID));
                     }
@@ -896,7 +895,7 @@ namespace GfxUIMetro.Display
 
                 // Copies the device IDs into the resolution and colour slots. It stops early if
                 // either data object is missing.
-                for (i = 0; ((i < 3) && (0 != DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID)); i++)
+                for (i = 0; ((i < Utils.NUMDISPLAYS) && (0 != DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID)); i++)
                 {
                     if (null == ResolutionData || null == colorData)
                     {
@@ -907,7 +906,7 @@ namespace GfxUIMetro.Display
                 }
                 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 

@@ -201,12 +201,12 @@ namespace GfxUIMetro.Display
                     // U16PixelDepth is a bit mask in which bit n stands for a depth of 4 << n. For
                     // example, a mask of 0b1100 gives the list {16, 32}. Only the low four bits
                     // are read.
-                    uint temp = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
+                    uint pixelDepthMask = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
                     pixelDepths.Clear();
                     int Iloop;
                     for (Iloop = 0; Iloop < 4; Iloop++)
                     {
-                        if (0 != ((1 << Iloop) & temp))
+                        if (0 != ((1 << Iloop) & pixelDepthMask))
                         {
                             pixelDepths.Add((ushort)(4 << Iloop));
                         }
@@ -300,11 +300,11 @@ namespace GfxUIMetro.Display
                         {
                             // find the pixel depth index
                             List<ushort> pixelDepths = new List<ushort>();
-                            uint temp = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
+                            uint pixelDepthMask = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
                             pixelDepths.Clear();
                             for (int i = 0; i < 4; i++)
                             {
-                                if (0 != ((1 << i) & temp))
+                                if (0 != ((1 << i) & pixelDepthMask))
                                 {
                                     pixelDepths.Add((ushort)(4 << i));
                                 }
@@ -354,11 +354,11 @@ namespace GfxUIMetro.Display
                         {
                             // find the pixel depth index
                             List<ushort> pixelDepths = new List<ushort>();
-                            uint temp = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
+                            uint pixelDepthMask = ResolutionData.GraphicsModes.SortedModeList[resolutionIndex].ModeInfo[refreshIndex].U16PixelDepth;
                             pixelDepths.Clear();
                             for (int i = 0; i < 4; i++)
                             {
-                                if (0 != ((1 << i) & temp))
+                                if (0 != ((1 << i) & pixelDepthMask))
                                 {
                                     pixelDepths.Add((ushort)(4 << i));
                                 }
@@ -502,7 +502,7 @@ namespace GfxUIMetro.Display
 
             // Setting IsServiceReq to 0 marks that building the controls does not need a service
             // request.
-            ResolutionData.IsServiceReq = 0;
+            ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
         }
 
         /// <summary>
@@ -526,7 +526,7 @@ namespace GfxUIMetro.Display
                 // checked once for every path.
                 if (0 == iDeviceID && 0 == iscaling && backupScalingData != null)
                 {
-                    dspSettings.RotationScalingData.IsServiceReq = 1;
+                    dspSettings.RotationScalingData.IsServiceReq = GfxService.GET_SERVICE;
                     dspSettings.RotationScalingData.GfxUIScalingOptions = dspSettings.RotationScalingData;
                     backupScalingData = (CRotationScalingData)RotationScalingData.Clone();
                 }
@@ -537,7 +537,7 @@ namespace GfxUIMetro.Display
             if (iDeviceID == ResolutionData.selTopology.PathInfo[DisplaySelectedIndex].TargetDevice.U32DeviceID)
             {
                 this.DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.hzSlider.Value = (iscaling & 0xFFFF);
-                this.DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.vtSlider.Value = (int)((iscaling >> 16) & 0xFFFF);
+                this.DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.vtSlider.Value = ((iscaling >> 16) & 0xFFFF);
             }
             IsScalingUpdate = false;
         }
@@ -630,7 +630,7 @@ namespace GfxUIMetro.Display
                 this.DisplaySettingsWindowInstance.DisplayGeneralSettingsControlInstance.CollapseRotation();
             }
 
-            ResolutionData.IsServiceReq = 0;
+            ResolutionData.IsServiceReq = GfxService.NO_SERVICE;
         }
     }
 }

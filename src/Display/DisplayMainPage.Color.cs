@@ -42,7 +42,7 @@ namespace GfxUIMetro.Display
                     // Gamma is stored as an integer scaled by 100 and shown with one decimal
                     // place; for example a stored 220 shows as 2.2, and 225 shows as 2.3 after
                     // rounding. IsGammaValueChanged reverses this scaling.
-                    GammaSliderViewModel.Value = Math.Round((double)(instanceColor.Gamma.I32CurrentValues[0] / 100f), 1);
+                    GammaSliderViewModel.Value = Math.Round((double)(instanceColor.Gamma.I32CurrentValues[(int)EnumColorChannelIndex.Red] / 100f), 1);
                     GammaSliderViewModel.SliderMinimum = Math.Round((double)(instanceColor.Gamma.I32MinValue / 100f), 1);
                     GammaSliderViewModel.SliderMaximum = Math.Round((double)(instanceColor.Gamma.I32MaxValue / 100f), 1);
                 }
@@ -51,14 +51,14 @@ namespace GfxUIMetro.Display
                 {
                     // Sliders are loaded from channel 0 only. When the channels differ, the Red
                     // option is selected below, so channel 0 is taken to be Red.
-                    BrightnessSliderViewModel.Value = (double)instanceColor.Brightness.I32CurrentValues[0];
+                    BrightnessSliderViewModel.Value = (double)instanceColor.Brightness.I32CurrentValues[(int)EnumColorChannelIndex.Red];
                     BrightnessSliderViewModel.SliderMinimum = (double)instanceColor.Brightness.I32MinValue;
                     BrightnessSliderViewModel.SliderMaximum = (double)instanceColor.Brightness.I32MaxValue;
                 }
 
                 if (ContrastSliderViewModel != null)
                 {
-                    ContrastSliderViewModel.Value = (double)instanceColor.Contrast.I32CurrentValues[0];
+                    ContrastSliderViewModel.Value = (double)instanceColor.Contrast.I32CurrentValues[(int)EnumColorChannelIndex.Red];
                     ContrastSliderViewModel.SliderMinimum = (double)instanceColor.Contrast.I32MinValue;
                     ContrastSliderViewModel.SliderMaximum = (double)instanceColor.Contrast.I32MaxValue;
                 }
@@ -162,14 +162,14 @@ namespace GfxUIMetro.Display
             {
                 if (HueSliderViewModel != null)
                 {
-                    HueSliderViewModel.Value = (double)instanceColor.Hue.I32CurrentValues[0];
+                    HueSliderViewModel.Value = (double)instanceColor.Hue.I32CurrentValues[(int)EnumColorChannelIndex.Red];
                     HueSliderViewModel.SliderMinimum = (double)instanceColor.Hue.I32MinValue;
                     HueSliderViewModel.SliderMaximum = (double)instanceColor.Hue.I32MaxValue;
                 }
 
                 if (SaturationSliderViewModel != null)
                 {
-                    SaturationSliderViewModel.Value = (double)instanceColor.Saturation.I32CurrentValues[0];
+                    SaturationSliderViewModel.Value = (double)instanceColor.Saturation.I32CurrentValues[(int)EnumColorChannelIndex.Red];
                     SaturationSliderViewModel.SliderMinimum = (double)instanceColor.Saturation.I32MinValue;
                     SaturationSliderViewModel.SliderMaximum = (double)instanceColor.Saturation.I32MaxValue;
                 }
@@ -283,10 +283,10 @@ namespace GfxUIMetro.Display
                         // The on/off selector reuses the "AudioOn"/"AudioOff" resource strings, so
                         // this comparison must use the same key that InitColorControls uses when
                         // selecting.
-                        bool bTemp = DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.CurrentSelected().Equals(Utils.LoadResource("AudioOn")) ? true : false;
-                        if (ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bEnabled != bTemp)
+                        bool bIsOn = DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.CurrentSelected().Equals(Utils.LoadResource("AudioOn")) ? true : false;
+                        if (ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bEnabled != bIsOn)
                         {
-                            ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bEnabled = bTemp;
+                            ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bEnabled = bIsOn;
                             bEnableORDisable = true;
                         }
                     }
@@ -313,10 +313,10 @@ namespace GfxUIMetro.Display
                 UpdateDirtyBitForDisplayProfiles(true);
                 if (instanceColor.narrowGamut != null && instanceColor.narrowGamut.bSupported)
                 {
-                    bool bTemp = false;
+                    bool bIsOn = false;
 
-                        bTemp = DisplaySettingsWindowInstance.DisplayColorControlInstance.colorAccuracyControl.CurrentSelected().Equals(Utils.LoadResource("ISOn")) ? true : false;                    
-                    instanceColor.narrowGamut.bEnabled = bTemp;
+                        bIsOn = DisplaySettingsWindowInstance.DisplayColorControlInstance.colorAccuracyControl.CurrentSelected().Equals(Utils.LoadResource("ISOn")) ? true : false;                    
+                    instanceColor.narrowGamut.bEnabled = bIsOn;
                 }
                 instanceColor.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 instanceColor.IsNGServiceReq = (uint)CStates.EnumService.Service_Enable;
@@ -340,7 +340,7 @@ namespace GfxUIMetro.Display
             int iIndex = DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex;
 
             ServiceLibrary.CDevice cd = new ServiceLibrary.CDevice();
-            ServiceLibrary.CheckBoxFeature chkSupportedbG = new ServiceLibrary.CheckBoxFeature();
+            ServiceLibrary.CheckBoxFeature colorimetry = new ServiceLibrary.CheckBoxFeature();
 
             uint iFlag = 0;
 
@@ -370,17 +370,17 @@ namespace GfxUIMetro.Display
                         // Records whether Apply was disabled before the synthetic value change. If
                         // the call below enables it, the button is hidden again, so it does not
                         // show up for a default view.
-                        bool IsApplyButtonEnabled = false;
+                        bool wasApplyButtonDisabled = false;
                         if (!applyButton.IsEnabled)
                         {
-                            IsApplyButtonEnabled = true;
+                            wasApplyButtonDisabled = true;
                         }
                         // This is called after LoadGammaCurveRelatedControls has re-enabled the
                         // change flag, so it does run. It only records a change if the slider
                         // value differs from the stored gamma.
                         sliderDisplayGamma_ValueChanged();
                         // Apply button should stay disabled, as the default UI needs no setting to be applied.
-                        if (IsApplyButtonEnabled == true && applyButton.IsEnabled)
+                        if (wasApplyButtonDisabled == true && applyButton.IsEnabled)
                         {
                             AnimateApplyButton(Visibility.Collapsed);
                         }
@@ -395,7 +395,7 @@ namespace GfxUIMetro.Display
                 if (ResolutionData.Resolutions[iIndex].COLORIMETRYSettings.bSupported == true)
                 {
                     cd.U32DeviceID = ResolutionData.Resolutions[iIndex].DisplayDev.U32DeviceID;
-                    ServiceLibrary.Settings.GetCOLORIMETRYInfo(cd, ref chkSupportedbG, ref iFlag);
+                    ServiceLibrary.Settings.GetCOLORIMETRYInfo(cd, ref colorimetry, ref iFlag);
 
                     // YCbCr takes precedence over xvYCC when both flag bits are set. If neither is
                     // set, the Title keeps its earlier value, and the row is collapsed when that
@@ -426,7 +426,7 @@ namespace GfxUIMetro.Display
 
                     // Shows the state reported by the driver, not the value cached in
                     // ResolutionData.
-                    DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select(chkSupportedbG.bEnabled ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
+                    DisplaySettingsWindowInstance.DisplayColorControlInstance.xvyccControl.Select(colorimetry.bEnabled ? Utils.LoadResource("AudioOn") : Utils.LoadResource("AudioOff"));
                 }
                 else
                 {
@@ -635,7 +635,7 @@ namespace GfxUIMetro.Display
                     instanceColor.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                     colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                     // Do not do apply restart if others settings are enabled.
-                    RotationScalingData.IsServiceReq = 0;
+                    RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                     LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Gamma = instanceColor.Gamma;
                     dspSettings.DisplayInstance = dspSettings;
 
@@ -706,7 +706,7 @@ namespace GfxUIMetro.Display
                 instanceColor.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 // Do not do apply restart if others settings are enabled.
-                RotationScalingData.IsServiceReq = 0;
+                RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Brightness = instanceColor.Brightness;
                 dspSettings.DisplayInstance = dspSettings;
 
@@ -773,7 +773,7 @@ namespace GfxUIMetro.Display
                 instanceColor.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 // Do not do apply restart if others settings are enabled.
-                RotationScalingData.IsServiceReq = 0;
+                RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Contrast = instanceColor.Contrast;
                 dspSettings.DisplayInstance = dspSettings;
 
@@ -800,7 +800,7 @@ namespace GfxUIMetro.Display
 
                 colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 // Do not do apply restart if others settings are enabled.
-                RotationScalingData.IsServiceReq = 0;
+                RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Hue = instanceColor.Hue;
                 dspSettings.DisplayInstance = dspSettings;
                 EnableOrDisableRestoreDefaults();
@@ -820,7 +820,7 @@ namespace GfxUIMetro.Display
                 instanceColor.IsHLSServiceReq = (uint)CStates.EnumService.Service_Enable;
                 colorData.IsServiceReq = (uint)CStates.EnumService.Service_Enable;
                 // Do not do apply restart if others settings are enabled.
-                RotationScalingData.IsServiceReq = 0;
+                RotationScalingData.IsServiceReq = GfxService.NO_SERVICE;
                 LastcolorData.colors[DisplaySettingsWindowInstance.comboBoxChooseDisplay.SelectedIndex].Saturation = instanceColor.Saturation;
                 dspSettings.DisplayInstance = dspSettings;
                 // Restore-defaults is worked out inline here instead of through
